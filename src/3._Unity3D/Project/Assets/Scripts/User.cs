@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class User  
+{
+	public string PlayerName;
+	public int Slot;
+
+	public User()
+	{
+		PlayerName = "None";
+	}
+
+    public User(string name, int slot)
+    {
+        PlayerName = name;
+        Slot = slot;
+    }	
+}

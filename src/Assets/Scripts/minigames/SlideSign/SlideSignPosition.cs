@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SlideSignPosition : MonoBehaviour {
+
+	public int index;
+}

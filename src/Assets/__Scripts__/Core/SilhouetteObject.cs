@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SilhouetteObject : MonoBehaviour 
+{
+	public string name="None";
+}

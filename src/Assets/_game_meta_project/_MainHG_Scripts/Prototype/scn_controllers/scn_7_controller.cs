@@ -1,0 +1,55 @@
+using UnityEngine;
+using System;
+
+[AddComponentMenu("CGQuestGame/Scene Controllers/Scene 7")]
+public class scn_7_controller : scn_controller, IObserver<Vector2>
+{
+	public UIPanel endSceneAnimationPanel;
+	public UIPanel storePanel;
+	public string nextLevelName;
+	public Collider nextSceneObject;
+	
+	void  Awake()
+	{
+		Quest.New();
+	}
+	
+	void Start()
+	{
+		Quest.GetQuest().SetStage(1);
+		Globals.RegisterInput(this);
+	}
+
+	public void OnNext(Vector2 pos)
+	{
+		if ((Quest.GetQuest().GetCurrentStage() == 1)
+		    && (Globals.GetObjectNameFromScreenPoint(Camera.main, pos) == nextSceneObject.gameObject.name))
+		{
+			Quest.GetQuest().SetStage(2);
+			Quest.Destroy();
+
+			if (endSceneAnimationPanel != null)
+			{
+				UIPanel panel = Instantiate(endSceneAnimationPanel,  new Vector3(0, 0, -40), Quaternion.identity) as UIPanel;
+				panel.SetTempTransitionDelegate(delegate(UIPanelBase ppp, EZTransition transition) {
+							Quest.Destroy();
+							Application.LoadLevel(nextLevelName);
+						});
+				panel.StartTransition("Bring In Forward");
+			}
+		}
+		
+	}
+
+#region Implementation of IObserver<Vector2>
+
+	public void OnCompleted()
+	{
+	}
+
+	public void OnError()
+	{
+	}
+
+#endregion
+}
