@@ -39,7 +39,7 @@ public class HintPanelNew : MonoBehaviour
 		if(Globals.GetObjectNameFromScreenPoint(renderCamera, info) == showHideCollider.gameObject.name
 			&& isVisible == false)
 		{
-			if(Globals.GetGameMode() != SearchHelper.SearchMode.Common 
+			if(Globals.GetGameMode() != SearchHelper.SearchMode.Search 
 				&& Globals.GetGameMode() != SearchHelper.SearchMode.Menu
 				&& Globals.GetGameMode() != SearchHelper.SearchMode.Blum)
 			{

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using SearchHelper;
+using static SearchHelper;
 
 public class scn54_controller : scn_controller, IObserver<Vector2>
 {

@@ -1,5 +1,5 @@
 using System;
-using SearchHelper;
+using static SearchHelper;
 using UnityEngine;
 
 [AddComponentMenu("CALRIVAN/Scene Controllers/Scene 55")]

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using SearchHelper;
+using static SearchHelper;
 
 [AddComponentMenu("CALRIVAN/Scene Controllers/Scene 56")]
 public class scn56_controller : scn_controller, IObserver<Vector2>

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using SearchHelper;
+using static SearchHelper;
 
 [AddComponentMenu("CALRIVAN/Scene Controllers/Scene 58")]
 public class scn58_controller : scn_controller, IObserver<Vector2>

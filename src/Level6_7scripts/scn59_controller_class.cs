@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using SearchHelper;
+using static SearchHelper;
 
 [AddComponentMenu("CALRIVAN/Scene Controllers/Scene 59")]
 public class scn59_controller : scn_controller, IObserver<Vector2>

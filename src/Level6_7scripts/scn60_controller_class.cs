@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using SearchHelper;
+using static SearchHelper;
 
 
 public class scn60_controller : scn_controller, IObserver<Vector2>

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using SearchHelper;
+using static SearchHelper;
 
 [AddComponentMenu("CALRIVAN/Scene Controllers/Scene 61")]
 public class scn61_controller : scn_controller, IObserver<Vector2>

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using System.Collections;
-using SearchHelper;
+using static SearchHelper;
 
 [AddComponentMenu("CALRIVAN/Scene Controllers/Scene 62")]
 public class scn62_controller : scn_controller, IObserver<Vector2>

@@ -582,7 +582,7 @@ public class HildegardGameMenu : MonoBehaviour {
 	{
 		userNames[0].GetComponent<SpriteText>().Text = names[0];
 		userNames[1].GetComponent<SpriteText>().Text = names[1];
-		userNames[1].GetComponent<SpriteText>().Text = names[1];
+		userNames[2].GetComponent<SpriteText>().Text = names[2];
 	}
 	
 	

@@ -104,7 +104,7 @@ public class HintCountTextNew : MonoBehaviour
 	
 	public void OnNext(Vector2 info)
 	{
-		if(Globals.GetGameMode() == SearchHelper.SearchMode.Common 
+		if(Globals.GetGameMode() == SearchHelper.SearchMode.Search 
 			&& Globals.GetObjectNameFromScreenPoint(wc, info) == gameObject.name
 			&& Globals.GetGameMode() != SearchHelper.SearchMode.Menu)
 		{

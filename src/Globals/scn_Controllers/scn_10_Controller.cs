@@ -11,7 +11,8 @@ public class SearchHelper
 		Roller,//=3
 		Drag,//=4
 		Blum,//=5
-        NoteVisible//=6
+        NoteVisible,//=6
+        NotSet
 	}
 	
 	private SearchMode sMode = SearchMode.None;
@@ -29,6 +30,10 @@ public class SearchHelper
 	
 	public event ItemsColletedDelegate ItemCollected;
 	public event ItemsColletedDelegate AllItemsCollected;
+	
+	public SearchHelper (int need) : this(need, 0)
+	{
+	}
 	
 	public SearchHelper (int need, int current)
 	{

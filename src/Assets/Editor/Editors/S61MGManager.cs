@@ -106,7 +106,7 @@ public class S61MGManager : MonoBehaviour
     bool win = true;
     for (int i = 0; i < objects.Length; i++)
     {
-      if (objects[i].currentState != S61MGObject.BulbState.Off)
+      if (objects[i].currentState != S61MGObject.State.Close)
       {
         win = false;
         break;

@@ -38,7 +38,7 @@ public class H2SearchTextObject : MonoBehaviour, IObserver<Vector2> {
     }
 	
 	public IEnumerator ClickAction(Vector2 pos){
-		if(Globals.Instance.GetH2GameMode() == H2.H2GameMode.CommonInput){ 
+		if(Globals.Instance.GetH2GameMode() == GameMode.Search){ 
             if(Globals.GetObjectNameFromScreenPoint(renderCamera, pos) == this.gameObject.name){
 				H2TextItemContainer textItemsContainer = H2TextItemContainer.Instance;
 				H2TextSearchManager searchManager = H2TextSearchManager.Instance;

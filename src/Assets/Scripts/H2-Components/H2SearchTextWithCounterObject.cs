@@ -36,7 +36,7 @@ public class H2SearchTextWithCounterObject : MonoBehaviour, IObserver<Vector2> {
     }
 	
 	public IEnumerator ClickAction(Vector2 pos){
-		if(Globals.Instance.GetH2GameMode() == H2.H2GameMode.CommonInput){ 
+		if(Globals.Instance.GetH2GameMode() == GameMode.Search){ 
             if(Globals.GetObjectNameFromScreenPoint(renderCamera, pos) == this.gameObject.name){
 				H2TextItemContainerWithCounter textItemsContainer = H2TextItemContainerWithCounter.Instance;
 				H2TextSearchManager searchManager = H2TextSearchManager.Instance;

@@ -212,11 +212,11 @@ public class H2Inventory : MonoBehaviour {
         GetComponent<UIPanel>().StartTransition("Bring In Forward");
     }
 
-    public static void Show(float delay, H2Action actionWhenVisible) {
+    public static void Show(float delay, H2Action actionWhenVisible = null) {
         Instance.ShowInv(delay, actionWhenVisible);
     }
 
-    public void ShowInv(float delay, H2Action actionWhenVisible) {
+    public void ShowInv(float delay = 0.01f, H2Action actionWhenVisible = null) {
         StartCoroutine(ShowInventory(delay, actionWhenVisible));
     }
 
@@ -358,7 +358,7 @@ public class H2Inventory : MonoBehaviour {
     public void DeselectAll() {
         H2DraggableActionElement[] elems = DraggableElements;
         for (int i = 0; i < elems.Length; i++) {
-            if (elems[i].currentState == H2DraggableActionElement.DragAndDropItemState.Selected) {
+            if (elems[i].currentState == H2DraggableActionElement.State.Selected) {
                 elems[i].Deselect();
             }
         }
@@ -368,7 +368,7 @@ public class H2Inventory : MonoBehaviour {
         get {
             H2DraggableActionElement[] elems = DraggableElements;
             for (int i = 0; i < elems.Length; i++) {
-                if (elems[i].currentState == H2DraggableActionElement.DragAndDropItemState.Selected) {
+                if (elems[i].currentState == H2DraggableActionElement.State.Selected) {
                     return elems[i];
                 }
             }
@@ -385,7 +385,7 @@ public class H2Inventory : MonoBehaviour {
         }
     }
 
-    public void Hide(H2Action actionWhenHided) {
+    public void Hide(H2Action actionWhenHided = null) {
         StartCoroutine(HideInv(actionWhenHided));
     }
 

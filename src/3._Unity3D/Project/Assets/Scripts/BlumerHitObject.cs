@@ -99,7 +99,7 @@ public class BlumerHitObject : MonoBehaviour, IObserver<Vector2> {
 
     public void OnNext(Vector2 info)
     {
-        if (Globals.GetGameMode() == SearchHelper.SearchMode.Itm)
+        if (Globals.GetGameMode() == SearchHelper.SearchMode.Search)
         {
             HandleBloom(info);
         }   

@@ -36,7 +36,7 @@ public class ElementForSilhouette : MonoBehaviour, IObserver<Vector2> {
 
     public void OnNext(Vector2 pos)
     {
-        if (Globals.GetObjectNameFromScreenPoint(worldCamera, pos) == gameObject.name && Globals.GetGameMode() == SearchHelper.SearchMode.Itm)
+        if (Globals.GetObjectNameFromScreenPoint(worldCamera, pos) == gameObject.name && Globals.GetGameMode() == SearchHelper.SearchMode.Search)
         {
             StartCoroutine(DeleteSelf());
         }

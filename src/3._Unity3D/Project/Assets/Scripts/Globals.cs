@@ -519,7 +519,7 @@ public class Globals : MonoBehaviour
         }
     }
 
-    public void SetH2GameMode(GameMode mode, H2Action beforeChange)
+    public void SetH2GameMode(GameMode mode, H2Action beforeChange = null)
     {
         if (beforeChange != null)
         {

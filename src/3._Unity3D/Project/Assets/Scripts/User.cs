@@ -15,4 +15,8 @@ public class User
         PlayerName = name;
         Slot = slot;
     }	
+
+    public User(string name, eUserPosition slot) : this(name, (int)slot)
+    {
+    }
 }

@@ -268,6 +268,7 @@ public class Block:MonoBehaviour
 
 	void ValidateEnd()
 	{
+		manager.Win();
 	}
 
 	/// <summary>

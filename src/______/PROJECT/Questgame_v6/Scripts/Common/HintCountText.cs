@@ -252,7 +252,7 @@ public class HintCountText : MonoBehaviour, IObserver<Vector2>
     /// <param name="info"></param>
     public void OnNext(Vector2 info)
     {
-        if (Globals.GetGameMode() == SearchHelper.SearchMode.Play)
+        if (Globals.GetGameMode() == SearchHelper.SearchMode.Search)
         {
             if (Globals.GetObjectNameFromScreenPoint(worldCamera, info) == this.gameObject.name)
             {

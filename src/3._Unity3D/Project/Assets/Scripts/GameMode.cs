@@ -1,0 +1,10 @@
+public enum GameMode
+{
+	Common,
+	Search,
+	MiniGame,
+	InventoryAction,
+	Menu,
+	Blum,
+	Playing
+}

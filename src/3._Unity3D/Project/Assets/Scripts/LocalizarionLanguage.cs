@@ -1,0 +1,9 @@
+public enum LocalizarionLanguage
+{
+	Russian,
+	English,
+	Espanian,
+	DenchMark,
+	Fran,
+	Italian
+}

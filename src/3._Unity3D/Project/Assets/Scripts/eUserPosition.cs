@@ -1,0 +1,6 @@
+public enum eUserPosition
+{
+	First,
+	Second,
+	Third
+}

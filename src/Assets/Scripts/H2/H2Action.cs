@@ -1,0 +1,1 @@
+public delegate void H2Action();

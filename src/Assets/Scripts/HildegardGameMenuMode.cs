@@ -1,0 +1,8 @@
+public enum HildegardGameMenuMode
+{
+	Common,
+	OptionsPanelFromCommon,
+	SelectNamePanelFromCommon,
+	SelectNamePanelFromInputNamePanel,
+	InputNamePanelFromSelectNamePanel
+}

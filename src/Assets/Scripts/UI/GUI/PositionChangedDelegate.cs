@@ -1,0 +1,1 @@
+public delegate void PositionChangedDelegate(object sender, PositionChangedEventArgs e);

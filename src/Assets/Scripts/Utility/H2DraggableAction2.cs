@@ -1,0 +1,1 @@
+public delegate void H2DraggableAction2(H2DraggableActionReceiver receiver, H2DraggableActionElement element);

@@ -1,0 +1,1 @@
+public delegate void QuestStageChanged(object sender, QuestStageChangedEventArgs e);

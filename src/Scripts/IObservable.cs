@@ -1,0 +1,6 @@
+using System;
+
+public interface IObservable<T>
+{
+	IDisposable Subscribe(IObserver<T> observer);
+}

@@ -1,0 +1,6 @@
+public interface IObserver<T>
+{
+	void OnNext(T info);
+	void OnCompleted();
+	void OnError();
+}

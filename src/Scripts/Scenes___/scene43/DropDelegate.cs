@@ -1,0 +1,1 @@
+public delegate void DropDelegate(object sender, DropEventArgs e);

@@ -1,0 +1,4 @@
+public enum ActionOnTap
+{
+	ChangeTextOnMenuAndRemoveSelfFromScene
+}

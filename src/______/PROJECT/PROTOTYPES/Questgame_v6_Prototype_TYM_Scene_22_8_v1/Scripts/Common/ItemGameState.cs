@@ -1,0 +1,5 @@
+public enum ItemGameState
+{
+	NotFounded,
+	Founded
+}

@@ -1,0 +1,1 @@
+public delegate void RollChangedDelegate(UnityEngine.Object sender, RollChangedEventArgs e);

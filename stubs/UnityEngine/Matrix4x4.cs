@@ -1,0 +1,11 @@
+// Stand-in for UnityEngine.Matrix4x4: only its sixteen elements (the code fills some and uses none).
+namespace UnityEngine
+{
+	public struct Matrix4x4
+	{
+		public float m00, m01, m02, m03;
+		public float m10, m11, m12, m13;
+		public float m20, m21, m22, m23;
+		public float m30, m31, m32, m33;
+	}
+}
