@@ -97,6 +97,10 @@ public class GameMenuActivatorNew : MonoBehaviour {
                     if (wc.GetComponent<CameraPositioner>()) {
                         wc.GetComponent<CameraPositioner>().SetToStart();
                     }
+                    if (Globals.Instance) {
+                        Globals.Instance.SaveGameMode();
+                        Globals.Instance.SetH2GameMode(GameMode.Menu);
+                    }
                 }
             }
         }

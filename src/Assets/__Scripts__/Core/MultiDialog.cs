@@ -74,7 +74,7 @@ public class MultiDialog : MonoBehaviour {
             {
                 sb.Append(array[i] + " ");
                 count += array[i].Length + 1;
-                if (i == array.Length - 1 || count > numberCharacters) break;
+                if (i == array.Length - 1 || count >= numberCharacters) break;
                 i++;
             }
 
