@@ -923,6 +923,7 @@ public class MainMenuSystem : MonoBehaviour, IObserver<Vector2> {
     }
     // Use this for initialization
     void Start() {
+        Globals.RegisterInput(this);
         this.InitProfiles();
         this.ShowCommonLayer();
     }

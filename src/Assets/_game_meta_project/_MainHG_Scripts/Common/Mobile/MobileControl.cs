@@ -82,7 +82,7 @@ public class TouchController : MonoBehaviour
                     obj.SendMessage("OnTouch", endPosition, SendMessageOptions.DontRequireReceiver);
 
                 foreach (MainMenuSystem obj in FindObjectsOfType(typeof(MainMenuSystem)))
-                    obj.SendMessage("OnTouch", endPosition, SendMessageOptions.DontRequireReceiver);
+                    obj.SendMessage("OnTouches", endPosition, SendMessageOptions.DontRequireReceiver);
 				
             }
             else
