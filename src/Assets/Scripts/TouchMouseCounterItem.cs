@@ -32,7 +32,7 @@ public class TouchMouseCounterItem : MonoBehaviour {
 	
 	public void OnNext(Vector2 info)
 	{
-		if( (Globals.GetGameMode() == SearchHelper.SearchMode.None) && (Quest.GetQuest().GetCurrentStage () == questStage) && (Globals.GetObjectNameFromScreenPoint(wc, info) == this.gameObject.name) && !cliked)
+		if( (Globals.GetGameMode() == SearchHelper.SearchMode.Search) && (Quest.GetQuest().GetCurrentStage () == questStage) && (Globals.GetObjectNameFromScreenPoint(wc, info) == this.gameObject.name) && !cliked)
 		{
 			cliked = true;
 			

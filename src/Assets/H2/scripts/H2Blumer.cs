@@ -47,7 +47,7 @@ public class H2Blumer : MonoBehaviour {
 		
 		if (this.enabled)
 		{
-			if (Globals.Instance.GetH2GameMode() == GameMode.Common)
+			if (Globals.Instance.GetH2GameMode() == GameMode.Search)
 			{
 				if (!ExistsExcludesInClick(info))
 				{

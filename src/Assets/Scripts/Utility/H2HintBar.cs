@@ -43,7 +43,7 @@ public class H2HintBar : MonoBehaviour
 		if (!initialized)
 			Initialize();
 		
-		if (hintFillStarted && glob && glob.GetH2GameMode() == GameMode.Playing)
+		if (hintFillStarted && glob && glob.GetH2GameMode() == GameMode.Search)
 		{
 			hintTimer += Time.deltaTime;
 			if (sprite != null)

@@ -64,7 +64,7 @@ public class H2HintCountText : MonoBehaviour, IObserver<Vector2> {
     }
 
 	public void OnNext(Vector2 info) {
-        if (Globals.Instance && Globals.Instance.GetH2GameMode() == GameMode.Common) {
+        if (Globals.Instance && Globals.Instance.GetH2GameMode() == GameMode.Search) {
             if (Globals.GetHintCount() > 0) {
                 if (Globals.GetObjectNameFromScreenPoint(guiCamera, info) == gameObject.name) {
                     Globals.DecrementHintCount(1);
