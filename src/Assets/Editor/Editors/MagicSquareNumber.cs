@@ -195,7 +195,7 @@ public class MagicSquareNumber : MonoBehaviour
 
     manager.UpdateTextures();
 
-    if (manager.ValidateRows())
+    if (manager.ValidateRows() && !System.Array.Exists(manager.numbers, n => n._animated))
     {
       if (manager.actionWhenWhinOccured != null)
         manager.actionWhenWhinOccured();

@@ -67,7 +67,6 @@ public class WebObject : MonoBehaviour {
 			}	
 		}
 		
-		manager.ValidateToWin();
 	}
 	
 	// WebObject methods -----------------------------------------------
@@ -238,6 +237,7 @@ public class WebObject : MonoBehaviour {
 				StartCoroutine(AnimateInIndex(pos.index, 0.1f));
 				UpdateLinks();
 			}
+			manager.ValidateToWin();
 		}
 	}
 	

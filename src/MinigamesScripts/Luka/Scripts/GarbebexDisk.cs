@@ -69,6 +69,7 @@ public class GarbebexDisk : MonoBehaviour
                 }
                 else
                 {
+                    dragStarted = false;
                     StartCoroutine(manager.AnimateInPosition(this, transform.localPosition, startDragPosition));
                 }
             }

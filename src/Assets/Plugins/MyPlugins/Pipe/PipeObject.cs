@@ -100,7 +100,6 @@ public class PipeObject : MonoBehaviour {
 					if (manager.actionWhenWin != null)
 					{
 						manager.pipes[i].EnableWater1(false);
-						manager.actionWhenWin();
 					}
 				}
 			}

@@ -101,10 +101,11 @@ public class CircleManager : MonoBehaviour{
 	
 	IEnumerator Rotate180(List<CirclePart> parts){
 		float deltaAngle = 0f;
-		while(deltaAngle <= 180f){
-			deltaAngle += speed * Time.deltaTime;
+		while(deltaAngle < 180f){
+			float step = Mathf.Min(speed * Time.deltaTime, 180f - deltaAngle);
+			deltaAngle += step;
 			for(int i=0;i<parts.Count;i++){
-				parts[i].transform.RotateAround(transform.TransformPoint(rightPoint),Vector3.forward,-speed * Time.deltaTime);
+				parts[i].transform.RotateAround(transform.TransformPoint(rightPoint),Vector3.forward,-step);
 			}
 			yield return new WaitForEndOfFrame();
 		}
@@ -125,10 +126,11 @@ public class CircleManager : MonoBehaviour{
 	IEnumerator Rotate90(List<CirclePart> parts){
 		
 		float deltaAngle = 0f;
-		while(deltaAngle <= 90f){
-			deltaAngle += speed * Time.deltaTime;
+		while(deltaAngle < 90f){
+			float step = Mathf.Min(speed * Time.deltaTime, 90f - deltaAngle);
+			deltaAngle += step;
 			for(int i=0;i<parts.Count;i++){
-				parts[i].transform.RotateAround(transform.TransformPoint(leftPoint),Vector3.forward,-speed * Time.deltaTime);
+				parts[i].transform.RotateAround(transform.TransformPoint(leftPoint),Vector3.forward,-step);
 			}
 			yield return new WaitForEndOfFrame();
 		}
