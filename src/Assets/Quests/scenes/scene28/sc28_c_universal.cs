@@ -52,6 +52,7 @@ public class sc28_c_universal : scn_controller
 						Globals.setgm(GameMode.Common);
 						StartCoroutine("Sc28_MG_Completed_Cor");
 					};
+					lockPicker.Init();
 				}
 				
 			};

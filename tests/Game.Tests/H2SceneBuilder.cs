@@ -1,0 +1,162 @@
+using System;
+using UnityEngine;
+
+// Builds, in code, the parts the H2 scenes share (issue 11) and plays them as the player does: the inventory
+// kept from the scenes before, each level's camera, mouse input and "Quest1", the "endscene" panel and item
+// prefabs in Resources, the level's word search (its list from loc*.xml), a mini-game panel with its skip
+// button, and the item to pick up.
+static class H2SceneBuilder
+{
+	// A fresh engine with English words, the "endscene" panel and the given item prefabs in Resources, and the
+	// inventory the earlier scenes left (DontDestroyOnLoad) holding `owned`, with its chapter tag.
+	public static H2Inventory Reset(string[] items, string[] owned = null, int tag = 0)
+	{
+		TestScene.Reset();
+		Globals.UserLanguage = LocalizarionLanguage.English;
+		StandIn.RegisterPrefab("endscene", StandIn.NewPrefab("endscene").AddComponent<UIPanel>());
+		foreach (string id in items)
+			RegisterItem(id);
+		var go = new GameObject("Inventory");
+		go.SetActive(false);
+		go.transform.position = new Vector3(0, -330, 0);
+		go.AddComponent<UIPanel>();
+		var inventory = go.AddComponent<H2Inventory>();
+		inventory.viewObjects = new GameObject[0];
+		go.SetActive(true);
+		inventory.tag = tag;
+		foreach (string id in owned ?? new string[0])
+			inventory.AddToInventory(id);
+		return inventory;
+	}
+
+	// Resources/<id>: an inventory element (a 50 px sprite that can be used on a receiver).
+	public static void RegisterItem(string id)
+	{
+		var item = StandIn.NewPrefab(id);
+		item.AddComponent<BoxCollider>().size = new Vector3(50, 50, 1);
+		item.AddComponent<MeshRenderer>();
+		item.AddComponent<SpriteBase>().width = 50;
+		item.AddComponent<H2InventoryElement>();
+		var cursor = StandIn.NewPrefab(id + "Cursor");
+		cursor.AddComponent<MeshRenderer>();
+		cursor.AddComponent<SpriteBase>();
+		item.AddComponent<H2DraggableActionElement>().mouseSpritePrefab = cursor;
+		StandIn.RegisterPrefab(id, item);
+	}
+
+	// Registers the level: its camera, mouse input, debug console, "Quest1" at 0, then what `build` adds.
+	public static void Level(string name, Action build)
+	{
+		StandIn.RegisterLevel(name, () =>
+		{
+			TestScene.NewCamera("Main Camera", "MainCamera");
+			new GameObject("Mouse Input Controller").AddComponent<MouseInputController>();
+			new GameObject("Console").AddComponent<H2Console>();
+			H2Quest.Create("Quest1");
+			build();
+		});
+	}
+
+	// Loads the level as the engine does and lets its Start run.
+	public static void Load(string name)
+	{
+		Application.LoadLevel(name);
+		StandIn.RunFor(1);
+	}
+
+	// The scene controller, its inspector fields set while it is inactive; with the level's word search when
+	// `search` (the search manager sits on the controller's object, as the controllers read it).
+	public static T Controller<T>(Action<T> inspector = null, bool search = false) where T : Component
+	{
+		var go = new GameObject(typeof(T).Name);
+		go.SetActive(false);
+		T c = go.AddComponent<T>();
+		if (inspector != null)
+			inspector(c);
+		if (search)
+			Search(go);
+		go.SetActive(true);
+		return c;
+	}
+
+	// The word search: the Localizator with the level's list, the search panel holding the list, one
+	// H2SearchTextObject per word, and the search manager that waits for them all.
+	static void Search(GameObject controller)
+	{
+		new GameObject("Localizator").AddComponent<Localizator>();
+		var panel = new GameObject("Search Panel").AddComponent<H2SearchPanel>();
+		var list = new GameObject("panel");
+		list.transform.parent = panel.transform;
+		list.AddComponent<UIPanel>();
+		var container = new GameObject("Text items").AddComponent<H2TextItemContainer>();
+		container.transform.parent = list.transform;
+		var words = Localizator.Instance.GetItems();
+		Assert(words.Count > 0, "no words for " + Application.loadedLevelName);
+		for (int i = 0; i < words.Count; i++)
+		{
+			var word = TestScene.Box<H2SearchTextObject>(words[i].ItemName, -420 + 70 * i, 250, 30);
+			word.itemName = words[i].ItemName;
+		}
+		controller.AddComponent<H2CommonTextSearchManager>().finalItemsCount = words.Count;
+	}
+
+	// Clicks every word still to be found.
+	public static void FindAll()
+	{
+		foreach (H2SearchTextObject word in UnityEngine.Object.FindObjectsOfType(typeof(H2SearchTextObject)))
+			TestScene.ClickOn(word);
+		StandIn.RunFor(0.5f);
+	}
+
+	// A mini-game panel (inactive until the scene shows it) with its manager and the skip button
+	// (H2ButtonTimer) that the managers arm.
+	public static T MiniGame<T>(Action<T> inspector = null) where T : Component
+	{
+		var go = new GameObject(typeof(T).Name);
+		go.SetActive(false);
+		T mg = go.AddComponent<T>();
+		if (inspector != null)
+			inspector(mg);
+		var skip = TestScene.Box("skip", 400, -220, 40, go.transform);
+		skip.AddComponent<UIButton>();
+		var bar = new GameObject("timer bar").AddComponent<SpriteBase>();
+		bar.transform.parent = skip.transform;
+		skip.AddComponent<H2ButtonTimer>().spriteForward = bar;
+		return mg;
+	}
+
+	// Waits out the mini-game's 75 s and presses its skip button, as a player who gives up does.
+	public static void Skip()
+	{
+		StandIn.RunFor(76, 0.5f);
+		var skip = GameObject.Find("skip");
+		Assert(skip != null, "no skip button shown");
+		TestScene.ClickOn(skip);
+	}
+
+	// The item the scene gives: an H2InventoryObject with a sprite and an animation (its fly to the bar).
+	public static H2InventoryObject Item(string id)
+	{
+		var item = TestScene.Box<H2InventoryObject>(id + "_object", 300, -80, 40);
+		item.gameObject.AddComponent<MeshRenderer>();
+		item.gameObject.AddComponent<SpriteBase>();
+		item.gameObject.AddComponent<Animation>();
+		item.resourceId = id;
+		return item;
+	}
+
+	// Clicks the scene's item once it is offered and lets it fly into the bar.
+	public static void Pick()
+	{
+		var item = UnityEngine.Object.FindObjectOfType(typeof(H2InventoryObject)) as H2InventoryObject;
+		Assert(item != null && item.objectActive, "no item offered");
+		TestScene.ClickOn(item);
+		StandIn.RunFor(2.5f);
+	}
+
+	static void Assert(bool ok, string what)
+	{
+		if (!ok)
+			throw new InvalidOperationException(what);
+	}
+}
