@@ -151,7 +151,7 @@ public class H2Console : MonoBehaviour
             }
             else if (Application.loadedLevelName == "Scene8_Kitchen_Sideboard")
             {
-                CircleManager cm = Globals.FindObjectOfType<CircleManager>();
+                CircleManagerNew cm = Globals.FindObjectOfType<CircleManagerNew>();
                 if (cm && cm.actionWhenWin != null)
                     cm.actionWhenWin.Invoke();
             }
