@@ -100,7 +100,6 @@ public class TouchInputController : MonoBehaviour, IObservable<Vector2>
             observers[i].OnNext(endPosition);
           }
 
-          Reset();
 
 		  if(receiverObjects != null)
 		  {
@@ -109,6 +108,7 @@ public class TouchInputController : MonoBehaviour, IObservable<Vector2>
             	obj.SendMessage("OnTouch", endPosition, SendMessageOptions.DontRequireReceiver);
           	}		    
 		  }
+          Reset();
           
 		}
 		else if ( Input.touchCount > 0 )

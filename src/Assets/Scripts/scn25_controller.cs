@@ -20,6 +20,7 @@ public class NoteActivator : MonoBehaviour
         {
             wc = Camera.main;
         }
+        gameObject.AddComponent<H2MouseReceiver>().actionWhenClick = OnNext;
         initialized=true;
 	}
     private void Update()
@@ -36,6 +37,7 @@ public class NoteActivator : MonoBehaviour
             Globals.GetObjectNameFromScreenPoint(wc, info) == gameObject.name)
         {            
             activated = true;
+            StartCoroutine(ShowNoteAndLoadNextScene());
         }
     }
     IEnumerator ShowNoteAndLoadNextScene()

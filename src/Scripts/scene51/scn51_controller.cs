@@ -30,7 +30,7 @@ public class scn51_controller : scn_controller, IObserver<Vector2>
 	public void OnNext(Vector2 info)
 	{
 		if (Globals.GetGameMode() != SearchHelper.SearchMode.NoteVisible)
-		if (Globals.GetGameMode() == SearchHelper.SearchMode.None)
+		if (Globals.GetGameMode() == SearchHelper.SearchMode.Search)
 		if (Quest.Get() == 0)
 		{
 			InGameItemSprite curItem = searchHelper.GetInGameItemSpriteWithMinZ(searchHelper.GetInGameItemSpritesInPosition(info));
