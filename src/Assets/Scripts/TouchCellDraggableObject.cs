@@ -121,14 +121,14 @@ public class TouchCellDraggableObject : DraggableObject {
                             if (moveDirection == MoveDirection.Left || moveDirection == MoveDirection.Right) {
                                 currCell = cellGrid.GetCell(cellElement.row, cellElement.column);
                                 if (cellElement.Left + deltaPosition.x >= leftBorder && cellElement.Right + deltaPosition.x < rightBorder) {
-                                    gameObject.transform.position += new Vector3(deltaPosition.x / 10, 0, 0);
+                                    gameObject.transform.position += new Vector3(deltaPosition.x, 0, 0);
                                 }
                             }
                             if (moveDirection == MoveDirection.Up || moveDirection == MoveDirection.Down) {
                                 currCell = cellGrid.GetCell(cellElement.row, cellElement.column);
                                 
                                 if (cellElement.Bottom + deltaPosition.y > downBorder && cellElement.Top + deltaPosition.y < upBorder) {
-                                    gameObject.transform.position += new Vector3(0, deltaPosition.y / 10, 0);
+                                    gameObject.transform.position += new Vector3(0, deltaPosition.y, 0);
                                 }
                             }
                             previousPosition = newPosition;

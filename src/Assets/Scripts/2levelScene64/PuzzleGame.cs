@@ -25,7 +25,8 @@ public class PuzzleGame : MonoBehaviour {
         needCount = puzzleElements.Length;
         for (int i = 0; i < puzzleElements.Length; i++)
         {                        
-            puzzleElements[i].GetComponent<DraggableObject>().Drop += PuzzleGame_Drop;
+            puzzleElements[i].GetComponent<MouseDraggableObject>().Drop += PuzzleGame_Drop;
+            puzzleElements[i].GetComponent<TouchDraggableObject>().Drop += PuzzleGame_Drop;
         }
         initialized = true;
     }

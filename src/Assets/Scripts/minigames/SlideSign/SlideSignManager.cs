@@ -71,7 +71,7 @@ public class SlideSignManager : MonoBehaviour {
 	}
 
 	public void VerifyToWin () {
-		StartCoroutine (ver_cor());
+		if (!verifyig) StartCoroutine (ver_cor());
 	}
 
 	IEnumerator ver_cor () {
