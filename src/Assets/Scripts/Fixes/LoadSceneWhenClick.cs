@@ -30,6 +30,7 @@ public class LoadSceneWhenClick : MonoBehaviour, IObserver<Vector2>
 	{
 		Globals.RegisterInput(this);
 		GameQuest.Instance.set(0);
+		H2Quest.Create("Quest1").AddQuestStageActionPair(questStage, () => GameQuest.Instance.set(questStage));
 		initialized = true;
 	}
 

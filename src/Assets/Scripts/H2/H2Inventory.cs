@@ -487,7 +487,7 @@ public class H2Inventory : MonoBehaviour {
     public void SetDefaultLayer() {
         Transform[] trsfms = GetComponentsInChildren<Transform>();
         for (int i = 0; i < trsfms.Length; i++) {
-            trsfms[i].gameObject.layer = 8;
+            trsfms[i].gameObject.layer = 0;
         }
     }
 

@@ -70,5 +70,6 @@ public class Scene61_ElectricalPanel_Controller : scn_controller
 	{
 		yield return new WaitForSeconds(0.1f);
 		mg_manager.gameObject.SetActiveRecursively(false);
+		GoToLvl("Scene61_Park");
 	}
 }
