@@ -25,54 +25,14 @@ public class ConsoleAndUtilityTests
 
 	static string ConsoleText { get { return H2Console.Instance.strConsoleText; } }
 
-	// An H2 level: its camera, mouse input, console and "Quest1", then what `build` adds.
-	static void Level(string name, Action build = null)
-	{
-		StandIn.RegisterLevel(name, () =>
-		{
-			TestScene.NewCamera("Main Camera", "MainCamera");
-			new GameObject("Mouse Input Controller").AddComponent<MouseInputController>();
-			new GameObject("Console").AddComponent<H2Console>();
-			H2Quest.Create("Quest1");
-			if (build != null)
-				build();
-		});
-	}
-
 	// Loads an H2 level (outside a frame, as the first scene is) and opens its console.
 	static void StartIn(string level, Action build = null)
 	{
 		TestScene.Reset();
-		Level(level, build);
+		H2SceneBuilder.Level(level, build);
 		Application.LoadLevel(level);
 		StandIn.Frame();
 		OpenConsole();
-	}
-
-	// The H2 inventory bar and the item prefabs it is filled from.
-	static H2Inventory NewInventory(params string[] items)
-	{
-		foreach (string id in items)
-		{
-			var item = StandIn.NewPrefab(id);
-			item.AddComponent<BoxCollider>().size = new Vector3(50, 50, 1);
-			item.AddComponent<MeshRenderer>();
-			item.AddComponent<SpriteBase>().width = 50;
-			item.AddComponent<H2InventoryElement>();
-			var cursor = StandIn.NewPrefab(id + "Cursor");
-			cursor.AddComponent<MeshRenderer>();
-			cursor.AddComponent<SpriteBase>();
-			item.AddComponent<H2DraggableActionElement>().mouseSpritePrefab = cursor;
-			StandIn.RegisterPrefab(id, item);
-		}
-		var go = new GameObject("Inventory");
-		go.SetActive(false);
-		go.transform.position = new Vector3(0, -300, 0);
-		go.AddComponent<UIPanel>();
-		var inventory = go.AddComponent<H2Inventory>();
-		inventory.viewObjects = new[] { new GameObject("inventoryBack") };
-		go.SetActive(true);
-		return inventory;
 	}
 
 	// ---- job 1: the H2 console ----
@@ -153,7 +113,7 @@ public class ConsoleAndUtilityTests
 	public void H2ConsoleShowsHidesAndFillsTheInventory()
 	{
 		H2Inventory inventory = null;
-		StartIn("Scene5", () => inventory = NewInventory("Key", "Ring"));
+		StartIn("Scene5", () => inventory = H2SceneBuilder.InventoryBar("Key", "Ring"));
 
 		Enter("si");
 		StandIn.Frames(3);
@@ -225,7 +185,7 @@ public class ConsoleAndUtilityTests
 		SlideSignManager slide = null;
 		StartIn("Scene61_Crypt", () =>
 		{
-			NewInventory();
+			H2SceneBuilder.InventoryBar();
 			var crypt = new GameObject("Scene61_Crypt").AddComponent<Scene61_Crypt_Universal>();
 			crypt.fence_c = TestScene.Box("fence", -200, 0).GetComponent<Collider>();
 			crypt.graves_c = TestScene.Box("graves", 0, 0).GetComponent<Collider>();
@@ -248,8 +208,8 @@ public class ConsoleAndUtilityTests
 	public void H2ConsoleSavesAndLoadsEachProfilesUserAndLevel()
 	{
 		TestScene.Reset();
-		Level("Scene5");
-		Level("Scene7");
+		H2SceneBuilder.Level("Scene5");
+		H2SceneBuilder.Level("Scene7");
 		HGSaver.currentProfileNumber = 0;
 		Application.LoadLevel("Scene5");
 		StandIn.Frame();
@@ -401,7 +361,7 @@ public class ConsoleAndUtilityTests
 		TestScene.Reset();
 		StandIn.RegisterPrefab("endscene", StandIn.NewPrefab("endscene").AddComponent<UIPanel>());
 		string[] keys = { "skey1", "skey2", "skey3", "skey4" };
-		var inventory = NewInventory(keys);
+		var inventory = H2SceneBuilder.InventoryBar(keys);
 		foreach (string key in keys)
 			inventory.AddToInventory(key);
 		H2Quest.Create("Quest1");
@@ -425,8 +385,7 @@ public class ConsoleAndUtilityTests
 
 		for (int i = 0; i < 4; i++)
 		{
-			TestScene.ClickOn(inventory.GetElement(keys[i]));
-			TestScene.ClickOn(s8rd.bolts[i]);
+			H2SceneBuilder.Use(inventory, keys[i], "bolt" + i);
 			Assert.Same(opened, s8rd.bolts[i].GetComponent<Renderer>().material.GetTexture("_MainTex"));
 		}
 		StandIn.RunFor(2);

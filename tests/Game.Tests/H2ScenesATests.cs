@@ -31,10 +31,7 @@ public class H2ScenesATests
 		H2SceneBuilder.Load(level);
 		Assert.Equal(GameMode.Search, Globals.gm());
 
-		H2SceneBuilder.FindAll();
-		Assert.Equal(GameMode.MiniGame, Globals.gm());
-		H2SceneBuilder.Skip();
-		StandIn.RunFor(3);
+		H2SceneBuilder.SearchAndSkip(3);
 		Assert.Equal(10, H2Quest.Get("Quest1"));
 		H2SceneBuilder.Pick();
 		StandIn.RunFor(1);
@@ -65,8 +62,7 @@ public class H2ScenesATests
 		Assert.Null(GameObject.Find(gone));
 		Assert.True(H2Inventory.Instance.inventoryVisible);
 
-		TestScene.ClickOn(GameObject.Find(place));
-		StandIn.RunFor(0.5f);
+		H2SceneBuilder.Click(place);
 
 		Assert.Equal(next, Application.loadedLevelName);
 		Assert.Empty(StandIn.Exceptions);
@@ -78,11 +74,7 @@ public class H2ScenesATests
 	{
 		var items = new[] { "s1", "s2", "s3", "s4", "s5", "s6" };
 		var inventory = H2SceneBuilder.Reset(items, items, tag: 5);
-		H2SceneBuilder.Level("Scene7", () => H2SceneBuilder.Controller<UniversalController>(c =>
-		{
-			c.scene7DoorCollider = TestScene.Box("door", 0, 0, 60).collider;
-			c.scene7_MiniGame_Manager = H2SceneBuilder.MiniGame<SlideSignManager>();
-		}));
+		H2SceneBuilder.Level("Scene7", Scene7Door);
 		H2SceneBuilder.Load("Scene7");
 
 		TestScene.ClickOn(GameObject.Find("door"));
@@ -94,6 +86,16 @@ public class H2ScenesATests
 		Assert.Equal("Scene8_Stairs", Application.loadedLevelName);
 		Assert.Equal(0, inventory.tag);
 		Assert.Empty(StandIn.Exceptions);
+	}
+
+	// Scene7 as built for its door: the door collider and the sign game it opens.
+	static void Scene7Door()
+	{
+		H2SceneBuilder.Controller<UniversalController>(c =>
+		{
+			c.scene7DoorCollider = TestScene.Box("door", 0, 0, 60).collider;
+			c.scene7_MiniGame_Manager = H2SceneBuilder.MiniGame<SlideSignManager>();
+		});
 	}
 
 	// ---- sc17_c_universal (Scene17_Bedroom) ----
@@ -111,8 +113,7 @@ public class H2ScenesATests
 
 		H2SceneBuilder.FindAll();
 		Assert.Equal(10, H2Quest.Get("Quest1"));
-		TestScene.ClickOn(GameObject.Find("table"));
-		StandIn.RunFor(0.5f);
+		H2SceneBuilder.Click("table");
 
 		Assert.Equal("Scene17_Table", Application.loadedLevelName);
 		Assert.Empty(StandIn.Exceptions);
@@ -164,8 +165,7 @@ public class H2ScenesATests
 		H2SceneBuilder.Load("Scene8_Kitchen");
 
 		H2SceneBuilder.FindAll();
-		TestScene.ClickOn(GameObject.Find("sideboard"));
-		StandIn.RunFor(0.5f);
+		H2SceneBuilder.Click("sideboard");
 
 		Assert.Equal("Scene8_Kitchen_Sideboard", Application.loadedLevelName);
 		Assert.Empty(StandIn.Exceptions);
@@ -187,9 +187,7 @@ public class H2ScenesATests
 		}, search: true));
 		H2SceneBuilder.Load("Scene8_Kitchen_Sideboard");
 
-		H2SceneBuilder.FindAll();
-		H2SceneBuilder.Skip();
-		StandIn.RunFor(1.5f);
+		H2SceneBuilder.SearchAndSkip(1.5f);
 		H2SceneBuilder.Pick();
 		StandIn.RunFor(2.5f);
 
@@ -248,30 +246,12 @@ public class H2ScenesATests
 
 	// ---- sc28_c_universal (Scene28 and Scene28_Closet) ----
 
-	// Scene28 as built for sc28: the door takes the key, the lock-pick panel under it, door 1.
-	static void Scene28()
-	{
-		H2SceneBuilder.Controller<sc28_c_universal>(c =>
-		{
-			c.sc28DoorReceiver = TestScene.Box<H2DraggableActionReceiver>("door2", 0, 0, 60);
-			c.sc28DoorReceiver.inventoryResourceId = "key";
-			c.door1Collider = TestScene.Box("door1", -250, 0, 60).collider;
-			c.sc28LockPickParent = LockPickGame();
-		});
-	}
-
 	// Scene28 from Scene27: the key used on the door opens the lock-pick game; given up, the closet.
 	[Fact]
 	public void Scene28FromScene27KeyOnTheDoorAndLockPickLeadToTheCloset()
 	{
-		var inventory = H2SceneBuilder.Reset(new[] { "key" }, new[] { "key" });
-		H2SceneBuilder.Level("Scene28", Scene28);
-		H2SceneBuilder.Load("Scene27");
-		H2SceneBuilder.Load("Scene28");
+		var inventory = H2SceneBuilder.Scene28FromScene27(LockPickGame);
 
-		TestScene.ClickOn(inventory.GetElement("key"));
-		TestScene.ClickOn(GameObject.Find("door2"));
-		Assert.Equal(GameMode.MiniGame, Globals.gm());
 		Assert.False(inventory.ContainsId("key"));
 		H2SceneBuilder.Skip();
 		StandIn.RunFor(2.5f);
@@ -285,13 +265,12 @@ public class H2ScenesATests
 	public void Scene28FromTheClosetDoorOneLeadsToScene29()
 	{
 		var inventory = H2SceneBuilder.Reset(new string[0]);
-		H2SceneBuilder.Level("Scene28", Scene28);
+		H2SceneBuilder.Level("Scene28", () => H2SceneBuilder.Scene28(LockPickGame));
 		H2SceneBuilder.Load("Scene28_Closet");
 		H2SceneBuilder.Load("Scene28");
 		Assert.True(inventory.inventoryVisible);
 
-		TestScene.ClickOn(GameObject.Find("door1"));
-		StandIn.RunFor(0.5f);
+		H2SceneBuilder.Click("door1");
 
 		Assert.Equal("Scene29", Application.loadedLevelName);
 		Assert.False(inventory.inventoryVisible);
@@ -314,10 +293,7 @@ public class H2ScenesATests
 		}, search: true));
 		H2SceneBuilder.Load("Scene28_Closet");
 
-		H2SceneBuilder.FindAll();
-		Assert.Equal(GameMode.MiniGame, Globals.gm());
-		H2SceneBuilder.Skip();
-		StandIn.RunFor(0.5f);
+		H2SceneBuilder.SearchAndSkip(0.5f);
 
 		Assert.Equal("Scene28", Application.loadedLevelName);
 		Assert.Equal(2, inventory.tag);
@@ -381,10 +357,7 @@ public class H2ScenesATests
 		H2SceneBuilder.Load(level);
 		Assert.Equal(GameMode.Search, Globals.gm());
 
-		H2SceneBuilder.FindAll();
-		Assert.Equal(GameMode.MiniGame, Globals.gm());
-		H2SceneBuilder.Skip();
-		StandIn.RunFor(3);
+		H2SceneBuilder.SearchAndSkip(3);
 		H2SceneBuilder.Pick();
 		StandIn.RunFor(3);
 
@@ -442,15 +415,45 @@ public class H2ScenesATests
 
 	// ---- S27, S28, S61CL, S61_CGATES, Scene61_Cemetery_Controller ----
 
+	// Scene27 (S27): the table to search.
+	static void Scene27()
+	{
+		H2SceneBuilder.Controller<S27>(c => c.tableCollider = TestScene.Box("table", 0, 0, 60).collider);
+	}
+
+	// Scene28 (S28): door 2 takes the key; door 1, door 3 and the lock-pick game.
+	static void S28Doors()
+	{
+		TestScene.Box<H2DraggableActionReceiver>("door2", 0, 0, 60).inventoryResourceId = "key";
+		H2SceneBuilder.Controller<S28>(c =>
+		{
+			c.door1_c = TestScene.Box("door1", -250, 0, 60).collider;
+			c.door3_c = TestScene.Box("door3", 250, 0, 60).collider;
+			c.mg_manager = LockPickGame();
+		});
+	}
+
+	// Scene61_Cemetery: the three zooms and the crypt pointer, hidden until the stones are all found.
+	static void Scene61Cemetery()
+	{
+		H2SceneBuilder.Controller<Scene61_Cemetery_Controller>(c =>
+		{
+			c.cemeteryZoom1 = TestScene.Box("zoom1", -200, 0, 60).collider;
+			c.cemeteryZoom2 = TestScene.Box("zoom2", 0, 0, 60).collider;
+			c.cemeteryZoom3 = TestScene.Box("zoom3", 200, 0, 60).collider;
+			c.crypt_pointer = TestScene.Box("crypt_pointer", 0, 200);
+			c.crypt_pointer.SetActive(false);
+		});
+	}
+
 	[Fact]
 	public void Scene27TableClickLeadsToScene27Table()
 	{
 		H2SceneBuilder.Reset(new string[0]);
-		H2SceneBuilder.Level("Scene27", () => H2SceneBuilder.Controller<S27>(c => c.tableCollider = TestScene.Box("table", 0, 0, 60).collider));
+		H2SceneBuilder.Level("Scene27", Scene27);
 		H2SceneBuilder.Load("Scene27");
 
-		TestScene.ClickOn(GameObject.Find("table"));
-		StandIn.RunFor(0.5f);
+		H2SceneBuilder.Click("table");
 
 		Assert.Equal("Scene27_Table", Application.loadedLevelName);
 		Assert.Empty(StandIn.Exceptions);
@@ -464,21 +467,14 @@ public class H2ScenesATests
 		var inventory = H2SceneBuilder.Reset(new[] { "key" }, new[] { "key" }, tag: -1);
 		H2SceneBuilder.Level("Scene28", () =>
 		{
-			TestScene.Box<H2DraggableActionReceiver>("door2", 0, 0, 60).inventoryResourceId = "key";
 			TestScene.Box("ps_interactive_1", 0, 200);
-			H2SceneBuilder.Controller<S28>(c =>
-			{
-				c.door1_c = TestScene.Box("door1", -250, 0, 60).collider;
-				c.door3_c = TestScene.Box("door3", 250, 0, 60).collider;
-				c.mg_manager = LockPickGame();
-			});
+			S28Doors();
 		});
 		H2SceneBuilder.Load("Scene28");
 		Assert.Null(GameObject.Find("door1"));
 		Assert.Null(GameObject.Find("ps_interactive_1"));
 
-		TestScene.ClickOn(inventory.GetElement("key"));
-		TestScene.ClickOn(GameObject.Find("door2"));
+		H2SceneBuilder.Use(inventory, "key", "door2");
 		Assert.Equal(GameMode.MiniGame, Globals.gm());
 		H2SceneBuilder.Skip();
 		StandIn.RunFor(1.5f);
@@ -526,15 +522,13 @@ public class H2ScenesATests
 		});
 		H2SceneBuilder.Load("Scene61_Cemetery_Gates");
 
-		TestScene.ClickOn(inventory.GetElement("s20"));
-		TestScene.ClickOn(GameObject.Find("socket_s20"));
+		H2SceneBuilder.Use(inventory, "s20", "socket_s20");
 		Assert.True(inventory.ContainsId("s20"));
 		TestScene.ClickOn(inventory.GetElement("s20"));       // put back
 		StandIn.RunFor(1.1f);
 		foreach (string stone in new[] { "s21", "s20", "s22" })
 		{
-			TestScene.ClickOn(inventory.GetElement(stone));
-			TestScene.ClickOn(GameObject.Find("socket_" + stone));
+			H2SceneBuilder.Use(inventory, stone, "socket_" + stone);
 			StandIn.RunFor(2.5f);
 			Assert.False(inventory.ContainsId(stone));
 		}
@@ -551,20 +545,12 @@ public class H2ScenesATests
 	public void Scene61CemeteryHidesDoneZoomsAndOpensTheClickedOne()
 	{
 		H2SceneBuilder.Reset(new[] { "s20" }, new[] { "s20" });
-		H2SceneBuilder.Level("Scene61_Cemetery", () => H2SceneBuilder.Controller<Scene61_Cemetery_Controller>(c =>
-		{
-			c.cemeteryZoom1 = TestScene.Box("zoom1", -200, 0, 60).collider;
-			c.cemeteryZoom2 = TestScene.Box("zoom2", 0, 0, 60).collider;
-			c.cemeteryZoom3 = TestScene.Box("zoom3", 200, 0, 60).collider;
-			c.crypt_pointer = TestScene.Box("crypt_pointer", 0, 200);
-			c.crypt_pointer.SetActive(false);
-		}));
+		H2SceneBuilder.Level("Scene61_Cemetery", Scene61Cemetery);
 		H2SceneBuilder.Load("Scene61_Cemetery");
 		Assert.Null(GameObject.Find("zoom1"));
 		Assert.Null(GameObject.Find("crypt_pointer"));
 
-		TestScene.ClickOn(GameObject.Find("zoom2"));
-		StandIn.RunFor(0.5f);
+		H2SceneBuilder.Click("zoom2");
 
 		Assert.Equal("Scene61_Cemetery_Zoom2", Application.loadedLevelName);
 		Assert.Empty(StandIn.Exceptions);
@@ -577,18 +563,13 @@ public class H2ScenesATests
 	public void Scene7DoorShowsWithFourItemsAndOpensOnlyWithAllSix()
 	{
 		H2SceneBuilder.Reset(new[] { "s1", "s2", "s3", "s4" }, new[] { "s1", "s2", "s3" });
-		H2SceneBuilder.Level("Scene7", () => H2SceneBuilder.Controller<UniversalController>(c =>
-		{
-			c.scene7DoorCollider = TestScene.Box("door", 0, 0, 60).collider;
-			c.scene7_MiniGame_Manager = H2SceneBuilder.MiniGame<SlideSignManager>();
-		}));
+		H2SceneBuilder.Level("Scene7", Scene7Door);
 		H2SceneBuilder.Load("Scene7");
 		Assert.Null(GameObject.Find("door"));
 
 		H2Inventory.Instance.AddToInventory("s4");
 		H2SceneBuilder.Load("Scene7");
-		TestScene.ClickOn(GameObject.Find("door"));
-		StandIn.RunFor(0.5f);
+		H2SceneBuilder.Click("door");
 
 		Assert.Equal(0, H2Quest.Get("Quest1"));
 		Assert.Equal(GameMode.Common, Globals.gm());
@@ -604,22 +585,12 @@ public class H2ScenesATests
 	public void Scene28OtherDoorsLeadOnOrBack(int tag, string door, string next)
 	{
 		H2SceneBuilder.Reset(new string[0], tag: tag);
-		H2SceneBuilder.Level("Scene28", () =>
-		{
-			TestScene.Box<H2DraggableActionReceiver>("door2", 0, 0, 60).inventoryResourceId = "key";
-			H2SceneBuilder.Controller<S28>(c =>
-			{
-				c.door1_c = TestScene.Box("door1", -250, 0, 60).collider;
-				c.door3_c = TestScene.Box("door3", 250, 0, 60).collider;
-				c.mg_manager = LockPickGame();
-			});
-		});
+		H2SceneBuilder.Level("Scene28", S28Doors);
 		H2SceneBuilder.Load("Scene28");
 		Assert.Equal(tag == 2, GameObject.Find("door1") != null);
 		Assert.Equal(tag != 2, GameObject.Find("door2") != null);
 
-		TestScene.ClickOn(GameObject.Find(door));
-		StandIn.RunFor(0.5f);
+		H2SceneBuilder.Click(door);
 
 		Assert.Equal(next, Application.loadedLevelName);
 		Assert.Empty(StandIn.Exceptions);
@@ -631,15 +602,8 @@ public class H2ScenesATests
 	public void HubsHideWhatIsDoneScene27TableAndCemeteryZooms()
 	{
 		H2SceneBuilder.Reset(new[] { "s20", "s21", "s22" }, new[] { "s20", "s21", "s22" }, tag: -1);
-		H2SceneBuilder.Level("Scene27", () => H2SceneBuilder.Controller<S27>(c => c.tableCollider = TestScene.Box("table", 0, 0, 60).collider));
-		H2SceneBuilder.Level("Scene61_Cemetery", () => H2SceneBuilder.Controller<Scene61_Cemetery_Controller>(c =>
-		{
-			c.cemeteryZoom1 = TestScene.Box("zoom1", -200, 0, 60).collider;
-			c.cemeteryZoom2 = TestScene.Box("zoom2", 0, 0, 60).collider;
-			c.cemeteryZoom3 = TestScene.Box("zoom3", 200, 0, 60).collider;
-			c.crypt_pointer = TestScene.Box("crypt_pointer", 0, 200);
-			c.crypt_pointer.SetActive(false);
-		}));
+		H2SceneBuilder.Level("Scene27", Scene27);
+		H2SceneBuilder.Level("Scene61_Cemetery", Scene61Cemetery);
 
 		H2SceneBuilder.Load("Scene27");
 		Assert.Null(GameObject.Find("table"));

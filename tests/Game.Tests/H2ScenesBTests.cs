@@ -64,10 +64,7 @@ public class H2ScenesBTests
 		});
 		H2SceneBuilder.Load(level);
 
-		H2SceneBuilder.FindAll();
-		Assert.Equal(GameMode.MiniGame, Globals.gm());
-		H2SceneBuilder.Skip();
-		StandIn.RunFor(3);
+		H2SceneBuilder.SearchAndSkip(3);
 		if (controller != typeof(S8LLR))   // S8LLR adds its item by itself
 			H2SceneBuilder.Pick();
 		StandIn.RunFor(3);
@@ -135,8 +132,7 @@ public class H2ScenesBTests
 		H2SceneBuilder.Load("Scene8_Lefwing");
 		Assert.Null(GameObject.Find("bathroom"));
 
-		TestScene.ClickOn(GameObject.Find("lab"));
-		StandIn.RunFor(0.5f);
+		H2SceneBuilder.Click("lab");
 
 		Assert.Equal("Scene8_Lefwing_Stairs", Application.loadedLevelName);
 		Assert.Empty(StandIn.Exceptions);
@@ -165,8 +161,7 @@ public class H2ScenesBTests
 		Assert.Equal(tag == 100, GameObject.Find("back_on") != null);
 		Assert.Equal(tag == 100, GameObject.Find("hut") == null);
 
-		TestScene.ClickOn(GameObject.Find(place));
-		StandIn.RunFor(0.5f);
+		H2SceneBuilder.Click(place);
 
 		Assert.Equal(next, Application.loadedLevelName);
 		Assert.Empty(inventory.ResourcesIds);
@@ -232,8 +227,7 @@ public class H2ScenesBTests
 		Assert.Equal(controller != typeof(scn14_controller), inventory.inventoryVisible);
 		Assert.Equal(controller == typeof(scn8b_controller), inventory.ContainsId("keys_inventory"));
 
-		TestScene.ClickOn(GameObject.Find(pointer));
-		StandIn.RunFor(0.5f);
+		H2SceneBuilder.Click(pointer);
 
 		Assert.Equal(next, Application.loadedLevelName);
 		Assert.Empty(StandIn.Exceptions);
@@ -259,8 +253,7 @@ public class H2ScenesBTests
 		H2SceneBuilder.Load("Scene15");
 		Assert.Equal(10, H2Quest.Get("Quest1"));
 
-		TestScene.ClickOn(GameObject.Find("background"));
-		StandIn.RunFor(0.5f);
+		H2SceneBuilder.Click("background");
 
 		Assert.Equal("Scene16", Application.loadedLevelName);
 		Assert.Empty(StandIn.Exceptions);
@@ -268,26 +261,33 @@ public class H2ScenesBTests
 
 	// ---- S8S (Scene8_Stairs by the chapter tag) ----
 
+	// Scene8_Stairs (S8S): its four pointers and its word search with counters; `exits` wires the pointers.
+	static void Stairs(Action<S8S> exits)
+	{
+		H2SceneBuilder.Controller<S8S>(s =>
+		{
+			s.s8DoorPointer = TestScene.Box("toDoor", -300, -200);
+			s.s9Pointer = TestScene.Box("toScene9", -100, -200);
+			s.s8LeftwingPointer = TestScene.Box("toLeftWing", 100, -200, 40);
+			s.s8RightwingPointer = TestScene.Box("toRightWing", 300, -200);
+			if (exits != null)
+				exits(s);
+			CounterSearch(s.gameObject);
+		});
+	}
+
 	// Tag 2: the stairs search; found, tag 3 and the wing pointers show; the left-wing pointer (LoadSceneWhenClick)
 	// leads there.
 	[Fact]
 	public void Scene8StairsSearchShowsTheWingPointersAndTheLeftWingOpens()
 	{
 		var inventory = H2SceneBuilder.Reset(new string[0], tag: 2);
-		H2SceneBuilder.Level("Scene8_Stairs", () =>
+		H2SceneBuilder.Level("Scene8_Stairs", () => Stairs(s =>
 		{
-			H2SceneBuilder.Controller<S8S>(s =>
-			{
-				s.s8DoorPointer = TestScene.Box("toDoor", -300, -200);
-				s.s9Pointer = TestScene.Box("toScene9", -100, -200);
-				s.s8LeftwingPointer = TestScene.Box("toLeftWing", 100, -200, 40);
-				var exit = s.s8LeftwingPointer.AddComponent<LoadSceneWhenClick>();
-				exit.useQuests = false;
-				exit.nextLevel = "Scene8_Lefwing";
-				s.s8RightwingPointer = TestScene.Box("toRightWing", 300, -200);
-				CounterSearch(s.gameObject);
-			});
-		});
+			var exit = s.s8LeftwingPointer.AddComponent<LoadSceneWhenClick>();
+			exit.useQuests = false;
+			exit.nextLevel = "Scene8_Lefwing";
+		}));
 		H2SceneBuilder.Load("Scene8_Stairs");
 		Assert.Equal(GameMode.Search, Globals.gm());
 		Assert.Null(GameObject.Find("toLeftWing"));
@@ -296,8 +296,7 @@ public class H2ScenesBTests
 			TestScene.ClickOn(item);
 		Assert.Equal(3, inventory.tag);
 		Assert.NotNull(GameObject.Find("toRightWing"));
-		TestScene.ClickOn(GameObject.Find("toLeftWing"));
-		StandIn.RunFor(0.5f);
+		H2SceneBuilder.Click("toLeftWing");
 
 		Assert.Equal("Scene8_Lefwing", Application.loadedLevelName);
 		Assert.Empty(StandIn.Exceptions);
@@ -305,18 +304,15 @@ public class H2ScenesBTests
 
 	// ---- S8RD (Scene8_Rightwing_Door) ----
 
-	// With the four keys, each used on its bolt opens it; the fourth hides the inventory, tag 0, Scene18.
-	[Fact]
-	public void Scene8RightWingDoorFourKeysOnTheBoltsLeadToScene18()
+	// Scene8_Rightwing_Door (S8RD): the way back, the door, and a bolt for each key.
+	static void RightWingDoor(params string[] keys)
 	{
-		var keys = new[] { "skey1", "skey2", "skey3", "skey4" };
-		var inventory = H2SceneBuilder.Reset(keys, keys, tag: 3);
-		H2SceneBuilder.Level("Scene8_Rightwing_Door", () => H2SceneBuilder.Controller<S8RD>(c =>
+		H2SceneBuilder.Controller<S8RD>(c =>
 		{
 			c.backPointer = TestScene.Box("back", -400, -200);
 			c.door_collider = TestScene.Box("door", 0, 100, 100).collider;
-			c.bolts = new H2DraggableActionReceiver[4];
-			for (int i = 0; i < 4; i++)
+			c.bolts = new H2DraggableActionReceiver[keys.Length];
+			for (int i = 0; i < keys.Length; i++)
 			{
 				var bolt = TestScene.Box("bolt" + i, -150 + 100 * i, -100, 40);
 				bolt.AddComponent<MeshRenderer>();
@@ -324,14 +320,22 @@ public class H2ScenesBTests
 				c.bolts[i] = bolt.AddComponent<H2DraggableActionReceiver>();
 				c.bolts[i].inventoryResourceId = keys[i];
 			}
-		}));
+		});
+	}
+
+	// With the four keys, each used on its bolt opens it; the fourth hides the inventory, tag 0, Scene18.
+	[Fact]
+	public void Scene8RightWingDoorFourKeysOnTheBoltsLeadToScene18()
+	{
+		var keys = new[] { "skey1", "skey2", "skey3", "skey4" };
+		var inventory = H2SceneBuilder.Reset(keys, keys, tag: 3);
+		H2SceneBuilder.Level("Scene8_Rightwing_Door", () => RightWingDoor(keys));
 		H2SceneBuilder.Load("Scene8_Rightwing_Door");
 		Assert.Null(GameObject.Find("back"));
 
 		for (int i = 0; i < 4; i++)
 		{
-			TestScene.ClickOn(inventory.GetElement(keys[i]));
-			TestScene.ClickOn(GameObject.Find("bolt" + i));
+			H2SceneBuilder.Use(inventory, keys[i], "bolt" + i);
 			StandIn.RunFor(0.5f);
 		}
 		StandIn.RunFor(1.5f);
@@ -386,15 +390,12 @@ public class H2ScenesBTests
 		});
 		H2SceneBuilder.Load("Scene61_Park_InHut");
 
-		H2SceneBuilder.FindAll();
-		H2SceneBuilder.Skip();
-		StandIn.RunFor(3);
+		H2SceneBuilder.SearchAndSkip(3);
 		H2SceneBuilder.Pick();
 		StandIn.RunFor(3);
 		Assert.True(inventory.ContainsId("s41"));
 		Assert.Equal(10, H2Quest.Get("Quest1"));
-		TestScene.ClickOn(GameObject.Find("cabinet"));
-		StandIn.RunFor(0.5f);
+		H2SceneBuilder.Click("cabinet");
 
 		Assert.Equal("Scene61_Park_InHut_Cabinet", Application.loadedLevelName);
 		Assert.Empty(StandIn.Exceptions);
@@ -421,16 +422,26 @@ public class H2ScenesBTests
 		});
 		H2SceneBuilder.Load("Scene61_Crypt_Fence");
 
-		H2SceneBuilder.FindAll();
-		H2SceneBuilder.Skip();
-		StandIn.RunFor(3);
+		H2SceneBuilder.SearchAndSkip(3);
 		H2SceneBuilder.Pick();
 		Assert.True(inventory.ContainsId("s30"));
-		TestScene.ClickOn(GameObject.Find("toZoom1"));
-		StandIn.RunFor(0.5f);
+		H2SceneBuilder.Click("toZoom1");
 
 		Assert.Equal("Scene61_Crypt_Fence_Zoom1", Application.loadedLevelName);
 		Assert.Empty(StandIn.Exceptions);
+	}
+
+	// Scene61_ElectricalPanel: the opened transformer, the transformer unit and the pointer under the panel; then
+	// what `more` sets.
+	static void ElectricalPanel(Action<Scene61_ElectricalPanel_Controller> more)
+	{
+		H2SceneBuilder.Controller<Scene61_ElectricalPanel_Controller>(c =>
+		{
+			c.opened_transformer = new GameObject("opened");
+			c.transformerUnit = TestScene.Box("transformer", 0, 0, 100).collider;
+			c.ePanelPointer = TestScene.Box("toUnder", 0, -250, 40);
+			more(c);
+		});
 	}
 
 	// Scene61_ElectricalPanel: with the four parts the transformer opens, then its panel game (skipped) lights the
@@ -440,13 +451,7 @@ public class H2ScenesBTests
 	{
 		var parts = new[] { "s40", "s41", "s42", "s43" };
 		var inventory = H2SceneBuilder.Reset(parts, parts);
-		H2SceneBuilder.Level("Scene61_ElectricalPanel", () => H2SceneBuilder.Controller<Scene61_ElectricalPanel_Controller>(c =>
-		{
-			c.opened_transformer = new GameObject("opened");
-			c.transformerUnit = TestScene.Box("transformer", 0, 0, 100).collider;
-			c.ePanelPointer = TestScene.Box("toUnder", 0, -250, 40);
-			c.mg_manager = H2SceneBuilder.MiniGame<ElectricalPanelMiniGameManager>();
-		}));
+		H2SceneBuilder.Level("Scene61_ElectricalPanel", () => ElectricalPanel(c => c.mg_manager = H2SceneBuilder.MiniGame<ElectricalPanelMiniGameManager>()));
 		H2SceneBuilder.Load("Scene61_ElectricalPanel");
 		Assert.Null(GameObject.Find("toUnder"));
 
@@ -550,10 +555,7 @@ public class H2ScenesBTests
 			c.sc17_table_mg_manager = H2SceneBuilder.MiniGame<GarbebexGameManager>(m => m.disks = new GarbebexDisk[0]), search: true));
 		H2SceneBuilder.Load("Scene17_Table");
 
-		H2SceneBuilder.FindAll();
-		Assert.Equal(GameMode.MiniGame, Globals.gm());
-		H2SceneBuilder.Skip();
-		StandIn.RunFor(0.5f);
+		H2SceneBuilder.SearchAndSkip(0.5f);
 
 		Assert.Equal("Scene8_Stairs", Application.loadedLevelName);
 		Assert.Equal(2, inventory.tag);
@@ -736,8 +738,7 @@ public class H2ScenesBTests
 		}));
 		H2SceneBuilder.Load("Scene12");
 
-		TestScene.ClickOn(inventory.GetElement("keys_inventory"));
-		TestScene.ClickOn(GameObject.Find("door"));
+		H2SceneBuilder.Use(inventory, "keys_inventory", "door");
 		StandIn.RunFor(1.5f);
 
 		Assert.Equal("Scene14", Application.loadedLevelName);
@@ -761,8 +762,7 @@ public class H2ScenesBTests
 		H2SceneBuilder.Load("Scene1_Window");
 		Assert.Equal(GameMode.Search, Globals.gm());
 
-		TestScene.ClickOn(GameObject.Find("window"));
-		StandIn.RunFor(0.5f);
+		H2SceneBuilder.Click("window");
 
 		Assert.Equal("Scene2", Application.loadedLevelName);
 		Assert.Equal(GameMode.Common, Globals.gm());
@@ -986,14 +986,12 @@ public class H2ScenesBTests
 		Quest.Set(0);
 		if (stage != 0)
 		{
-			TestScene.ClickOn(GameObject.Find("pointer"));
-			StandIn.RunFor(0.5f);
+			H2SceneBuilder.Click("pointer");
 			Assert.Equal("Scene8_Stairs", Application.loadedLevelName);
 			if (useOldQuest) Quest.Set(stage); else H2Quest.Set("Quest1", stage);
 		}
 
-		TestScene.ClickOn(GameObject.Find("pointer"));
-		StandIn.RunFor(0.5f);
+		H2SceneBuilder.Click("pointer");
 
 		Assert.Equal("Scene9", Application.loadedLevelName);
 		Assert.Empty(StandIn.Exceptions);
@@ -1006,22 +1004,12 @@ public class H2ScenesBTests
 	public void Scene8RightWingDoorWithoutAllKeysStaysShut()
 	{
 		var inventory = H2SceneBuilder.Reset(new[] { "skey1" }, new[] { "skey1" }, tag: 3);
-		H2SceneBuilder.Level("Scene8_Rightwing_Door", () => H2SceneBuilder.Controller<S8RD>(c =>
-		{
-			c.backPointer = TestScene.Box("back", -400, -200);
-			c.door_collider = TestScene.Box("door", 0, 100, 100).collider;
-			var bolt = TestScene.Box("bolt0", -150, -100, 40);
-			bolt.AddComponent<MeshRenderer>();
-			bolt.AddComponent<H2DoorBolt>();
-			c.bolts = new[] { bolt.AddComponent<H2DraggableActionReceiver>() };
-			c.bolts[0].inventoryResourceId = "skey1";
-		}));
+		H2SceneBuilder.Level("Scene8_Rightwing_Door", () => RightWingDoor("skey1"));
 		H2SceneBuilder.Load("Scene8_Rightwing_Door");
 		Assert.Null(GameObject.Find("door"));
 		Assert.NotNull(GameObject.Find("back"));
 
-		TestScene.ClickOn(inventory.GetElement("skey1"));
-		TestScene.ClickOn(GameObject.Find("bolt0"));
+		H2SceneBuilder.Use(inventory, "skey1", "bolt0");
 		StandIn.RunFor(1);
 
 		Assert.True(inventory.ContainsId("skey1"));
@@ -1035,13 +1023,7 @@ public class H2ScenesBTests
 	public void Scene61ElectricalPanelWithoutThePartsShowsOnlyTheWayUnder()
 	{
 		H2SceneBuilder.Reset(new[] { "s40" }, new[] { "s40" });
-		H2SceneBuilder.Level("Scene61_ElectricalPanel", () => H2SceneBuilder.Controller<Scene61_ElectricalPanel_Controller>(c =>
-		{
-			c.opened_transformer = new GameObject("opened");
-			c.transformerUnit = TestScene.Box("transformer", 0, 0, 100).collider;
-			c.ePanelPointer = TestScene.Box("toUnder", 0, -250, 40);
-			c.ePanelPointer.SetActive(false);
-		}));
+		H2SceneBuilder.Level("Scene61_ElectricalPanel", () => ElectricalPanel(c => c.ePanelPointer.SetActive(false)));
 		H2SceneBuilder.Load("Scene61_ElectricalPanel");
 
 		Assert.NotNull(GameObject.Find("toUnder"));
@@ -1074,17 +1056,7 @@ public class H2ScenesBTests
 	public void Scene8StairsShowsThePointersOfTheChapter(int tag, string shown)
 	{
 		var inventory = H2SceneBuilder.Reset(new string[0], tag: tag);
-		H2SceneBuilder.Level("Scene8_Stairs", () =>
-		{
-			H2SceneBuilder.Controller<S8S>(s =>
-			{
-				s.s8DoorPointer = TestScene.Box("toDoor", -300, -200);
-				s.s9Pointer = TestScene.Box("toScene9", -100, -200);
-				s.s8LeftwingPointer = TestScene.Box("toLeftWing", 100, -200);
-				s.s8RightwingPointer = TestScene.Box("toRightWing", 300, -200);
-				CounterSearch(s.gameObject);
-			});
-		});
+		H2SceneBuilder.Level("Scene8_Stairs", () => Stairs(null));
 		H2SceneBuilder.Load("Scene8_Stairs");
 
 		foreach (string p in new[] { "toDoor", "toScene9", "toLeftWing", "toRightWing" })

@@ -5,35 +5,6 @@ using Xunit;
 // object, the journal, the older grid inventory and the hint fly-in.
 public class InventoryTests
 {
-	// The H2 inventory as every H2 scene holds it: a UIPanel bar at the bottom of the screen.
-	static H2Inventory NewInventory()
-	{
-		var go = new GameObject("Inventory");
-		go.SetActive(false);
-		go.transform.position = new Vector3(0, -300, 0);
-		go.AddComponent<UIPanel>();
-		var inventory = go.AddComponent<H2Inventory>();
-		inventory.viewObjects = new[] { new GameObject("inventoryBack") };
-		go.SetActive(true);
-		return inventory;
-	}
-
-	// An inventory item prefab (Resources/<id>): a 50 px sprite with a collider that can be used on a receiver.
-	static GameObject RegisterItem(string id)
-	{
-		var item = StandIn.NewPrefab(id);
-		item.AddComponent<BoxCollider>().size = new Vector3(50, 50, 1);
-		item.AddComponent<MeshRenderer>();
-		item.AddComponent<SpriteBase>().width = 50;
-		item.AddComponent<H2InventoryElement>();
-		var cursor = StandIn.NewPrefab(id + "Cursor");
-		cursor.AddComponent<MeshRenderer>();
-		cursor.AddComponent<SpriteBase>();
-		item.AddComponent<H2DraggableActionElement>().mouseSpritePrefab = cursor;
-		StandIn.RegisterPrefab(id, item);
-		return item;
-	}
-
 	static GameObject Element(string id)
 	{
 		return H2Inventory.Instance.GetElement(id).gameObject;
@@ -43,13 +14,9 @@ public class InventoryTests
 	static void BuildScene27()
 	{
 		TestScene.NewCamera("Main Camera", "MainCamera");
-		NewInventory();
+		H2SceneBuilder.InventoryBar();
 		new GameObject("Mouse Input Controller").AddComponent<MouseInputController>();
-		var key = TestScene.Box<H2InventoryObject>("key_on_table", 100, 100, 40);
-		key.gameObject.AddComponent<MeshRenderer>();
-		key.gameObject.AddComponent<SpriteBase>();
-		key.gameObject.AddComponent<Animation>();
-		key.resourceId = "key";
+		var key = H2SceneBuilder.Item("key", 100, 100);
 		key.actionWhenAdded = () => scn_controller.GoToLvl("Scene28");
 		key.Activate();
 	}
@@ -58,7 +25,7 @@ public class InventoryTests
 	static void BuildScene28()
 	{
 		TestScene.NewCamera("Main Camera", "MainCamera");
-		NewInventory();
+		H2SceneBuilder.InventoryBar();
 		H2Quest.Create("Quest1");
 		var controller = new GameObject("Scene Controller");
 		controller.SetActive(false);
@@ -76,9 +43,7 @@ public class InventoryTests
 	public void InventoryPanelAddsRemovesShowsAndHidesItems()
 	{
 		TestScene.Reset();
-		RegisterItem("key");
-		RegisterItem("lamp");
-		var inventory = NewInventory();
+		var inventory = H2SceneBuilder.InventoryBar("key", "lamp");
 
 		inventory.AddToInventory("key");
 		inventory.AddToInventory("lamp");
@@ -109,7 +74,7 @@ public class InventoryTests
 	public void ShowInventIfNotAndHideInventIfGoThroughThePanelOnlyWhenNeeded()
 	{
 		TestScene.Reset();
-		var inventory = NewInventory();
+		var inventory = H2SceneBuilder.InventoryBar();
 		int shown = 0;
 
 		inventory.HideInventIf();
@@ -130,7 +95,7 @@ public class InventoryTests
 	public void PickUpASceneObjectKeepsItInTheOneInventoryAfterLoadLevel()
 	{
 		TestScene.Reset();
-		RegisterItem("key");
+		H2SceneBuilder.RegisterItem("key");
 		StandIn.RegisterPrefab("endscene", StandIn.NewPrefab("endscene").AddComponent<UIPanel>());
 		StandIn.RegisterLevel("Scene27", BuildScene27);
 		StandIn.RegisterLevel("Scene28", BuildScene28);
@@ -161,8 +126,7 @@ public class InventoryTests
 	public void PickUpIgnoresClicksBeforeActivateAndOutsideCommonMode()
 	{
 		TestScene.Reset();
-		RegisterItem("key");
-		var inventory = NewInventory();
+		var inventory = H2SceneBuilder.InventoryBar("key");
 		new GameObject("Mouse Input Controller").AddComponent<MouseInputController>();
 		var key = TestScene.Box<H2InventoryObject>("key_on_table", 100, 100, 40);
 		key.resourceId = "key";
@@ -186,8 +150,8 @@ public class InventoryTests
 	public void UseAnItemOnASceneObjectRunsTheScenesActionAndRemovesIt()
 	{
 		TestScene.Reset();
-		RegisterItem("key");
-		StandIn.RegisterLevel("Scene27", () => { TestScene.NewCamera("Main Camera", "MainCamera"); NewInventory().AddToInventory("key"); });
+		H2SceneBuilder.RegisterItem("key");
+		StandIn.RegisterLevel("Scene27", () => { TestScene.NewCamera("Main Camera", "MainCamera"); H2SceneBuilder.InventoryBar().AddToInventory("key"); });
 		StandIn.RegisterLevel("Scene28", BuildScene28);
 		Application.LoadLevel("Scene27");
 		Application.LoadLevel("Scene28");
@@ -214,8 +178,7 @@ public class InventoryTests
 	public void AnItemDroppedElsewhereStaysAndClickingItAgainPutsItBack()
 	{
 		TestScene.Reset();
-		RegisterItem("key");
-		var inventory = NewInventory();
+		var inventory = H2SceneBuilder.InventoryBar("key");
 		inventory.AddToInventory("key");
 		var wrong = TestScene.Box<H2DraggableActionReceiver>("chest", 200, 100, 60);
 		wrong.inventoryResourceId = "lamp";
@@ -244,8 +207,7 @@ public class InventoryTests
 	public void ReceiverOnMouseDownGivesItselfAndTheElementToItsActions()
 	{
 		TestScene.Reset();
-		RegisterItem("key");
-		var inventory = NewInventory();
+		var inventory = H2SceneBuilder.InventoryBar("key");
 		inventory.AddToInventory("key");
 		var bolt = TestScene.Box<H2DraggableActionReceiver>("bolt", 200, 100, 60);
 		bolt.inventoryResourceId = "key";
@@ -271,8 +233,7 @@ public class InventoryTests
 	public void ShowInvAtStartAndAddToInventoryAtStart()
 	{
 		TestScene.Reset();
-		RegisterItem("key");
-		var inventory = NewInventory();
+		var inventory = H2SceneBuilder.InventoryBar("key");
 		new GameObject("start").AddComponent<H2ShowInvAtStart>().hintsAllowed = false;
 		new GameObject("add").AddComponent<H2AddToInventoryAtStart>().resourceId = "key";
 		new GameObject("addAgain").AddComponent<H2AddToInventoryAtStart>().resourceId = "key";
@@ -293,9 +254,9 @@ public class InventoryTests
 		zoom.AddComponent<MeshRenderer>();
 		zoom.AddComponent<H2JournalEntryZoomView>();
 		StandIn.RegisterPrefab("journalPage1", zoom);
-		RegisterItem("journal").AddComponent<H2JournalInventoryElement>().zoomViewResourceId = "journalPage1";
+		H2SceneBuilder.RegisterItem("journal").AddComponent<H2JournalInventoryElement>().zoomViewResourceId = "journalPage1";
 		new GameObject("Mouse Input Controller").AddComponent<MouseInputController>();
-		var inventory = NewInventory();
+		var inventory = H2SceneBuilder.InventoryBar();
 		inventory.AddToInventory("journal");
 
 		TestScene.ClickOn(Element("journal"));
@@ -356,7 +317,7 @@ public class InventoryTests
 	public void MoveInHintsShrinksAndFadesTheObjectIntoTheHintButtonThenCallsBack()
 	{
 		TestScene.Reset();
-		var inventory = NewInventory();
+		var inventory = H2SceneBuilder.InventoryBar();
 		var hintButton = TestScene.Box("hintButton", 400, -300, 40, inventory.transform);
 		new GameObject("hintPanel").AddComponent<H2HintPanel>().transform.parent = hintButton.transform;
 		var deskHint = TestScene.Box("desk_hint", 100, 100, 40);

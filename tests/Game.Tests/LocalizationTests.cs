@@ -271,7 +271,7 @@ public class LocalizationTests
 		StandIn.RegisterLevel("Scene21", () =>
 		{
 			TestScene.NewCamera("Main Camera", "MainCamera");
-			Inventory();
+			H2SceneBuilder.Inventory(0);
 			aby = DialogPanel("aby", -1, "1");
 			books = new GameObject("books").AddComponent<SpriteText>().gameObject.AddComponent<Counter>();
 			books.Id = "1";
@@ -320,7 +320,7 @@ public class LocalizationTests
 		StandIn.RegisterLevel("Scene17", () =>
 		{
 			TestScene.NewCamera("Main Camera", "MainCamera");
-			Inventory();
+			H2SceneBuilder.Inventory(0);
 			scene.aby = DialogPanel("abyDlg", linesInPage, "1", "3", "5", "7");
 			scene.richard = DialogPanel("richardDlg", linesInPage, "2", "4", "6");
 			scene.background = TestScene.Box("background", 0, 0, 600);
@@ -356,17 +356,6 @@ public class LocalizationTests
 		dialog.ItemNames = new List<string>(ids);
 		dialog.numberLinesInPage = linesInPage;
 		return panel;
-	}
-
-	// The H2 inventory the scene controllers hide at start (the scene sets its view objects).
-	static H2Inventory Inventory()
-	{
-		var go = new GameObject("H2Inventory");
-		go.SetActive(false);
-		go.AddComponent<UIPanel>();
-		go.AddComponent<H2Inventory>().viewObjects = new GameObject[0];
-		go.SetActive(true);
-		return go.GetComponent<H2Inventory>();
 	}
 
 	static SpriteBase NotePrefab(string name)

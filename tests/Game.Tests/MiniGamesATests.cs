@@ -6,53 +6,8 @@ using Xunit;
 // clicks and drags on its pieces' colliders in MiniGame mode, to its win.
 public class MiniGamesATests
 {
+	// The host's own win action is swapped for this counter once H2SceneBuilder.Host has started the game.
 	int wins;
-
-	// The host scene's controller T on an object with its text search. Its Start wires the search; finding the last
-	// item starts the mini-game as in the game. The host's own win action is then swapped for a counter.
-	static T Host<T>(Action<T> wire) where T : MonoBehaviour
-	{
-		var inventory = new GameObject("Inventory");
-		inventory.SetActive(false);
-		inventory.AddComponent<H2Inventory>().viewObjects = new GameObject[0];
-		inventory.SetActive(true);
-		var go = new GameObject("controller");
-		var search = go.AddComponent<H2CommonTextSearchManager>();
-		search.finalItemsCount = 1;
-		T host = go.AddComponent<T>();
-		wire(host);
-		StandIn.Frame();
-		Assert.Equal(GameMode.Search, Globals.gm());
-		search.IncrementItems();
-		Assert.Equal(GameMode.MiniGame, Globals.gm());
-		return host;
-	}
-
-	// A mini-game panel as the scene holds it: switched off until its host starts the game.
-	static T Panel<T>(string name) where T : Component
-	{
-		var go = new GameObject(name);
-		go.SetActive(false);
-		return go.AddComponent<T>();
-	}
-
-	static GameObject Piece(string name, Component panel, float x, float y, float size = 40)
-	{
-		var go = TestScene.Box(name, x, y, size, panel.transform);
-		go.AddComponent<MeshRenderer>();
-		go.AddComponent<Animation>();
-		var sprite = go.AddComponent<SpriteBase>();
-		sprite.width = sprite.height = size;
-		return go;
-	}
-
-	// A piece whose sprite hangs from its top-left corner (its position), as the grid games place them.
-	static GameObject CornerPiece(string name, Component panel, float x, float y, float size)
-	{
-		var go = Piece(name, panel, x, y, size);
-		go.GetComponent<BoxCollider>().center = new Vector3(size / 2, -size / 2, 0);
-		return go;
-	}
 
 	static void Drag(GameObject from, GameObject to)
 	{
@@ -64,19 +19,11 @@ public class MiniGamesATests
 		StandIn.Drag(StandIn.ScreenPointOf(from), Camera.main.WorldToScreenPoint(toWorld));
 	}
 
-	// A fresh engine in the named level (the host scenes that serve several levels read its name), with the camera.
-	static void ResetIn(string level)
-	{
-		TestScene.Reset();
-		Application.LoadLevel(level);
-		TestScene.NewCamera("Main Camera", "MainCamera");
-	}
-
 	// Alchemy on its scene: a slot a type in a row, the four base elements usable, two merge places above.
 	AlchemyManager Alchemy()
 	{
 		TestScene.Reset();
-		var mg = Panel<AlchemyManager>("alchemy");
+		var mg = H2SceneBuilder.Panel<AlchemyManager>("alchemy");
 		var types = (AlchemySlot.SlotType[])Enum.GetValues(typeof(AlchemySlot.SlotType));
 		mg.alchemyElementPrefabs = new AlchemyElement[types.Length];
 		mg.slots = new AlchemySlot[types.Length];
@@ -88,14 +35,14 @@ public class MiniGamesATests
 			prefab.AddComponent<SpriteBase>();
 			mg.alchemyElementPrefabs[i] = prefab.AddComponent<AlchemyElement>();
 			mg.alchemyElementPrefabs[i].alchemyElementType = types[i];
-			mg.slots[i] = Piece(types[i] + "Slot", mg, -320 + 80 * i, -200).AddComponent<AlchemySlot>();
+			mg.slots[i] = H2SceneBuilder.Piece(types[i] + "Slot", mg, -320 + 80 * i, -200).AddComponent<AlchemySlot>();
 			mg.slots[i].slotType = types[i];
 			mg.slots[i].activeAtStart = i < 4;
 		}
-		mg.mergePosition1 = Piece("merge1", mg, -60, 100, 60).AddComponent<AlchemyMergePosition>();
-		mg.mergePosition2 = Piece("merge2", mg, 60, 100, 60).AddComponent<AlchemyMergePosition>();
-		mg.alchemyResult = Piece("result", mg, 0, 250).AddComponent<AnimatedAlchemyResult>();
-		Host<S8LLABZ>(h => h.mg_manager = mg);
+		mg.mergePosition1 = H2SceneBuilder.Piece("merge1", mg, -60, 100, 60).AddComponent<AlchemyMergePosition>();
+		mg.mergePosition2 = H2SceneBuilder.Piece("merge2", mg, 60, 100, 60).AddComponent<AlchemyMergePosition>();
+		mg.alchemyResult = H2SceneBuilder.Piece("result", mg, 0, 250).AddComponent<AnimatedAlchemyResult>();
+		H2SceneBuilder.Host<S8LLABZ>(h => h.mg_manager = mg);
 		mg.actionWhenWin = () => wins++;
 		StandIn.Frame();
 		return mg;
@@ -156,7 +103,7 @@ public class MiniGamesATests
 	PipeManager Pipes()
 	{
 		TestScene.Reset();
-		var mg = Panel<PipeManager>("pipes");
+		var mg = H2SceneBuilder.Panel<PipeManager>("pipes");
 		mg.lu = new Vector2(-210, 175);
 		mg.kranA = new GameObject("kranA");
 		mg.kranB = new GameObject("kranB");
@@ -172,7 +119,7 @@ public class MiniGamesATests
 		for (int i = 0; i < cells.Length; i++)
 		{
 			Vector2 at = mg.Indices2Position(starts[i][0], starts[i][1]);
-			var pipe = mg.pipes[i] = CornerPiece("pipe" + i, mg, at.x, at.y, 70).AddComponent<PipeObject>();
+			var pipe = mg.pipes[i] = H2SceneBuilder.CornerPiece("pipe" + i, mg, at.x, at.y, 70).AddComponent<PipeObject>();
 			pipe.index = i;
 			pipe.row = starts[i][0];
 			pipe.column = starts[i][1];
@@ -181,7 +128,7 @@ public class MiniGamesATests
 			pipe.water1 = new GameObject("water" + i).AddComponent<ParticleEmitter>();
 			pipe.water1.transform.parent = pipe.transform;
 		}
-		Host<S8LBZ>(h => h.mg_manager = mg);
+		H2SceneBuilder.Host<S8LBZ>(h => h.mg_manager = mg);
 		mg.actionWhenWin = () => wins++;
 		StandIn.Frame();
 		return mg;
@@ -224,8 +171,8 @@ public class MiniGamesATests
 	[Fact]
 	public void MagicSquareSwapsUntilEachRowSumsToFifteen()
 	{
-		ResetIn("Scene7_Garage");
-		var mg = Panel<MagicSquareManager>("magicSquare");
+		TestScene.ResetIn("Scene7_Garage");
+		var mg = H2SceneBuilder.Panel<MagicSquareManager>("magicSquare");
 		mg.LUPoint = new Vector2(-150, 150);
 		mg.cellWidth = 100;
 		// rows 1 5 9 / 2 6 7 / 3 4 8 sum to 15; 5 and 4, 9 and 8 start swapped
@@ -234,12 +181,12 @@ public class MiniGamesATests
 		for (int i = 0; i < 9; i++)
 		{
 			Vector2 at = mg.IndicesInPosition(i / 3, i % 3);
-			var n = mg.numbers[i] = CornerPiece("n" + start[i], mg, at.x, at.y, 100).AddComponent<MagicSquareNumber>();
+			var n = mg.numbers[i] = H2SceneBuilder.CornerPiece("n" + start[i], mg, at.x, at.y, 100).AddComponent<MagicSquareNumber>();
 			n.row = i / 3;
 			n.column = i % 3;
 			n.number = start[i];
 		}
-		Host<UniversalController>(h => h.scene7_Garage_MiniGame_Manager = mg);
+		H2SceneBuilder.Host<UniversalController>(h => h.scene7_Garage_MiniGame_Manager = mg);
 		mg.actionWhenWhinOccured = () => wins++;
 		StandIn.RunFor(0.5f);
 		Func<int, GameObject> number = k => Array.Find(mg.numbers, n => n.number == k).gameObject;
@@ -259,7 +206,7 @@ public class MiniGamesATests
 	public void PictureShiftRowsAndColumnsBackIntoPlace()
 	{
 		TestScene.Reset();
-		var mg = Panel<PictureMiniGameManager>("picture");
+		var mg = H2SceneBuilder.Panel<PictureMiniGameManager>("picture");
 		mg.gridSize = 2;
 		mg.cellSize = 100;
 		mg.startPosition = new Vector3(-100, 100, 0);
@@ -274,13 +221,13 @@ public class MiniGamesATests
 			cell.row = starts[i][0];
 			cell.column = starts[i][1];
 		}
-		var up = Piece("col1Up", mg, 50, 200).AddComponent<PictureCellMover>();
+		var up = H2SceneBuilder.Piece("col1Up", mg, 50, 200).AddComponent<PictureCellMover>();
 		up.col = 1;
 		up.moverType = PictureCellMover.MoverType.VerticalUp;
-		var left = Piece("row0Left", mg, -200, 50).AddComponent<PictureCellMover>();
+		var left = H2SceneBuilder.Piece("row0Left", mg, -200, 50).AddComponent<PictureCellMover>();
 		left.row = 0;
 		left.moverType = PictureCellMover.MoverType.HorizontalLeft;
-		Host<Scene61_Park_InHut_Controller>(h => h.mg_manager = mg);
+		H2SceneBuilder.Host<Scene61_Park_InHut_Controller>(h => h.mg_manager = mg);
 		mg.actionWhenWin = () => wins++;
 		StandIn.Frame();
 
@@ -296,8 +243,8 @@ public class MiniGamesATests
 	// Tower of Hanoi on Scene17_Table: a small and a big disk stacked on column 0 of three.
 	GarbebexGameManager Hanoi()
 	{
-		ResetIn("Scene17_Table");
-		var mg = Panel<GarbebexGameManager>("hanoi");
+		TestScene.ResetIn("Scene17_Table");
+		var mg = H2SceneBuilder.Panel<GarbebexGameManager>("hanoi");
 		mg.columnBaseLocalPoints = new Vector3[3];
 		mg.columnColliders = new Collider[3];
 		for (int i = 0; i < 3; i++)
@@ -311,13 +258,13 @@ public class MiniGamesATests
 		mg.disks = new GarbebexDisk[2];
 		for (int i = 0; i < 2; i++)
 		{
-			var disk = Piece(i == 0 ? "small" : "big", mg, -200, 0, 60 + 40 * i);
+			var disk = H2SceneBuilder.Piece(i == 0 ? "small" : "big", mg, -200, 0, 60 + 40 * i);
 			disk.GetComponent<BoxCollider>().size = new Vector3(60 + 40 * i, 20, 1);
 			disk.GetComponent<SpriteBase>().height = 20;
 			mg.disks[i] = disk.AddComponent<GarbebexDisk>();
 			mg.disks[i].size = i + 1;
 		}
-		Host<Scene15_Table_Controller>(h => h.sc17_table_mg_manager = mg);
+		H2SceneBuilder.Host<Scene15_Table_Controller>(h => h.sc17_table_mg_manager = mg);
 		mg.actionWhenWin = () => wins++;
 		StandIn.RunFor(0.5f);
 		return mg;
@@ -382,7 +329,7 @@ public class MiniGamesATests
 	WebObject[] Web(params int[] winPlaces)
 	{
 		TestScene.Reset();
-		var mg = Panel<WebManager>("web");
+		var mg = H2SceneBuilder.Panel<WebManager>("web");
 		for (int i = 0; i < 3; i++)
 		{
 			var position = TestScene.Box<WebPosition>("position" + i, -200 + 200 * i, 0, 100, mg.transform);
@@ -392,7 +339,7 @@ public class MiniGamesATests
 		var objects = new WebObject[winPlaces.Length];
 		for (int i = 0; i < objects.Length; i++)
 		{
-			objects[i] = Piece("object" + i, mg, 0, -200, 80).AddComponent<WebObject>();
+			objects[i] = H2SceneBuilder.Piece("object" + i, mg, 0, -200, 80).AddComponent<WebObject>();
 			objects[i].currentPositionIndex = i;
 			objects[i].winPositionIndex = winPlaces[i];
 			var link = new GameObject("link" + i);
@@ -400,7 +347,7 @@ public class MiniGamesATests
 			link.AddComponent<MeshRenderer>();
 			link.AddComponent<WebLink>().direction = WebLink.LinkDirection.RightUp;
 		}
-		Host<sc61_cemetery_zoom3_controller>(h => h.mg_manager = mg);
+		H2SceneBuilder.Host<sc61_cemetery_zoom3_controller>(h => h.mg_manager = mg);
 		mg.actionWhenWin = () => wins++;
 		StandIn.RunFor(0.5f);
 		return objects;
@@ -445,7 +392,7 @@ public class MiniGamesATests
 	public void FrogsLeapPastEachOtherAfterTheResetButton()
 	{
 		TestScene.Reset();
-		var mg = Panel<TranslateMiniGameManager>("frogs");
+		var mg = H2SceneBuilder.Panel<TranslateMiniGameManager>("frogs");
 		mg.translatePositions = new TranslatePosition[3];
 		for (int i = 0; i < 3; i++)
 		{
@@ -456,13 +403,13 @@ public class MiniGamesATests
 			position.width = position.height = 100;
 		}
 		// a frog going right on the left end, one going left on the right end, the middle free
-		var right = Piece("toRight", mg, -100, -200, 60).AddComponent<TranslateObject>();
-		var left = Piece("toLeft", mg, 100, -200, 60).AddComponent<TranslateObject>();
+		var right = H2SceneBuilder.Piece("toRight", mg, -100, -200, 60).AddComponent<TranslateObject>();
+		var left = H2SceneBuilder.Piece("toLeft", mg, 100, -200, 60).AddComponent<TranslateObject>();
 		left.moveType = TranslateObject.MoveType.ToLeft;
 		left.defaultIndex = 2;
 		mg.translateObjects = new[] { right, left };
 		var reset = TestScene.Box<UIButton>("reset", 0, 250, 60, mg.transform);
-		Host<S8LLIB>(h => h.mg_manager = mg);
+		H2SceneBuilder.Host<S8LLIB>(h => h.mg_manager = mg);
 		mg.actionWhenWin = () => wins++;
 		StandIn.RunFor(2);
 		Assert.Equal(-100, right.transform.position.x, 3);
@@ -491,14 +438,14 @@ public class MiniGamesATests
 	DoorMovableObject Door(int column)
 	{
 		TestScene.Reset();
-		var mg = Panel<DoorMiniGameManager>("door");
+		var mg = H2SceneBuilder.Panel<DoorMiniGameManager>("door");
 		mg.startLocalPoint = new Vector3(-200, 200, 0);
 		mg.cellWidth = 80;
-		var block = CornerPiece("block", mg, -200 + 80 * column, 200, 80).AddComponent<DoorMovableObject>();
+		var block = H2SceneBuilder.CornerPiece("block", mg, -200 + 80 * column, 200, 80).AddComponent<DoorMovableObject>();
 		block.column = column;
 		block.finalRow = 2;
 		mg.doorObjects = new[] { block };
-		Host<S61CGZ1>(h => h.mg_manager = mg);
+		H2SceneBuilder.Host<S61CGZ1>(h => h.mg_manager = mg);
 		mg.actionWhenWin = () => wins++;
 		StandIn.RunFor(0.5f);
 		return block;
@@ -543,10 +490,10 @@ public class MiniGamesATests
 	CircleManager Circles()
 	{
 		TestScene.Reset();
-		var mg = Panel<CircleManager>("circles");
+		var mg = H2SceneBuilder.Panel<CircleManager>("circles");
 		mg.btn180 = TestScene.Box<UIButton>("btn180", -300, -250, 40, mg.transform);
 		mg.btn90 = TestScene.Box<UIButton>("btn90", 300, -250, 40, mg.transform);
-		mg.circleParts = new[] { Piece("red", mg, -225, 0, 30).AddComponent<CirclePart>(), Piece("green", mg, -125, 100, 30).AddComponent<CirclePart>() };
+		mg.circleParts = new[] { H2SceneBuilder.Piece("red", mg, -225, 0, 30).AddComponent<CirclePart>(), H2SceneBuilder.Piece("green", mg, -125, 100, 30).AddComponent<CirclePart>() };
 		mg.circleParts[1].type = CirclePart.CircleType.Green;
 		Globals.setgm(GameMode.MiniGame);
 		mg.gameObject.SetActiveRecursively(true);
@@ -593,20 +540,20 @@ public class MiniGamesATests
 	public void LightsOutLidsAllClosedByClicks()
 	{
 		TestScene.Reset();
-		var mg = Panel<S61MGManager>("lids");
+		var mg = H2SceneBuilder.Panel<S61MGManager>("lids");
 		Texture2D open = new Texture2D(1, 1), closed = new Texture2D(1, 1);
 		// open: what a click on lid 0 and one on lid 9 each toggle (the lid and its neighbours)
 		var startOpen = new[] { 0, 1, 3, 4, 5, 6, 8, 9 };
 		mg.objects = new S61MGObject[10];
 		for (int i = 0; i < 10; i++)
 		{
-			var lid = mg.objects[i] = Piece("lid" + i, mg, -250 + 100 * (i % 5), 100 - 100 * (i / 5)).AddComponent<S61MGObject>();
+			var lid = mg.objects[i] = H2SceneBuilder.Piece("lid" + i, mg, -250 + 100 * (i % 5), 100 - 100 * (i / 5)).AddComponent<S61MGObject>();
 			lid.index = i;
 			lid.openTexture = open;
 			lid.closeTexture = closed;
 			lid.stateWhenInit = Array.IndexOf(startOpen, i) >= 0 ? S61MGObject.State.Open : S61MGObject.State.Close;
 		}
-		Host<Scene61_Crypt_Fence_Zoom1_Controller>(h => h.mg_manager = mg);
+		H2SceneBuilder.Host<Scene61_Crypt_Fence_Zoom1_Controller>(h => h.mg_manager = mg);
 		mg.actionWhenWin = () => wins++;
 		StandIn.Frame();
 		Assert.Same(open, mg.objects[0].renderer.material.GetTexture("_MainTex"));

@@ -6,51 +6,8 @@ using Xunit;
 // clicks and drags on its pieces' colliders, to its win.
 public class MiniGamesBTests
 {
+	// The host's own win action is swapped for this counter once H2SceneBuilder.Host has started the game.
 	int wins;
-
-	// The host scene's controller T on an object with its text search. Its Start wires the search; finding the last
-	// item starts the mini-game as in the game. The host's own win action is then swapped for a counter.
-	static T Host<T>(Action<T> wire) where T : MonoBehaviour
-	{
-		Inventory();
-		var go = new GameObject("controller");
-		var search = go.AddComponent<H2CommonTextSearchManager>();
-		search.finalItemsCount = 1;
-		T host = go.AddComponent<T>();
-		wire(host);
-		StandIn.Frame();
-		search.IncrementItems();
-		Assert.Equal(GameMode.MiniGame, Globals.gm());
-		return host;
-	}
-
-	static void Inventory()
-	{
-		var inventory = new GameObject("Inventory");
-		inventory.SetActive(false);
-		inventory.AddComponent<H2Inventory>().viewObjects = new GameObject[0];
-		inventory.SetActive(true);
-	}
-
-	// A mini-game panel as the scene holds it: switched off until its host starts the game.
-	static T Panel<T>(string name) where T : Component
-	{
-		var go = new GameObject(name);
-		go.SetActive(false);
-		return go.AddComponent<T>();
-	}
-
-	// A piece whose sprite hangs from its top-left corner (its position), as the grid games place them.
-	static GameObject CornerPiece(string name, Component parent, float size)
-	{
-		var go = TestScene.Box(name, 0, 0, size, parent.transform);
-		go.GetComponent<BoxCollider>().center = new Vector3(size / 2, -size / 2, 0);
-		go.AddComponent<MeshRenderer>();
-		go.AddComponent<Animation>();
-		var sprite = go.AddComponent<SpriteBase>();
-		sprite.width = sprite.height = size;
-		return go;
-	}
 
 	static void DragBy(GameObject piece, float dx, float dy)
 	{
@@ -58,18 +15,11 @@ public class MiniGamesBTests
 		StandIn.Drag(from, from + new Vector2(dx, dy));
 	}
 
-	static void ResetIn(string level)
-	{
-		TestScene.Reset();
-		Application.LoadLevel(level);
-		TestScene.NewCamera("Main Camera", "MainCamera");
-	}
-
 	// ---- 11. Ice-sliding balls ----
 
 	static BallObject Ball(BallMiniGameManager mg, int row, int col, int finalRow, int finalCol)
 	{
-		var ball = CornerPiece("ball" + row + col, mg, mg.cellSize).AddComponent<BallObject>();
+		var ball = H2SceneBuilder.CornerPiece("ball" + row + col, mg, 0, 0, mg.cellSize).AddComponent<BallObject>();
 		ball.startRow = row;
 		ball.startColumn = col;
 		ball.finalRow = finalRow;
@@ -84,11 +34,11 @@ public class MiniGamesBTests
 	public void IceSlidingBallsEachSlideIntoTheirHole()
 	{
 		TestScene.Reset();
-		var mg = Panel<BallMiniGameManager>("balls");
+		var mg = H2SceneBuilder.Panel<BallMiniGameManager>("balls");
 		mg.localStartPoint = new Vector3(-150, 150, 0);
 		// both holes lie in the border: (2,5) right of the first ball's row, (5,3) under the second's column
 		mg.balls = new[] { Ball(mg, 2, 3, 2, 5), Ball(mg, 3, 3, 5, 3) };
-		Host<Scene61_Crypt_Fence_Controller>(h => h.mg_manager = mg);
+		H2SceneBuilder.Host<Scene61_Crypt_Fence_Controller>(h => h.mg_manager = mg);
 		mg.actionWhenWin = () => wins++;
 		StandIn.Frame();
 
@@ -108,10 +58,10 @@ public class MiniGamesBTests
 	public void IceSlidingBallStopsBeforeACellThatIsNotItsHole()
 	{
 		TestScene.Reset();
-		var mg = Panel<BallMiniGameManager>("balls");
+		var mg = H2SceneBuilder.Panel<BallMiniGameManager>("balls");
 		mg.localStartPoint = new Vector3(-150, 150, 0);
 		mg.balls = new[] { Ball(mg, 2, 3, 5, 3) };
-		Host<Scene61_Crypt_Fence_Controller>(h => h.mg_manager = mg);
+		H2SceneBuilder.Host<Scene61_Crypt_Fence_Controller>(h => h.mg_manager = mg);
 		mg.actionWhenWin = () => wins++;
 		StandIn.Frame();
 
@@ -130,8 +80,8 @@ public class MiniGamesBTests
 	[Fact]
 	public void ClosetFrogsWhitesAndBlacksChangeCorners()
 	{
-		ResetIn("Scene28_Closet");
-		var mg = Panel<Scene28_Closet_Manager>("closet");
+		TestScene.ResetIn("Scene28_Closet");
+		var mg = H2SceneBuilder.Panel<Scene28_Closet_Manager>("closet");
 		mg.startLocalPoint = new Vector3(-100, 100, 0);
 		mg.width = 50;
 		mg.whiteObjects = new Scene28_Closet_Object[8];
@@ -142,7 +92,7 @@ public class MiniGamesBTests
 			piece.AddComponent<Animation>();
 			(i < 8 ? mg.whiteObjects : mg.blackObjects)[i % 8] = piece.AddComponent<Scene28_Closet_Object>();
 		}
-		Host<sc28_c_universal>(h => h.sc28_closet_mg_manager = mg);
+		H2SceneBuilder.Host<sc28_c_universal>(h => h.sc28_closet_mg_manager = mg);
 		mg.actionWhenWin = () => wins++;
 		StandIn.RunFor(1);
 		var pieces = new Scene28_Closet_Object[16];
@@ -174,7 +124,7 @@ public class MiniGamesBTests
 	public void SlideSignsButtonsCycleTheSignsIntoTheirSlots()
 	{
 		TestScene.Reset();
-		var mg = Panel<SlideSignManager>("signs");
+		var mg = H2SceneBuilder.Panel<SlideSignManager>("signs");
 		mg.gameScene = SlideSignManager.GameScene.Scene61;
 		// button 0 cycles the signs on slots 0 -> 2 -> 1 -> 0; two presses put these three in place
 		var winIndex = new[] { 1, 2, 0, 3, 4 };
@@ -240,20 +190,7 @@ public class MiniGamesBTests
 	// Scene28 from Scene27: the key used on the door opens the lock pick.
 	static H2Inventory Scene28LockPick(params int[] sequence)
 	{
-		var inventory = H2SceneBuilder.Reset(new[] { "key" }, new[] { "key" });
-		H2SceneBuilder.Level("Scene28", () => H2SceneBuilder.Controller<sc28_c_universal>(c =>
-		{
-			c.sc28DoorReceiver = TestScene.Box<H2DraggableActionReceiver>("door2", 0, 250, 60);
-			c.sc28DoorReceiver.inventoryResourceId = "key";
-			c.door1Collider = TestScene.Box("door1", -250, 250, 60).collider;
-			c.sc28LockPickParent = LockPick(sequence);
-		}));
-		H2SceneBuilder.Load("Scene27");
-		H2SceneBuilder.Load("Scene28");
-		TestScene.ClickOn(inventory.GetElement("key"));
-		TestScene.ClickOn(GameObject.Find("door2"));
-		Assert.Equal(GameMode.MiniGame, Globals.gm());
-		return inventory;
+		return H2SceneBuilder.Scene28FromScene27(() => LockPick(sequence));
 	}
 
 	static void Pick(int rod)
@@ -295,7 +232,7 @@ public class MiniGamesBTests
 	public void MemoryCardsAllPairsFoundLoadTheNextLevel()
 	{
 		TestScene.Reset();
-		Inventory();
+		H2SceneBuilder.BareInventory();
 		new GameObject("Mouse Input Controller").AddComponent<MouseInputController>();
 		var game = new GameObject("game").AddComponent<ReverseCardGame>();
 		game.numberRows = game.numberColumns = 2;
@@ -344,7 +281,7 @@ public class MiniGamesBTests
 	static WindRozeRotater WindRose(string nextLevel)
 	{
 		TestScene.Reset();
-		Inventory();
+		H2SceneBuilder.BareInventory();
 		new GameObject("Mouse Input Controller").AddComponent<MouseInputController>();
 		var scene = new GameObject("controller");
 		scene.SetActive(false);
@@ -414,7 +351,7 @@ public class MiniGamesBTests
 	public void FifteenPuzzleTilesSlidIntoTheGapUntilInOrder(bool touch)
 	{
 		TestScene.Reset();
-		Inventory();
+		H2SceneBuilder.BareInventory();
 		var grid = new GameObject("grid").AddComponent<CellGrid>();
 		grid.numberRows = grid.numberColumns = 2;
 		grid.width = grid.height = 200;
@@ -493,7 +430,7 @@ public class MiniGamesBTests
 	public void JigsawPiecesDroppedOnTheirPlacesLoadTheNextLevel(bool touch)
 	{
 		TestScene.Reset();
-		Inventory();
+		H2SceneBuilder.BareInventory();
 		var game = new GameObject("game").AddComponent<PuzzleGame>();
 		game.nextLevel = "Scene65";
 		game.endScenePanelPrefab = EndScenePanel();
@@ -536,8 +473,7 @@ public class MiniGamesBTests
 		Assert.Equal(20, Quest.Get());
 		Assert.False(pieces[0].gameObject.activeSelf);
 		Assert.True(game.background_2.activeSelf);
-		TestScene.ClickOn(inventory.GetElement("n1"));
-		TestScene.ClickOn(game.dropCollider);
+		H2SceneBuilder.Use(inventory, "n1", "mirror");
 		StandIn.RunFor(2);
 
 		Assert.False(inventory.ContainsId("n1"));
@@ -549,7 +485,7 @@ public class MiniGamesBTests
 
 	static LeftwingTrumplet Trumplet(LeftwingBathroomManager mg, int row, int col, params LeftwingTrumplet.LinkType[] links)
 	{
-		var pipe = CornerPiece("pipe" + row + col, mg, mg.cellWidth).AddComponent<LeftwingTrumplet>();
+		var pipe = H2SceneBuilder.CornerPiece("pipe" + row + col, mg, 0, 0, mg.cellWidth).AddComponent<LeftwingTrumplet>();
 		pipe.transform.localPosition = mg.IndicesInPosition(row, col);
 		pipe.index = row * 10 + col;
 		pipe.row = row;

@@ -13,6 +13,11 @@ public class SceneControllers2Tests
 		return SceneControllersTests.Play(controller, level, inspector, clicks);
 	}
 
+	static void PlayTo(string exit, Type controller, string level, Action<scn_controller> inspector, string clicks)
+	{
+		SceneControllersTests.PlayTo(exit, controller, level, inspector, clicks);
+	}
+
 	// A pointer that loads `nextLevel` when clicked at `questStage` (171047 GoToNextSceneObject), inactive
 	// until the scene shows it when `hidden`.
 	static GameObject Pointer(GameObject pointer, int questStage, string nextLevel, bool hidden)
@@ -91,38 +96,29 @@ public class SceneControllers2Tests
 	[Fact]
 	public void Scene17DialogEndsOnThePointerToTheBedroom()
 	{
-		Play(typeof(scn17_controller), "Scene17",
+		PlayTo("Scene17_Bedroom", typeof(scn17_controller), "Scene17",
 			c => Pointer(((scn17_controller)c).pointerToBedroom, 0, "Scene17_Bedroom", true),
 			"background background background background background background background pointerToBedroom");
-
-		Assert.Empty(StandIn.Exceptions);
-		Assert.Equal("Scene17_Bedroom", Application.loadedLevelName);
 	}
 
 	[Fact]
 	public void Scene22IntroAndDialogEndOnThePointerAtStage40()
 	{
-		Play(typeof(scn22_controller), "Scene22",
+		PlayTo("Scene23", typeof(scn22_controller), "Scene22",
 			c => Pointer(TestScene.Box("pointer", 300, -200), 40, "Scene23", false), "@ @ pointer");
-
-		Assert.Empty(StandIn.Exceptions);
-		Assert.Equal("Scene23", Application.loadedLevelName);
 	}
 
 	[Fact]
 	public void Scene80BackgroundsCrossFadeThenThePointerAtStage50LeavesIt()
 	{
-		Play(typeof(scn80_controller), "Scene80",
+		PlayTo("Scene81", typeof(scn80_controller), "Scene80",
 			c => Pointer(TestScene.Box("pointer", 300, -200), 50, "Scene81", false), "~ pointer");
-
-		Assert.Empty(StandIn.Exceptions);
-		Assert.Equal("Scene81", Application.loadedLevelName);
 	}
 
 	[Fact]
 	public void Scene69LetterThenTheTimedButtonLoadsTheNextLevel()
 	{
-		Play(typeof(scn69_controller), "Scene69", c =>
+		PlayTo("Scene70", typeof(scn69_controller), "Scene69", c =>
 		{
 			GameObject button = TestScene.Box("buttonTimer", 300, -200);
 			button.AddComponent<UIButton>();
@@ -133,9 +129,6 @@ public class SceneControllers2Tests
 			timer.endScenePanelPrefab = SceneControllersTests.Panel("timer end panel");
 			((scn69_controller)c).buttonTimer = timer;
 		}, "letterDropCollider ~ buttonTimer");
-
-		Assert.Empty(StandIn.Exceptions);
-		Assert.Equal("Scene70", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -174,51 +167,36 @@ public class SceneControllers2Tests
 	[InlineData(typeof(scn70_controller), "Scene70")]
 	public void CounterSearchLoadsTheNextLevelWhenEveryCounterIsZero(Type controller, string level)
 	{
-		Play(controller, level, c => SceneControllersTests.Set(c, "counters", new[] { Counter("coin", 2), Counter("key", 1) }),
+		PlayTo("nextLevelName", controller, level, c => SceneControllersTests.Set(c, "counters", new[] { Counter("coin", 2), Counter("key", 1) }),
 			"coin1 coin2 key1");
-
-		Assert.Empty(StandIn.Exceptions);
-		Assert.Equal("nextLevelName", Application.loadedLevelName);
 	}
 
 	[Fact]
 	public void Scene21BookCounterThenDialogEndsOnThePointer()
 	{
-		Play(typeof(scn21_controller), "Scene21", c =>
+		PlayTo("Scene22", typeof(scn21_controller), "Scene21", c =>
 		{
 			Counter("book", 2, true, 10);
 			Pointer(((scn21_controller)c).pointer, 0, "Scene22", true);
 		}, "book1 book2 @ pointer");
-
-		Assert.Empty(StandIn.Exceptions);
-		Assert.Equal("Scene22", Application.loadedLevelName);
 	}
 
 	[Fact]
 	public void Scene23CounterSearchLoadsTheNextLevel()
 	{
-		Play(typeof(scn23_controller), "Scene23", c => Counter("item", 2, true, 30), "item1 item2");
-
-		Assert.Empty(StandIn.Exceptions);
-		Assert.Equal("nextLevel", Application.loadedLevelName);
+		PlayTo("nextLevel", typeof(scn23_controller), "Scene23", c => Counter("item", 2, true, 30), "item1 item2");
 	}
 
 	[Fact]
 	public void Scene53CounterSearchShowsTheBottleThatLeavesTheScene()
 	{
-		Play(typeof(scn53_controller), "Scene53", c => Counter("item", 2, true, 0), "item1 item2 bottleCollider");
-
-		Assert.Empty(StandIn.Exceptions);
-		Assert.Equal("nextLevel", Application.loadedLevelName);
+		PlayTo("nextLevel", typeof(scn53_controller), "Scene53", c => Counter("item", 2, true, 0), "item1 item2 bottleCollider");
 	}
 
 	[Fact]
 	public void Scene63CounterSearchShowsThePointerThatLeavesTheScene()
 	{
-		Play(typeof(scn63_controller), "Scene63", c => Counter("item", 2), "item1 item2 pointer");
-
-		Assert.Empty(StandIn.Exceptions);
-		Assert.Equal("nextLevel", Application.loadedLevelName);
+		PlayTo("nextLevel", typeof(scn63_controller), "Scene63", c => Counter("item", 2), "item1 item2 pointer");
 	}
 
 	// ---- silhouette searches ----
@@ -230,16 +208,14 @@ public class SceneControllers2Tests
 	[InlineData(typeof(scn19_controller), "Scene19", "@ silhouette1 silhouette2 silhouette3")]
 	public void SilhouetteSearchLoadsTheNextLevelWhenEveryPieceIsTaken(Type controller, string level, string clicks)
 	{
-		Play(controller, level, c =>
+		PlayTo("nextLevel", controller, level, c =>
 		{
 			Silhouettes(3);
 			if (c is scn19_controller)
 				((scn19_controller)c).numberSilhouette = 3;
 		}, clicks);
 
-		Assert.Empty(StandIn.Exceptions);
 		Assert.Equal(0, Globals.TagVariable1);
-		Assert.Equal("nextLevel", Application.loadedLevelName);
 	}
 
 	// ---- hidden-object searches ----
@@ -247,37 +223,29 @@ public class SceneControllers2Tests
 	[Fact]
 	public void Scene10HiddenObjectsOpenThePictureToTheNextLevel()
 	{
-		Play(typeof(scn_10_controller), "Scene10", c =>
+		PlayTo("nextLevelName", typeof(scn_10_controller), "Scene10", c =>
 		{
 			Items(2);
 			((scn_10_controller)c).nextLevelCollider.gameObject.SetActiveRecursively(false);
 		}, "item1 item2 nextLevelCollider");
-
-		Assert.Empty(StandIn.Exceptions);
-		Assert.Equal("nextLevelName", Application.loadedLevelName);
 	}
 
 	[Fact]
 	public void Scene37SearchPillowKeysAndBedLoadTheNextLevel()
 	{
-		Play(typeof(scn37_controller), "Scene37", c => Items(2), "item1 item2 keysInGame bedCollider");
+		PlayTo("nextLevel", typeof(scn37_controller), "Scene37", c => Items(2), "item1 item2 keysInGame bedCollider");
 
-		Assert.Empty(StandIn.Exceptions);
 		Assert.Contains("nkey1", H2Inventory.Instance.ResourcesIds);
-		Assert.Equal("nextLevel", Application.loadedLevelName);
 	}
 
 	[Fact]
 	public void Scene29SearchDropsTheBearAndTheDollLeavesTheScene()
 	{
-		Play(typeof(scn29_controller), "Scene29", c =>
+		PlayTo("nextLevel", typeof(scn29_controller), "Scene29", c =>
 		{
 			Items(2);
 			((scn29_controller)c).needsItems = 2;
 		}, "item1 item2 kukla");
-
-		Assert.Empty(StandIn.Exceptions);
-		Assert.Equal("nextLevel", Application.loadedLevelName);
 	}
 
 	[Theory]
@@ -285,31 +253,25 @@ public class SceneControllers2Tests
 	[InlineData(typeof(scn51_controller), "Scene51", "item1 item2")]
 	public void InteractiveItemsSearchLoadsTheNextLevel(Type controller, string level, string clicks)
 	{
-		Play(controller, level, c => SceneControllersTests.Set(c, "interactiveItems", Items(2)), clicks);
-
-		Assert.Empty(StandIn.Exceptions);
-		Assert.Equal("nextLevel", Application.loadedLevelName);
+		PlayTo("nextLevel", controller, level, c => SceneControllersTests.Set(c, "interactiveItems", Items(2)), clicks);
 	}
 
 	[Fact]
 	public void Scene30DollHitFiveTimesThenTheLetterLoadsTheNextLevel()
 	{
-		Play(typeof(scn30_controller), "Scene30", c =>
+		PlayTo("nextLevel", typeof(scn30_controller), "Scene30", c =>
 		{
 			var dolls = new GameObject[6];
 			for (int i = 0; i < 6; i++)
 				dolls[i] = new GameObject("doll" + i);
 			((scn30_controller)c).dolls = dolls;
 		}, "dollHeadCollider dollHeadCollider dollHeadCollider dollHeadCollider dollHeadCollider letterCollider");
-
-		Assert.Empty(StandIn.Exceptions);
-		Assert.Equal("nextLevel", Application.loadedLevelName);
 	}
 
 	[Fact]
 	public void Scene2StoryAndThompsonsPagedDialogLoadTheNextLevel()
 	{
-		Play(typeof(scn_2_controller), "Scene2", c =>
+		PlayTo("nextSceneName", typeof(scn_2_controller), "Scene2", c =>
 		{
 			var text = new GameObject("thompson text");
 			text.transform.parent = ((scn_2_controller)c).thomplsonDialog.transform;
@@ -320,9 +282,6 @@ public class SceneControllers2Tests
 			dialog.Id = "1";
 			dialog.maxLinesInPage = 3;
 		}, "backgroundSprite backgroundSprite backgroundSprite");
-
-		Assert.Empty(StandIn.Exceptions);
-		Assert.Equal("nextSceneName", Application.loadedLevelName);
 	}
 
 	// ---- rollers, drag and the input routers ----
@@ -475,19 +434,25 @@ public class SceneControllers2Tests
 		return hint;
 	}
 
+	// A tap on the hint through the input router the test set up: no script exception, one hint more.
+	static void TapAddsAHint(Hint hint)
+	{
+		int hints = Globals.GetHintCount();
+		StandIn.Frame();
+		StandIn.Tap(StandIn.ScreenPointOf(hint.gameObject));
+		StandIn.RunFor(2);
+		Assert.Empty(StandIn.Exceptions);
+		Assert.Equal(hints + 1, Globals.GetHintCount());
+	}
+
 	[Fact]
 	public void MobileTouchControllerRoutesATapToTheSceneObjects()
 	{
 		Hint hint = TapTarget();
 		new GameObject("tap controller").AddComponent<TouchController>();
-		int hints = Globals.GetHintCount();
-		StandIn.Frame();
 
-		StandIn.Tap(StandIn.ScreenPointOf(hint.gameObject));
-		StandIn.RunFor(2);
+		TapAddsAHint(hint);
 
-		Assert.Empty(StandIn.Exceptions);
-		Assert.Equal(hints + 1, Globals.GetHintCount());
 		Assert.False(hint.gameObject.activeSelf);
 	}
 
@@ -496,14 +461,8 @@ public class SceneControllers2Tests
 	{
 		Hint hint = TapTarget();
 		TouchInputController.instance.receiverObjects = new[] { hint.gameObject };
-		int hints = Globals.GetHintCount();
-		StandIn.Frame();
 
-		StandIn.Tap(StandIn.ScreenPointOf(hint.gameObject));
-		StandIn.RunFor(2);
-
-		Assert.Empty(StandIn.Exceptions);
-		Assert.Equal(hints + 1, Globals.GetHintCount());
+		TapAddsAHint(hint);
 	}
 
 	[Fact]
@@ -552,10 +511,7 @@ public class SceneControllers2Tests
 	{
 		Globals.SetLastLevelName("Scene56a");
 
-		Play(typeof(scn61_controller), "Scene61", null, "leftArc");
-
-		Assert.Empty(StandIn.Exceptions);
-		Assert.Equal("leftArcLevel", Application.loadedLevelName);
+		PlayTo("leftArcLevel", typeof(scn61_controller), "Scene61", null, "leftArc");
 	}
 
 	// ---- hint and blum components act in the mode their scenes set ----

@@ -36,11 +36,7 @@ public class SceneControllersTests
 			Sources();
 			new GameObject("Mouse Input Controller").AddComponent<MouseInputController>();
 			new GameObject("Quest1").AddComponent<H2Quest>().QuestName = "Quest1";
-			var inventory = new GameObject("Inventory");
-			inventory.SetActive(false);
-			inventory.AddComponent<UIPanel>();
-			inventory.AddComponent<H2Inventory>().viewObjects = new GameObject[0];
-			inventory.SetActive(true);
+			H2SceneBuilder.Inventory(0);
 			var go = new GameObject(controller.Name);
 			go.SetActive(false);
 			c = (scn_controller)go.AddComponent(controller);
@@ -65,6 +61,15 @@ public class SceneControllersTests
 				TestScene.ClickOn(GameObject.Find(step));
 			StandIn.RunFor(3);
 		}
+		return c;
+	}
+
+	// Plays the scene as Play does; it must run without a script exception to `exit`, the level its exit loads.
+	internal static scn_controller PlayTo(string exit, Type controller, string level, Action<scn_controller> inspector, string clicks)
+	{
+		scn_controller c = Play(controller, level, inspector, clicks);
+		Assert.Empty(StandIn.Exceptions);
+		Assert.Equal(exit, Application.loadedLevelName);
 		return c;
 	}
 
@@ -181,10 +186,8 @@ public class SceneControllersTests
 	[InlineData(typeof(scn_9_controller), "Scene9", "doorCollider _background pointerBack", "previousSceneName")]
 	public void SceneIsPlayedByItsClicksToItsNextLevel(Type controller, string level, string clicks, string exit, string item = null)
 	{
-		Play(controller, level, null, clicks);
+		PlayTo(exit, controller, level, null, clicks);
 
-		Assert.Empty(StandIn.Exceptions);
-		Assert.Equal(exit, Application.loadedLevelName);
 		if (item != null)
 			Assert.True(H2Inventory.Instance.ContainsId(item));
 	}

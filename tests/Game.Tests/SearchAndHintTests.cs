@@ -21,17 +21,6 @@ public class SearchAndHintTests
 		return TestScene.NewCamera("Main Camera", "MainCamera");
 	}
 
-	static H2Inventory Inventory()
-	{
-		var go = new GameObject("inventory");
-		go.SetActive(false);
-		var inventory = go.AddComponent<H2Inventory>();
-		inventory.viewObjects = new GameObject[0];
-		go.AddComponent<UIPanel>();
-		go.SetActive(true);
-		return inventory;
-	}
-
 	static UIPanel EndPanel()
 	{
 		return StandIn.NewPrefab("endscene").AddComponent<UIPanel>();
@@ -103,7 +92,7 @@ public class SearchAndHintTests
 	public void HiddenObjectSearchCountsTappedItemsRemovesThemAndRaisesAllItemsCollected()
 	{
 		var camera = Level("Scene37");
-		Inventory();
+		H2SceneBuilder.Inventory(0);
 		new GameObject("localization").AddComponent<LocalizationManager>();
 		var textPrefab = StandIn.NewPrefab("item text");
 		textPrefab.AddComponent<SpriteText>();
@@ -144,7 +133,7 @@ public class SearchAndHintTests
 	public void H2WordSearchStrikesOffEachFoundWordAndRunsTheActionWhenTheListIsDone()
 	{
 		Level("Scene8_Leftwing_Bathroom");
-		Inventory();
+		H2SceneBuilder.Inventory(0);
 		StandIn.RegisterPrefab("endscene", EndPanel());
 		new GameObject("localizator").AddComponent<Localizator>();
 		var list = new GameObject("words").AddComponent<H2TextItemContainer>();
@@ -199,7 +188,7 @@ public class SearchAndHintTests
 	public void SilhouetteSceneCountsDownToZeroAndMovesOn()
 	{
 		Level("Scene38");
-		Inventory();
+		H2SceneBuilder.Inventory(0);
 		var list = new GameObject("silhouettes").AddComponent<UIScrollList>();
 		var elements = new[] { Silhouette("vase", -100, list), Silhouette("cup", 100, list) };
 		var controller = new GameObject("scn38").AddComponent<scn38_controller>();
@@ -224,7 +213,7 @@ public class SearchAndHintTests
 	{
 		var camera = Level("Scene16");
 		camera.gameObject.AddComponent<CameraPositioner>();
-		Inventory();
+		H2SceneBuilder.Inventory(0);
 		new GameObject("localization").AddComponent<LocalizationManager>();
 		var coins = Counter("coins", 2);
 		coins.Type = "Counter";
@@ -383,10 +372,18 @@ public class SearchAndHintTests
 		HintBarFill();
 		counter.SetActive(true);
 		StandIn.Frames(3);
+
+		SpendsAHintThenGetsItBack(elements[0], counter);
+	}
+
+	// The counter shows one hint; a click on one unfound item, then on the counter, spends it on the other one
+	// (its sparkles at x 100) and the bar gives it back after its 2 s.
+	static void SpendsAHintThenGetsItBack(Component unfound, GameObject counter)
+	{
 		var label = counter.GetComponent<SpriteText>();
 		Assert.Equal("1", label.Text);
 
-		TestScene.ClickOn(elements[0]);
+		TestScene.ClickOn(unfound);
 		TestScene.ClickOn(counter);
 
 		Assert.Equal(0, Globals.HintCount);
@@ -411,18 +408,8 @@ public class SearchAndHintTests
 		var counter = H2HintCounter(panel.transform);
 		Globals.setgm(GameMode.Search);
 		StandIn.Frames(3);
-		var label = counter.GetComponent<SpriteText>();
-		Assert.Equal("1", label.Text);
 
-		TestScene.ClickOn(soap);
-		TestScene.ClickOn(counter);
-
-		Assert.Equal(0, Globals.HintCount);
-		Assert.Equal("0", label.Text);
-		Assert.Equal(new Vector3(100, 0, -30), SparklesAt());
-		StandIn.RunFor(2.1f);
-		Assert.Equal(1, Globals.HintCount);
-		Assert.Equal("1", label.Text);
+		SpendsAHintThenGetsItBack(soap, counter);
 	}
 
 	[Fact]
@@ -517,7 +504,7 @@ public class SearchAndHintTests
 			panel.AddComponent<HintPanelNew>().showHideCollider = button.GetComponent<Collider>();
 		else
 		{
-			Inventory();
+			H2SceneBuilder.Inventory(0);
 			new GameObject("localizator").AddComponent<Localizator>();
 			panel.transform.parent = button.transform;
 			panel.AddComponent<H2HintPanel>();

@@ -13,6 +13,14 @@ static class TestScene
 		return NewCamera("Main Camera", "MainCamera");
 	}
 
+	// A fresh engine in the named level (the scripts that serve several levels read its name), with the camera.
+	public static void ResetIn(string level)
+	{
+		Reset();
+		Application.LoadLevel(level);
+		NewCamera("Main Camera", "MainCamera");
+	}
+
 	public static Camera NewCamera(string name, string tag)
 	{
 		var camera = new GameObject(name).AddComponent<Camera>();
