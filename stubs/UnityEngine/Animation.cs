@@ -22,11 +22,6 @@ namespace UnityEngine
 		public bool enabled;
 		public WrapMode wrapMode = WrapMode.Default;
 		public float length { get { return clip != null ? clip.length : 0f; } }
-		public float normalizedTime
-		{
-			get { float l = length; return l > 0f ? time / l : 0f; }
-			set { time = value * length; }
-		}
 	}
 
 	public class Animation : Behaviour
@@ -57,12 +52,6 @@ namespace UnityEngine
 		public bool isPlaying
 		{
 			get { foreach (AnimationState s in States) if (s.enabled) return true; return false; }
-		}
-
-		public bool IsPlaying(string name)
-		{
-			AnimationState s = this[name];
-			return s != null && s.enabled;
 		}
 
 		public AnimationState this[string name]

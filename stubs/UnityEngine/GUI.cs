@@ -14,7 +14,6 @@ namespace UnityEngine
 	{
 		internal static readonly List<string> drawnLabels = new List<string>();
 		internal static string typedText;
-		static string focused;
 
 		public static void Box(Rect position, string text) { drawnLabels.Add(text); }
 		public static void Box(Rect position, string text, GUIStyle style) { drawnLabels.Add(text); }
@@ -34,8 +33,7 @@ namespace UnityEngine
 		}
 
 		public static void SetNextControlName(string name) { }
-		public static void FocusControl(string name) { focused = name; }
-		public static string GetNameOfFocusedControl() { return focused ?? ""; }
+		public static void FocusControl(string name) { }
 
 		public static void BeginGroup(Rect position) { }
 		public static void EndGroup() { }
@@ -46,7 +44,6 @@ namespace UnityEngine
 		{
 			drawnLabels.Clear();
 			typedText = null;
-			focused = null;
 		}
 	}
 }

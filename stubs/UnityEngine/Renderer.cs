@@ -15,8 +15,6 @@ namespace UnityEngine
 
 		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
 
-		public Material sharedMaterial { get { return shared; } set { shared = value; } }
-
 		public Material material
 		{
 			get
