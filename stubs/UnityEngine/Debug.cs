@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Debug: log lines are kept in StandIn.Log (and echoed to the console when
-// StandIn.EchoLog is set).
+// Stand-in for UnityEngine.Debug: log lines are kept in StandIn.Log.
 namespace UnityEngine
 {
 	public static class Debug

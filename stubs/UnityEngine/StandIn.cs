@@ -18,12 +18,8 @@ namespace UnityEngine
 
 		/// <summary>Every Debug.Log / LogWarning / LogError / print line, in order ("Warning: ", "Error: " prefixed).</summary>
 		public static readonly List<string> Log = new List<string>();
-		/// <summary>Also write log lines to the console.</summary>
-		public static bool EchoLog = false;
 		/// <summary>Exceptions thrown by scripts inside engine calls (Unity logs them and goes on).</summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
-		/// <summary>Rethrow script exceptions out of Frame() instead of only recording them.</summary>
-		public static bool RethrowExceptions = false;
 		/// <summary>Names of the levels loaded by Application.LoadLevel, in order.</summary>
 		public static readonly List<string> LoadedLevels = new List<string>();
 		public static bool QuitCalled { get; internal set; }
@@ -173,14 +169,12 @@ namespace UnityEngine
 		{
 			string line = prefix + (message == null ? "Null" : message.ToString());
 			Log.Add(line);
-			if (EchoLog) Console.WriteLine(line);
 		}
 
 		internal static void ReportException(Exception e)
 		{
 			Exceptions.Add(e);
 			AddLog("Exception: ", e);
-			if (RethrowExceptions) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e).Throw();
 		}
 	}
 }
