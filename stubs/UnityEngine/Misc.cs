@@ -1,5 +1,5 @@
 // Stand-in for small UnityEngine components with no behaviour here: Light (spotAngle), ParticleEmitter
-// (emit flag; Emit() counts the particles asked for, for the host to check), GUIText (text), GUITexture.
+// (emit flag; Emit does nothing, there is no renderer), GUIText (text), GUITexture.
 namespace UnityEngine
 {
 	public class Light : Behaviour
@@ -11,11 +11,8 @@ namespace UnityEngine
 	{
 		public bool emit = true;
 
-		/// <summary>Host/test side: how many particles Emit calls asked for so far.</summary>
-		public int EmittedCount { get; private set; }
-
-		public void Emit() { EmittedCount += 10; }
-		public void Emit(int count) { EmittedCount += count; }
+		public void Emit() { }
+		public void Emit(int count) { }
 	}
 
 	public class GUIText : Behaviour

@@ -231,13 +231,15 @@ public class MainMenuV1Tests
 	public void FullScreenCheckBoxIsAppliedOnOk()
 	{
 		var m = BuildMenu();
+		Screen.fullScreen = true;
+		m.system.fullScreenCheckBox.SetToggleState("Pressed");
 		Click(m, MainMenuSystem.LocalizableMenuElement.OptionsButton);
 
 		TestScene.ClickOn(m.system.fullScreenCheckBox);
-		Assert.False(Screen.fullScreen);
+		Assert.True(Screen.fullScreen);
 		Click(m, MainMenuSystem.LocalizableMenuElement.OkButton);
 
-		Assert.True(Screen.fullScreen);
+		Assert.False(Screen.fullScreen);
 	}
 
 	[Fact]
