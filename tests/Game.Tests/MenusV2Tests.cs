@@ -476,6 +476,20 @@ public class MenusV2Tests
 		Assert.Empty(StandIn.Exceptions);
 	}
 
+	[Fact]
+	public void InGameMenuDesktopOpensByAClickThroughItsGuiCamera()
+	{
+		Reset();
+		StandIn.RegisterPrefab("GameMenu", MakeGameMenuPrefab());
+		GameMenuActivatorNew activator = BuildDesktopLevel();
+		activator.guiCamera = TestScene.NewCamera("GUI Camera", "Untagged");
+		Camera.main.transform.position = new Vector3(2000, 0, -10);
+		StandIn.Frames(2);
+
+		StandIn.Click(StandIn.ScreenPointOf(activator.gameObject, activator.guiCamera));
+		Assert.True(activator.menuIsVisible);
+	}
+
 	// ---- job 5: in-game menu, mobile ----
 
 	[Fact]

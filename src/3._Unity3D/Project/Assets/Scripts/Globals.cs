@@ -233,7 +233,7 @@ public class Globals : MonoBehaviour
 	
 	public static bool NameExistInColliders(Camera cam, Vector2 pos, string targetName)
 	{
-        var ray = Camera.main.ScreenPointToRay(pos);
+        var ray = cam.ScreenPointToRay(pos);
 	    
         RaycastHit[] hits = Physics.RaycastAll(ray);
         for (int i = 0; i < hits.Length; i++)
