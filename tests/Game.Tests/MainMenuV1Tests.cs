@@ -343,6 +343,24 @@ public class MainMenuV1Tests
 		Assert.False(panel.inputField.gameObject.active);
 	}
 
+	[Fact]
+	public void NamePanelSelectingAUserWithNoProfileKeepsTheOtherProfiles()
+	{
+		SpriteText listener;
+		var panel = BuildNamePanel(out listener);
+		panel.ArrowPosition = 2;
+		TestScene.ClickOn(panel.newButtons[0]);
+		StandIn.Type("Carla");
+		StandIn.Frame();
+		panel.SetViewMode(); // the OK button: the name is shown, no profile made yet
+
+		TestScene.ClickOn(panel.textColliderPositions[0].Collider);
+		TestScene.ClickOn(panel.textColliderPositions[2].Collider);
+
+		Assert.Equal("Carla", SaveGameMaster.GetActiveProfile());
+		Assert.Equal(new[] { "Ann", "Bob", "Carla" }, SaveGameMaster.GetProfiles());
+	}
+
 	[Theory]
 	[InlineData(typeof(LanguageSpecificPanel))]
 	[InlineData(typeof(OptionsPanel))]

@@ -203,8 +203,6 @@ public class NamePanel : LanguageSpecificPanel
                             }
                             else
                             {
-                                var oldUser = SaveGameMaster.GetActiveProfile();
-                                SaveGameMaster.DeleteProfile(oldUser);
                                 //Создать профиль для пользователя
                                 SaveGameMaster.CreateProfile(user.PlayerName);
                                 SaveGameMaster.SetActiveProfile(user.PlayerName);
@@ -230,8 +228,6 @@ public class NamePanel : LanguageSpecificPanel
                         }
                         else
                         {
-                            var oldUser = SaveGameMaster.GetActiveProfile();
-                            SaveGameMaster.DeleteProfile(oldUser);
                             //Создать профиль для пользователя
                             SaveGameMaster.CreateProfile(user.PlayerName);
                             SaveGameMaster.SetActiveProfile(user.PlayerName);
@@ -256,8 +252,6 @@ public class NamePanel : LanguageSpecificPanel
                         }
                         else
                         {
-                            var oldUser = SaveGameMaster.GetActiveProfile();
-                            SaveGameMaster.DeleteProfile(oldUser);
                             //Создать профиль для пользователя
                             SaveGameMaster.CreateProfile(user.PlayerName);
                             SaveGameMaster.SetActiveProfile(user.PlayerName);
