@@ -301,6 +301,26 @@ public class LocalizationTests
 		Assert.Empty(StandIn.Exceptions);
 	}
 
+	[Fact]
+	public void LocalizationManagerAwakeTakesAFileThatBeginsWithAnXmlDeclaration()
+	{
+		WithDeclaredEnglishFile(() =>
+		{
+			TestScene.Reset();
+			Globals.UserLanguage = LocalizarionLanguage.English;
+			DialogPanel("aby", -1, "1");
+			new GameObject("localization manager").AddComponent<LocalizationManager>();
+
+			Assert.Empty(StandIn.Exceptions);
+		});
+	}
+
+	[Fact]
+	public void HintTextIsLocalizedFromAFileThatBeginsWithAnXmlDeclaration()
+	{
+		WithDeclaredEnglishFile(() => HintTextShowsTheScenesHintAfterLocalization(LocalizarionLanguage.English, "Look around. Something here may be useful."));
+	}
+
 	// ---- the scenes, built as the game holds them
 
 	class Scene17
@@ -368,6 +388,16 @@ public class LocalizationTests
 	static string TextOf(UIPanel panel)
 	{
 		return panel.GetComponentInChildren<SpriteText>().Text;
+	}
+
+	// Runs the test with the English file saved as an editor saves it, a standard XML declaration in front.
+	static void WithDeclaredEnglishFile(System.Action test)
+	{
+		string dir = StandIn.ResourcesDirectory, temp = Directory.CreateTempSubdirectory().FullName;
+		File.WriteAllText(Path.Combine(temp, "locen.xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" + File.ReadAllText(Path.Combine(dir, "locen.xml")));
+		StandIn.ResourcesDirectory = temp;
+		try { test(); }
+		finally { StandIn.ResourcesDirectory = dir; Directory.Delete(temp, true); }
 	}
 
 	// The text the data file holds for a scene, type and id.

@@ -56,6 +56,8 @@ public class LocalizationManager : MonoBehaviour
                 break;
         }
         localizationInfoList = GetInfoListFromResources((string)resourcesFile);
+        if (localizationInfoList == null)
+            return;
 
         LocalizeMultiDialogs();
         LocalizeHintTexts();
@@ -162,7 +164,7 @@ public class LocalizationManager : MonoBehaviour
         reader.Close();
 
         //get top node
-        XmlNodeList localizationInfo = xmlDoc.ChildNodes;
+        XmlNodeList localizationInfo = xmlDoc.SelectNodes("/*");
         if (localizationInfo.Count != 1)
             return null;
 
@@ -256,6 +258,8 @@ public class LocalizationManager : MonoBehaviour
     /// <returns></returns>
     public string GetItemNameById(string scene, string id)
     {
+        if (localizationInfoList == null)
+            return null;
         foreach (LocalizationInfo li in localizationInfoList)
         {
             if (li.Scene.Trim().ToLower() == scene.Trim().ToLower() && id.Trim().ToLower() == li.Id.Trim().ToLower() && li.Type.Trim() == "Item")
@@ -320,7 +324,7 @@ public class LocalizationInfo
     public string GetTextWithoutNewLineAndTabs()
     {
         StringBuilder sb = new StringBuilder(Text);
-        sb = sb.Replace(Environment.NewLine, String.Empty);
+        sb = sb.Replace("\n", String.Empty);
         sb = sb.Replace("\t", " ");
         sb = sb.Replace('\r', ' ');
 
