@@ -483,6 +483,21 @@ public class ConsoleAndUtilityTests
 	}
 
 	[Fact]
+	public void ScrollListManagerAddsOneItemForATouchHeldSomeFrames()
+	{
+		TestScene.Reset();
+		var list = new GameObject("Scroll List").AddComponent<UIScrollList>();
+		var manager = list.gameObject.AddComponent<ScrollListManager>();
+		manager.listItems.Add(StandIn.NewPrefab("item").AddComponent<UIListItem>());
+		StandIn.Frame();
+
+		StandIn.TouchBegan(new Vector2(100, 100));
+		StandIn.Frames(4);
+
+		Assert.Single(list.GetComponentsInChildren<UIListItem>());
+	}
+
+	[Fact]
 	public void ListScrollerObjectScrollsTheListAndWrapsAround()
 	{
 		TestScene.Reset();

@@ -21,7 +21,7 @@ public class ScrollListManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-	if (Input.touchCount > 0) 
+	if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began) 
 	    AddListItemWithIndex1(0);
 	}
 	
@@ -33,7 +33,10 @@ public class ScrollListManager : MonoBehaviour {
 		
 	    UIListItem item = this.listItems[index];
 		if (item==null)
+		{
 			Debug.Log("list item is null");
+			return;
+		}
 		
 		string itemName=(item).gameObject.GetComponent<Item>().itemName;
 		
@@ -49,7 +52,10 @@ public class ScrollListManager : MonoBehaviour {
 		
 	    UIListItem item = this.listItems[index];
 		if (item==null)
+		{
 			Debug.Log("list item is null");
+			return;
+		}
 		
 		UIListItem newItem = ((UIListItem)this.currentScrollListComponent.
             CreateItem(item.gameObject,"item"));
