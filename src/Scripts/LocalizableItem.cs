@@ -44,6 +44,7 @@ public class LocalizableItem : MonoBehaviour
 	/// </summary>
 	public void SetText(string text)
     {
+      spriteText = gameObject.GetComponent<SpriteText>();
       fullText = text;
       
       SetPages(RemoveSpaces(fullText));

@@ -170,6 +170,29 @@ public class LocalizationTests
 	}
 
 	[Fact]
+	public void LocalizableItemShowsItsFirstPageWhenTheLocalizationManagerStartsFirst()
+	{
+		TestScene.Reset();
+		Globals.UserLanguage = LocalizarionLanguage.English;
+		LocalizableItem dialog = null;
+		StandIn.RegisterLevel("Scene2", () =>
+		{
+			new GameObject("localization manager").AddComponent<LocalizationManager>();
+			SpriteText sprite = new GameObject("text").AddComponent<SpriteText>();
+			sprite.maxWidth = 200;
+			sprite.characterSize = 10;
+			dialog = sprite.gameObject.AddComponent<LocalizableItem>();
+			dialog.Id = "1";
+			dialog.maxLinesInPage = 2;
+		});
+		Application.LoadLevel("Scene2");
+		StandIn.Frames(2);
+
+		Assert.StartsWith("Good evening.", dialog.GetComponent<SpriteText>().Text);
+		Assert.Empty(StandIn.Exceptions);
+	}
+
+	[Fact]
 	public void TextItemContainerListsTheItemsOfScene29AndItemsTakeTheirNames()
 	{
 		TestScene.Reset();
