@@ -36,10 +36,12 @@ public class LORVOZAIconController : MonoBehaviour {
 		{
 			while(!www.isDone) yield return new WaitForSeconds(0.001f);		
 			publisherLogo.gameObject.SetActiveRecursively(true);
-			publisherLogo.SetPixelDimensions(www.texture.width,www.texture.height);
-			publisherLogo.renderer.material.SetTexture("_MainTex",www.texture);
+			Texture2D logo = www.texture;
+			publisherLogo.SetPixelDimensions(logo.width,logo.height);
+			publisherLogo.renderer.material.SetTexture("_MainTex",logo);
 			StartCoroutine(WaitAndLoadNextScene());
 		}
+		www.Dispose();
 	}
 	
 	private IEnumerator WaitAndLoadNextScene()

@@ -5,7 +5,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public class WWW
+	public class WWW : IDisposable
 	{
 		public WWW(string url)
 		{
@@ -16,5 +16,8 @@ namespace UnityEngine
 		public bool isDone { get { return true; } }
 		public string error { get; private set; }
 		public Texture2D texture { get { return new Texture2D(); } }
+
+		// Holds no native buffers to free in the stand-in.
+		public void Dispose() { }
 	}
 }
