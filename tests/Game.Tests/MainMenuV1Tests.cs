@@ -228,6 +228,18 @@ public class MainMenuV1Tests
 	}
 
 	[Fact]
+	public void OptionsOkLeavesAWindowedGameWindowedWhenTheBoxIsUntouched()
+	{
+		var m = BuildMenu();
+		Screen.fullScreen = false;
+
+		Click(m, MainMenuSystem.LocalizableMenuElement.OptionsButton);
+		Click(m, MainMenuSystem.LocalizableMenuElement.OkButton);
+
+		Assert.False(Screen.fullScreen);
+	}
+
+	[Fact]
 	public void FullScreenCheckBoxIsAppliedOnOk()
 	{
 		var m = BuildMenu();

@@ -381,6 +381,7 @@ public class MainMenuSystem : MonoBehaviour, IObserver<Vector2> {
             this.flags[i].gameObject.SetActiveRecursively(true);
             this.flags[i].SetValueChangedDelegate(new EZValueChangedDelegate(this.OnFlags));
         }
+        this.fullScreenMode = Screen.fullScreen;
         this.fullScreenCheckBox.gameObject.SetActiveRecursively(true);
         this.fullScreenCheckBox.SetValueChangedDelegate(new EZValueChangedDelegate(this.OnFullScreenStateChanged));
         this.mainMenuMode = MainMenuuMode.Options;
