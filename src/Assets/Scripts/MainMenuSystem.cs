@@ -188,6 +188,7 @@ public class MainMenuSystem : MonoBehaviour, IObserver<Vector2> {
         yield break;
     }
     IEnumerator HideLoading() {
+        yield return null;
         if (this.loadingTexture != null) {
             this.loadingTexture.gameObject.SetActiveRecursively(false);
         }
@@ -310,8 +311,7 @@ public class MainMenuSystem : MonoBehaviour, IObserver<Vector2> {
                 break;
             case MainMenuSystem.LocalizableMenuElement.HardCursor:
                 this.DiactivateIndex((int)element);
-                this.ExitButton.gameObject.SetActiveRecursively(true);
-                this.ExitButton.SetValueChangedDelegate(new EZValueChangedDelegate(this.OnExitButton));
+                this.Hardware_cursor.gameObject.SetActiveRecursively(true);
                 break;
         }
     }
@@ -877,7 +877,7 @@ public class MainMenuSystem : MonoBehaviour, IObserver<Vector2> {
             }
         }
         else {
-            if (this.mainMenuMode == MainMenuuMode.InputProfile && Globals.NameExistInColliders(Camera.main, pos, keyboardActivator.gameObject.name) && this.inputProfile.gameObject.active) {
+            if (this.mainMenuMode == MainMenuuMode.InputProfile && this.keyboardActivator != null && Globals.NameExistInColliders(Camera.main, pos, keyboardActivator.gameObject.name) && this.inputProfile.gameObject.active) {
                 UIManager.instance.FocusObject = this.inputProfile;
             }
         }
