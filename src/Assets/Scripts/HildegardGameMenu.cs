@@ -815,6 +815,8 @@ public class HildegardGameMenu : MonoBehaviour {
 		UpdateElement(HildegardGameMenuElement.StartGameButton);
 		UpdateElement(HildegardGameMenuElement.GameNameSprite);
 		UpdateElement(HildegardGameMenuElement.FullscreenSprite);
+		UpdateElement(HildegardGameMenuElement.QuitButton);
+		UpdateElement(HildegardGameMenuElement.HardwareMouse);
 	}
 	
 	void OnInputProfile(IUIObject obj)
@@ -877,7 +879,7 @@ public class HildegardGameMenu : MonoBehaviour {
 		bool result = false;
 		for(int i = 0; i < userNames.Length; i++)
 		{
-			if(userNames[i].GetComponent<SpriteText>().Text.Trim() == test_name)
+			if(i != HGSaver.currentProfileNumber && userNames[i].GetComponent<SpriteText>().Text.Trim() == test_name)
 			{
 				result = true;
 				break;
