@@ -125,7 +125,7 @@ public class ConsoleAndUtilityTests
 		Assert.Equal("Ring;", inventory.GetResourceString());
 		Assert.Equal("Inventories count: 1\n", ConsoleText);
 		Enter("geti");
-		Assert.Equal("\nRing;", ConsoleText);
+		Assert.Equal("Inventories count: 1\n\nRing;", ConsoleText);
 
 		Enter("settag 3");
 		Enter("gettag");

@@ -45,7 +45,18 @@ public class H2Console : MonoBehaviour
         {
             if ((Input.GetKeyUp(KeyCode.KeypadEnter) || Input.GetKeyUp(KeyCode.Return)))
             {
-                ParseCommand(strCommnad);
+                try
+                {
+                    ParseCommand(strCommnad);
+                }
+                catch (FormatException)
+                {
+                    AddLine("Command error");
+                }
+                catch (ArgumentException)
+                {
+                    AddLine("Command error");
+                }
             }
         }
     }
@@ -211,7 +222,7 @@ public class H2Console : MonoBehaviour
         }
         else if (cmd.Trim().ToLower().StartsWith("geti"))
         {
-            strConsoleText = "\n" + H2Inventory.Instance.GetResourceString();
+            strConsoleText += "\n" + H2Inventory.Instance.GetResourceString();
         }
         else if (cmd.Trim().ToLower().StartsWith("setll"))
         {
