@@ -89,6 +89,8 @@ namespace UnityEngine
 			return StartCoroutine((IEnumerator)r);
 		}
 
+		public void StopAllCoroutines() { Scheduler.StopAll(this); }
+
 		// ---- delayed calls ----
 		public void Invoke(string methodName, float time) { Scheduler.AddInvoke(this, methodName, time); }
 

@@ -153,7 +153,7 @@ public class AlchemyManager : MonoBehaviour {
 
         yield return new WaitForSeconds(0.2f);
 
-        time = ae.GetAnimatedTime2(GetSlot(destType).transform.localPosition);
+        time = ae.GetAnimatedTime(GetSlot(destType).transform.localPosition);
         StartCoroutine(
             ae.AnimateInPositionAndDestroy(
                 GetSlot(destType).transform.localPosition));

@@ -577,7 +577,7 @@ public class GeometricFigure : MonoBehaviour
 					Vector2 d = mouseClickEndPos - mouseClickStartPos;
 					clickTimer = 0;
 
-					if(d.magnitude < 10)
+					if(d.magnitude < mouseClickDistance)
 					{
 						Rotate ();
 						setChecked = true;
@@ -779,6 +779,7 @@ public class GeometricFigure : MonoBehaviour
 		}
 
 
+		StopAllCoroutines();
 		StartCoroutine (SmoothInPosition(transform.position , new Vector3(x, y, z)));
 	}
 

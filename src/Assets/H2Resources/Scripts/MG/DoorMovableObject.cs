@@ -243,6 +243,7 @@ public class DoorMovableObject : MonoBehaviour {
 	public void SetToPosition(CellPosition cp){
 		float X = manager.startLocalPoint.x + cp.column * manager.cellWidth;
 		float Y = manager.startLocalPoint.y - cp.row * manager.cellWidth;
+		StopAllCoroutines();
 		StartCoroutine(SmoothToPosition(transform.localPosition,new Vector3(X,Y,transform.localPosition.z)));
 	}
 	

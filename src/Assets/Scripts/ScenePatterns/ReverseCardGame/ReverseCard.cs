@@ -83,7 +83,7 @@ public class ReverseCard : MonoBehaviour, IObserver<Vector2> {
         rcg.twoRevealed = true;
         rcg.twoCard = this;
         revealed = true;
-        float maxDuration = Mathf.Max(gameObject.animation.GetClip("ReverseRotation").length, clipFlipUp.length);
+        float maxDuration = Mathf.Max(gameObject.animation.GetClip("ReverseRotation").length, clipFlipDown.length);
         PlayIfNotNull(soundSource, clipFlipDown);
         gameObject.animation.Play("ReverseRotation");
         yield return new WaitForSeconds(maxDuration);

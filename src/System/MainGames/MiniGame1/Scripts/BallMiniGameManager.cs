@@ -93,6 +93,7 @@ public class BallMiniGameManager : MonoBehaviour
 		//first, need to create the postions charts
 		switch (gameLevel) {
 		case GameLevel.Level1:
+		gridSize=6;
 		positions=new CellPosition[6,6];
 		//first row
 		positions[0,0]=new CellPosition(0,0,false);

@@ -202,7 +202,7 @@ public class BallObject:MonoBehaviour
 			return time;
 		case BallPointer.Direction.Right:
 			time=0.05f*Mathf.Abs(oldc-ccol);
-				if (time==0) time=0f;
+				if (time==0) time=0.001f;
 			return time;
 		}
 		return 0.2f;

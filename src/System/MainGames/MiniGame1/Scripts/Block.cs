@@ -221,7 +221,7 @@ public class Block:MonoBehaviour
 		}
 		else  if (especial && (wfpToCpost==manager.outPosition))
 		{
-			transform.localPosition+=Vector3.right*(dx);
+			transform.localPosition+=Vector3.right*(-dx);
 			ValidateEnd();
 		}
 		else

@@ -81,7 +81,7 @@ public class MouseRoller : MonoBehaviour
 
             if (Input.GetButtonUp("Fire1"))
             {
-                if (RollChnaged != null)
+                if (rollStarted && RollChnaged != null)
                 {
                     RollChnaged(this, e);
                 }
