@@ -336,6 +336,23 @@ public class SearchAndHintTests
 		Assert.False(hint.gameObject.active);
 	}
 
+	[Fact]
+	public void CollectibleHintTappedAgainDuringItsAnimationChimesOnceAndAddsOneHint()
+	{
+		Level("Scene38", hints: 2);
+		var hint = TestScene.Box<Hint>("hint", 50, 50);
+		hint.hintSound = new AudioClip { name = "chime" };
+		hint.gameObject.AddComponent<Animation>().clip = new AnimationClip();
+		StandIn.Frames(1);
+
+		TestScene.ClickOn(hint);
+		TestScene.ClickOn(hint);
+		StandIn.RunFor(1);
+
+		Assert.Equal(new[] { "chime" }, StandIn.PlayedSounds);
+		Assert.Equal(3, Globals.HintCount);
+	}
+
 	// Spending a hint lowers the count shown and sparkles the first unfound item; at zero the bar
 	// fills over its time and gives a hint back.
 	[Theory]

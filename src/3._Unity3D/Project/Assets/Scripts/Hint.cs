@@ -6,6 +6,7 @@ public class Hint : MonoBehaviour, IObserver<Vector2> {
 
 	private AudioSource soundSource;
 	public AudioClip hintSound;
+	private bool taken;
 
 	public void ActionOnTap(Vector2 pos)
 	{
@@ -25,6 +26,8 @@ public class Hint : MonoBehaviour, IObserver<Vector2> {
 
 	private IEnumerator IncrementHintsPlayAnimAndDiactivate()
 	{
+		if (taken) yield break;
+		taken = true;
 		if (soundSource != null && hintSound != null)
 		{
 			soundSource.PlayOneShot(hintSound);
