@@ -238,6 +238,26 @@ public class SearchAndHintTests
 		Assert.Equal("Scene17", Application.loadedLevelName);
 	}
 
+	[Fact]
+	public void CounterItemTappedAgainDuringItsSoundClinksAndCountsOnce()
+	{
+		Level("Scene16").gameObject.AddComponent<CameraPositioner>();
+		H2SceneBuilder.Inventory(0);
+		var coins = Counter("coins", 2);
+		var coin = TestScene.Box<CounterItem>("coin", 0, 0);
+		coin.counterGroup = "coins";
+		coin.sound = new AudioClip { name = "clink" };
+		new GameObject("scn16").AddComponent<scn16_controller>().counters = new[] { coins };
+		StandIn.Frames(2);
+
+		TestScene.ClickOn(coin);
+		TestScene.ClickOn(coin);
+		StandIn.RunFor(1);
+
+		Assert.Equal(new[] { "clink" }, StandIn.PlayedSounds);
+		Assert.Equal(1, coins.GetCounter());
+	}
+
 	// scn21, scn23 and scn53 set Search for the count and leave the clicks to the self-registering
 	// TouchMouseCounterItems (TouchMouseCounterItem.cs:35 mended from None): they count only then, at their stage.
 	[Fact]

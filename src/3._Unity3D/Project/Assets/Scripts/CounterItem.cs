@@ -7,6 +7,7 @@ public class CounterItem : MonoBehaviour {
     public string counterGroup;
     public AudioClip sound;
     public AudioSource soundSource;
+    private bool taken;
 
     public ParticleEmitter hintParticleEmitter;
     public AudioSource hintSoundSource;
@@ -28,6 +29,8 @@ public class CounterItem : MonoBehaviour {
 
     private IEnumerator PlayAnimationAndDiactivate()
     {
+        if (taken) yield break;
+        taken = true;
         if (soundSource != null && sound != null)
         {
             soundSource.PlayOneShot(sound);
