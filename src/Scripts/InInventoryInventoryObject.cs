@@ -95,11 +95,11 @@ public class InInventoryInventoryObject : MonoBehaviour
                        {
                        	 if(Globals.NameExistInColliders(Camera.main, touch.position, doorObject.name))
 				         {
-				           if(takeSound.isPlaying)
+				           if(takeSound != null && takeSound.isPlaying)
 				           {
 				  	         takeSound.Stop();
 				           }
-				           dropDoorSound.Play();
+				           if(dropDoorSound != null) dropDoorSound.Play();
 				           StartCoroutine(LoadLevel());
 				         }
 				         else

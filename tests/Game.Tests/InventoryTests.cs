@@ -272,8 +272,10 @@ public class InventoryTests
 		Assert.Empty(StandIn.Exceptions);
 	}
 
-	[Fact]
-	public void GridInventoryTakesATappedObjectAndATouchDragOntoTheDoorLeaves()
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void GridInventoryTakesATappedObjectAndATouchDragOntoTheDoorLeaves(bool sounds)
 	{
 		TestScene.Reset();
 		var inventory = new GameObject("Inventory").AddComponent<Inventory>();
@@ -293,8 +295,11 @@ public class InventoryTests
 		drag.inventoryItem = item;
 		drag.dragEnabled = true;
 		drag.doorObject = TestScene.Box("door", 300, 200, 80);
-		drag.takeSound = drag.gameObject.AddComponent<AudioSource>();
-		drag.dropDoorSound = drag.gameObject.AddComponent<AudioSource>();
+		if (sounds)
+		{
+			drag.takeSound = drag.gameObject.AddComponent<AudioSource>();
+			drag.dropDoorSound = drag.gameObject.AddComponent<AudioSource>();
+		}
 		drag.endSceneAnimationPanel = StandIn.AsPrefab(StandIn.NewPrefab("endscene").AddComponent<UIPanel>());
 		drag.nextLevelName = "Scene13";
 		StandIn.Frame();
