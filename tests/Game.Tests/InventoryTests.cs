@@ -340,4 +340,22 @@ public class InventoryTests
 		Assert.True(deskHint.renderer.material.color.a < 0.05f);
 		Assert.Empty(StandIn.Exceptions);
 	}
+
+	[Fact]
+	public void MoveInHintsFliesAnObjectInAMovedParentOntoTheHintButton()
+	{
+		TestScene.Reset();
+		var inventory = H2SceneBuilder.InventoryBar();
+		var hintButton = TestScene.Box("hintButton", 400, -300, 40, inventory.transform);
+		new GameObject("hintPanel").AddComponent<H2HintPanel>().transform.parent = hintButton.transform;
+		var room = new GameObject("room");
+		room.transform.position = new Vector3(-50, 20, 0);
+		var deskHint = TestScene.Box("desk_hint", 100, 100, 40, room.transform);
+		deskHint.AddComponent<MeshRenderer>();
+
+		inventory.MoveInHitns(deskHint, null);
+		StandIn.RunFor(1.1f);
+
+		Assert.True(Vector3.Distance(hintButton.transform.position, deskHint.transform.position) < 20);   // within a frame's step
+	}
 }

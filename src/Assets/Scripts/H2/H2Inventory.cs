@@ -439,9 +439,10 @@ public class H2Inventory : MonoBehaviour {
         if (hObj) {
             AnimationClip clip = new AnimationClip();
             
-            AnimationCurve xc = AnimationCurve.Linear(0, obj.transform.localPosition.x, 1, obj.transform.InverseTransformPoint(hObj.transform.position).x);
-            AnimationCurve yc = AnimationCurve.Linear(0, obj.transform.localPosition.y, 1, obj.transform.InverseTransformPoint(hObj.transform.position).y);
-            AnimationCurve zc = AnimationCurve.Linear(0, obj.transform.localPosition.z, 1, obj.transform.InverseTransformPoint(hObj.transform.position).z);
+            Vector3 target = obj.transform.parent ? obj.transform.parent.InverseTransformPoint(hObj.transform.position) : hObj.transform.position;
+            AnimationCurve xc = AnimationCurve.Linear(0, obj.transform.localPosition.x, 1, target.x);
+            AnimationCurve yc = AnimationCurve.Linear(0, obj.transform.localPosition.y, 1, target.y);
+            AnimationCurve zc = AnimationCurve.Linear(0, obj.transform.localPosition.z, 1, target.z);
             
             AnimationCurve sxc = AnimationCurve.Linear(0, obj.transform.localScale.x, 1, 0.5f);
             AnimationCurve syc = AnimationCurve.Linear(0, obj.transform.localScale.y, 1, 0.5f);
