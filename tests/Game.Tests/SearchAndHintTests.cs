@@ -487,6 +487,24 @@ public class SearchAndHintTests
 		Assert.Equal("1", counter.GetComponent<SpriteText>().Text);
 	}
 
+	[Fact]
+	public void H2HintCounterWithNoHintBarSpendsAHintAndThrowsNothing()
+	{
+		Level("Scene8_Leftwing_Bathroom", hints: 1);
+		H2Object("soap", -100);
+		var counter = TestScene.Box("hint counter", 400, 300);
+		counter.AddComponent<SpriteText>();
+		counter.AddComponent<H2HintCountText>().hintParticles = Sparkles();
+		Globals.setgm(GameMode.Search);
+		StandIn.Frames(3);
+
+		TestScene.ClickOn(counter);
+
+		Assert.Equal(0, Globals.HintCount);
+		Assert.Equal(new Vector3(-100, 0, -30), SparklesAt());
+		Assert.Empty(StandIn.Exceptions);
+	}
+
 	// Silhouettes and listed words are taken only in their scene's search mode (not while the game
 	// menu is open or a mini-game runs), and the SearchHelper-scene hint panel stays shut during a search.
 	[Fact]

@@ -31,7 +31,7 @@ public class H2HintCountText : MonoBehaviour, IObserver<Vector2> {
 
     public void Update() {
         if (needInitHintBar) {
-            if (hintBar.initialized) {
+            if (!hintBarEnabled || hintBar.initialized) {
                 if (hintBarEnabled) {
                     if (Globals.GetHintCount() > 0) {
                         hintBar.SetDestColor();
