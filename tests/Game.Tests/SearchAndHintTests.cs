@@ -466,6 +466,20 @@ public class SearchAndHintTests
 	}
 
 	[Fact]
+	public void HintStarterInASceneWithNoHintBarLetsACollectedHintCount()
+	{
+		Level("Scene38");
+		var hint = TestScene.Box<Hint>("hint", 50, 50);
+		StandIn.Frames(1);
+		HintStarter.Instance.StartHintProcess();
+
+		TestScene.ClickOn(hint);
+
+		Assert.Equal(1, Globals.HintCount);
+		Assert.False(hint.gameObject.active);
+	}
+
+	[Fact]
 	public void H2HintCounterWithNoHintsSpendsNothingAndItsBarFillsOnlyDuringTheSearch()
 	{
 		Level("Scene8_Leftwing_Bathroom");

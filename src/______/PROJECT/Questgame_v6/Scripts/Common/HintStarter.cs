@@ -38,9 +38,8 @@ public class HintStarter : MonoBehaviour
         if (hintBar != null)
         {
             hintBar.HintBarCompleted += hintBar_HintBarCompleted;
+            Globals.HintCountChanged += Globals_HintCountChanged;
         }
-
-        Globals.HintCountChanged += Globals_HintCountChanged;
 
         if (Globals.GetHintCount() == 0 && hintBar != null)
         {
