@@ -37,7 +37,9 @@ public class HintStarter : MonoBehaviour
 
         if (hintBar != null)
         {
+            hintBar.HintBarCompleted -= hintBar_HintBarCompleted;
             hintBar.HintBarCompleted += hintBar_HintBarCompleted;
+            Globals.HintCountChanged -= Globals_HintCountChanged;
             Globals.HintCountChanged += Globals_HintCountChanged;
         }
 
@@ -69,5 +71,10 @@ public class HintStarter : MonoBehaviour
     private void hintBar_HintBarCompleted(object sender, System.EventArgs e)
     {
         Globals.IncrementHintCount(1);
+    }
+
+    private void OnDestroy()
+    {
+        Globals.HintCountChanged -= Globals_HintCountChanged;
     }
 }
