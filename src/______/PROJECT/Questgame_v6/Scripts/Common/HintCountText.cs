@@ -89,9 +89,8 @@ public class HintCountText : MonoBehaviour, IObserver<Vector2>
             if (hintBar != null)
             {
                 hintBar.HintBarCompleted += hintBar_HintBarCompleted;
+                Globals.HintCountChanged += Globals_HintCountChanged;
             }
-
-            Globals.HintCountChanged += Globals_HintCountChanged;
 
             if (Globals.GetHintCount() == 0 && hintBar != null)
             {
