@@ -432,6 +432,23 @@ public class SearchAndHintTests
 		Assert.Equal(new Vector3(-100, 0, -30), SparklesAt());
 	}
 
+	[Fact]
+	public void HintCounterLeavesTheHintCountEventWhenItsSceneIsUnloaded()
+	{
+		Level("Scene38");
+		var counter = TestScene.Box("hint counter", 400, 300);
+		counter.AddComponent<SpriteText>();
+		counter.AddComponent<HintCountText>().enableOnStart = true;
+		new GameObject("hint bar").AddComponent<SpriteBase>().gameObject.AddComponent<HintBar>();
+		HintBarFill();
+		StandIn.Frames(2);
+
+		Application.LoadLevel("Scene39");
+		StandIn.Frames(1);
+
+		Assert.Null(typeof(Globals).GetField("HintCountChanged", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
+	}
+
 	// The counter shows one hint; a click on one unfound item, then on the counter, spends it on the other one
 	// (its sparkles at x 100) and the bar gives it back after its 2 s.
 	static void SpendsAHintThenGetsItBack(Component unfound, GameObject counter)

@@ -113,6 +113,11 @@ public class HintCountText : MonoBehaviour, IObserver<Vector2>
         }
     }
 
+    void OnDestroy()
+    {
+        Globals.HintCountChanged -= Globals_HintCountChanged;
+    }
+
     /// <summary>
     /// This event fires when HintCount changes
     /// </summary>
