@@ -449,6 +449,27 @@ public class SearchAndHintTests
 		Assert.Null(typeof(Globals).GetField("HintCountChanged", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
 	}
 
+	[Fact]
+	public void HintCounterSeenByItsOwnCameraAnswersATap()
+	{
+		Level("Scene38", hints: 1).gameObject.AddComponent<CameraPositioner>();
+		Silhouette("vase", -100, new GameObject("silhouettes").AddComponent<UIScrollList>());
+		Globals.SetGameMode(SearchHelper.SearchMode.Search);
+		var gui = TestScene.NewCamera("GUI Camera", "Untagged");
+		gui.transform.position = new Vector3(5000, 0, -10);
+		var counter = TestScene.Box("hint counter", 5400, 300);
+		counter.AddComponent<SpriteText>();
+		var c = counter.AddComponent<HintCountText>();
+		c.GameType = HintCountText.SceneGameType.FindItemsBySilhouette;
+		c.cam = gui;
+		StandIn.Frames(2);
+
+		TestScene.ClickOn(counter);
+
+		Assert.Equal(0, Globals.HintCount);
+		Assert.Equal(new Vector3(-100, 0, -30), SparklesAt());
+	}
+
 	// The counter shows one hint; a click on one unfound item, then on the counter, spends it on the other one
 	// (its sparkles at x 100) and the bar gives it back after its 2 s.
 	static void SpendsAHintThenGetsItBack(Component unfound, GameObject counter)

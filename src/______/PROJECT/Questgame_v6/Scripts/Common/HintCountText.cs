@@ -258,7 +258,7 @@ public class HintCountText : MonoBehaviour, IObserver<Vector2>
     {
         if (Globals.GetGameMode() == SearchHelper.SearchMode.Search)
         {
-            if (Globals.GetObjectNameFromScreenPoint(worldCamera, info) == this.gameObject.name)
+            if (Globals.GetObjectNameFromScreenPoint(cam, info) == this.gameObject.name)
             {
                 this.ActionOnTap(info);
             }
