@@ -165,7 +165,6 @@ public class HintCountText : MonoBehaviour, IObserver<Vector2>
         {
             if (Globals.GetHintCount() > 0)
             {
-                Globals.DecrementHintCount(1);
                 // Здесь мы различаем виды игры. В зависимости от этого мы 
                 // вырабатываем подсказку. И добиваемся того кеймера показывали
                 // именно то, что нужно
@@ -177,6 +176,7 @@ public class HintCountText : MonoBehaviour, IObserver<Vector2>
 
                             if (temp.Length > 0)
                             {
+                                Globals.DecrementHintCount(1);
                                 worldCamera.gameObject.GetComponent<CameraPositioner>().SetToStart();
                                 temp[0].PlayHintParticles();
 
@@ -193,6 +193,7 @@ public class HintCountText : MonoBehaviour, IObserver<Vector2>
 
                             if (temp.Length > 0)
                             {
+                                Globals.DecrementHintCount(1);
                                 worldCamera.gameObject.GetComponent<CameraPositioner>().SetToStart();
                                 temp[0].PlayHintParticles();
                             }
@@ -208,6 +209,7 @@ public class HintCountText : MonoBehaviour, IObserver<Vector2>
 
                             if (temp.Length > 0)
                             {
+                                Globals.DecrementHintCount(1);
                                 worldCamera.gameObject.GetComponent<CameraPositioner>().SetToStart();
                                 temp[0].PlayHintParticles();
                             }
@@ -221,6 +223,7 @@ public class HintCountText : MonoBehaviour, IObserver<Vector2>
 
                             if (temp.Length > 0)
                             {
+                                Globals.DecrementHintCount(1);
                                 worldCamera.gameObject.GetComponent<CameraPositioner>().SetToStart();
 
                                 PlayHintParticles(temp[0].gameObject);
