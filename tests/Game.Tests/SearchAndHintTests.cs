@@ -523,6 +523,19 @@ public class SearchAndHintTests
 	}
 
 	[Fact]
+	public void HintBarWithNoFillingPartStillFillsAndGivesAHint()
+	{
+		Level("Scene38");
+		new GameObject("hint bar").AddComponent<SpriteBase>().gameObject.AddComponent<HintBar>().timeToFill = 2;
+		StandIn.Frames(1);
+
+		HintStarter.Instance.StartHintProcess();
+		StandIn.RunFor(2.1f);
+
+		Assert.Equal(1, Globals.HintCount);
+	}
+
+	[Fact]
 	public void HintStarterInASceneWithNoHintBarLetsACollectedHintCount()
 	{
 		Level("Scene38");

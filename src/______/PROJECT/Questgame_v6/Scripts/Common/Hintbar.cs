@@ -106,7 +106,8 @@ public class HintBar : MonoBehaviour
 
         sourceColor = sprite.color;
         destAlpha = tempStopAlpha;
-        hintBar_h = GameObject.Find("hintbar_h").GetComponent<SpriteBase>();
+        GameObject h = GameObject.Find("hintbar_h");
+        hintBar_h = h != null ? h.GetComponent<SpriteBase>() : null;
         initialized = true;
     }
 
