@@ -16,6 +16,7 @@ public class H2HintPanel : MonoBehaviour {
         if (visible) {
             GetComponent<UIPanel>().StartTransition("Bring In Back");
             visible = false;
+            return;
         }
         if (H2Inventory.Instance && H2Inventory.Instance.hintsAllowed) {
             if (Globals.gm() == GameMode.Common) {
