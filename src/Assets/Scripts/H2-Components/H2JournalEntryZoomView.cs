@@ -81,7 +81,7 @@ public class H2JournalEntryZoomView : MonoBehaviour {
 
 		AnimationCurve xc = AnimationCurve.Linear(0.0f,0.0f,t,sx);
 		AnimationCurve yc = AnimationCurve.Linear(0.0f,0.0f,t,sy);
-		AnimationCurve zc = AnimationCurve.Linear(0.0f,-40.0f,t,sz);
+		AnimationCurve zc = AnimationCurve.Linear(0.0f,-50.0f,t,sz);
 		
 		AnimationCurve color = AnimationCurve.Linear(0.0f,1.0f,t,0.0f);
 		
