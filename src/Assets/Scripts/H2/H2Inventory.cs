@@ -158,11 +158,11 @@ public class H2Inventory : MonoBehaviour {
             H2InventoryElement[] elements = GetElements();
 
             for (int i = 0; i < elements.Length; i++) {
-                if (elements[i].resourceId == resourceId) {
+                if (elements[i].resourceId == resourceId.Trim()) {
                     Destroy(elements[i].gameObject);
                 }
             }
-            resourceIds.Remove(resourceId);
+            resourceIds.RemoveAll(id => id == resourceId.Trim());
             StartCoroutine(RearrangeElements());
         }
     }
