@@ -272,8 +272,10 @@ public class InventoryTests
 		Assert.Empty(StandIn.Exceptions);
 	}
 
-	[Fact]
-	public void GridInventoryTakesATappedObjectAndATouchDragOntoTheDoorLeaves()
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void GridInventoryTakesATappedObjectAndATouchDragOntoTheDoorLeaves(bool sounds)
 	{
 		TestScene.Reset();
 		var inventory = new GameObject("Inventory").AddComponent<Inventory>();
@@ -293,8 +295,11 @@ public class InventoryTests
 		drag.inventoryItem = item;
 		drag.dragEnabled = true;
 		drag.doorObject = TestScene.Box("door", 300, 200, 80);
-		drag.takeSound = drag.gameObject.AddComponent<AudioSource>();
-		drag.dropDoorSound = drag.gameObject.AddComponent<AudioSource>();
+		if (sounds)
+		{
+			drag.takeSound = drag.gameObject.AddComponent<AudioSource>();
+			drag.dropDoorSound = drag.gameObject.AddComponent<AudioSource>();
+		}
 		drag.endSceneAnimationPanel = StandIn.AsPrefab(StandIn.NewPrefab("endscene").AddComponent<UIPanel>());
 		drag.nextLevelName = "Scene13";
 		StandIn.Frame();
@@ -334,5 +339,23 @@ public class InventoryTests
 		Assert.True(deskHint.transform.localScale.x < 0.55f);
 		Assert.True(deskHint.renderer.material.color.a < 0.05f);
 		Assert.Empty(StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void MoveInHintsFliesAnObjectInAMovedParentOntoTheHintButton()
+	{
+		TestScene.Reset();
+		var inventory = H2SceneBuilder.InventoryBar();
+		var hintButton = TestScene.Box("hintButton", 400, -300, 40, inventory.transform);
+		new GameObject("hintPanel").AddComponent<H2HintPanel>().transform.parent = hintButton.transform;
+		var room = new GameObject("room");
+		room.transform.position = new Vector3(-50, 20, 0);
+		var deskHint = TestScene.Box("desk_hint", 100, 100, 40, room.transform);
+		deskHint.AddComponent<MeshRenderer>();
+
+		inventory.MoveInHitns(deskHint, null);
+		StandIn.RunFor(1.1f);
+
+		Assert.True(Vector3.Distance(hintButton.transform.position, deskHint.transform.position) < 20);   // within a frame's step
 	}
 }

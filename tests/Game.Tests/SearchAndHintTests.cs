@@ -238,6 +238,26 @@ public class SearchAndHintTests
 		Assert.Equal("Scene17", Application.loadedLevelName);
 	}
 
+	[Fact]
+	public void CounterItemTappedAgainDuringItsSoundClinksAndCountsOnce()
+	{
+		Level("Scene16").gameObject.AddComponent<CameraPositioner>();
+		H2SceneBuilder.Inventory(0);
+		var coins = Counter("coins", 2);
+		var coin = TestScene.Box<CounterItem>("coin", 0, 0);
+		coin.counterGroup = "coins";
+		coin.sound = new AudioClip { name = "clink" };
+		new GameObject("scn16").AddComponent<scn16_controller>().counters = new[] { coins };
+		StandIn.Frames(2);
+
+		TestScene.ClickOn(coin);
+		TestScene.ClickOn(coin);
+		StandIn.RunFor(1);
+
+		Assert.Equal(new[] { "clink" }, StandIn.PlayedSounds);
+		Assert.Equal(1, coins.GetCounter());
+	}
+
 	// scn21, scn23 and scn53 set Search for the count and leave the clicks to the self-registering
 	// TouchMouseCounterItems (TouchMouseCounterItem.cs:35 mended from None): they count only then, at their stage.
 	[Fact]
@@ -336,6 +356,23 @@ public class SearchAndHintTests
 		Assert.False(hint.gameObject.active);
 	}
 
+	[Fact]
+	public void CollectibleHintTappedAgainDuringItsAnimationChimesOnceAndAddsOneHint()
+	{
+		Level("Scene38", hints: 2);
+		var hint = TestScene.Box<Hint>("hint", 50, 50);
+		hint.hintSound = new AudioClip { name = "chime" };
+		hint.gameObject.AddComponent<Animation>().clip = new AnimationClip();
+		StandIn.Frames(1);
+
+		TestScene.ClickOn(hint);
+		TestScene.ClickOn(hint);
+		StandIn.RunFor(1);
+
+		Assert.Equal(new[] { "chime" }, StandIn.PlayedSounds);
+		Assert.Equal(3, Globals.HintCount);
+	}
+
 	// Spending a hint lowers the count shown and sparkles the first unfound item; at zero the bar
 	// fills over its time and gives a hint back.
 	[Theory]
@@ -374,6 +411,63 @@ public class SearchAndHintTests
 		StandIn.Frames(3);
 
 		SpendsAHintThenGetsItBack(elements[0], counter);
+	}
+
+	[Fact]
+	public void HintCounterInASceneWithNoHintBarSpendsAHintOnAnUnfoundItem()
+	{
+		Level("Scene38", hints: 1).gameObject.AddComponent<CameraPositioner>();
+		Silhouette("vase", -100, new GameObject("silhouettes").AddComponent<UIScrollList>());
+		Globals.SetGameMode(SearchHelper.SearchMode.Search);
+		var counter = TestScene.Box("hint counter", 400, 300);
+		counter.AddComponent<SpriteText>();
+		var c = counter.AddComponent<HintCountText>();
+		c.GameType = HintCountText.SceneGameType.FindItemsBySilhouette;
+		c.enableOnStart = true;
+		StandIn.Frames(2);
+
+		TestScene.ClickOn(counter);
+
+		Assert.Equal(0, Globals.HintCount);
+		Assert.Equal(new Vector3(-100, 0, -30), SparklesAt());
+	}
+
+	[Fact]
+	public void HintCounterLeavesTheHintCountEventWhenItsSceneIsUnloaded()
+	{
+		Level("Scene38");
+		var counter = TestScene.Box("hint counter", 400, 300);
+		counter.AddComponent<SpriteText>();
+		counter.AddComponent<HintCountText>().enableOnStart = true;
+		new GameObject("hint bar").AddComponent<SpriteBase>().gameObject.AddComponent<HintBar>();
+		HintBarFill();
+		StandIn.Frames(2);
+
+		Application.LoadLevel("Scene39");
+		StandIn.Frames(1);
+
+		Assert.Null(typeof(Globals).GetField("HintCountChanged", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
+	}
+
+	[Fact]
+	public void HintCounterSeenByItsOwnCameraAnswersATap()
+	{
+		Level("Scene38", hints: 1).gameObject.AddComponent<CameraPositioner>();
+		Silhouette("vase", -100, new GameObject("silhouettes").AddComponent<UIScrollList>());
+		Globals.SetGameMode(SearchHelper.SearchMode.Search);
+		var gui = TestScene.NewCamera("GUI Camera", "Untagged");
+		gui.transform.position = new Vector3(5000, 0, -10);
+		var counter = TestScene.Box("hint counter", 5400, 300);
+		counter.AddComponent<SpriteText>();
+		var c = counter.AddComponent<HintCountText>();
+		c.GameType = HintCountText.SceneGameType.FindItemsBySilhouette;
+		c.cam = gui;
+		StandIn.Frames(2);
+
+		TestScene.ClickOn(counter);
+
+		Assert.Equal(0, Globals.HintCount);
+		Assert.Equal(new Vector3(-100, 0, -30), SparklesAt());
 	}
 
 	// The counter shows one hint; a click on one unfound item, then on the counter, spends it on the other one
@@ -429,6 +523,33 @@ public class SearchAndHintTests
 	}
 
 	[Fact]
+	public void HintBarWithNoFillingPartStillFillsAndGivesAHint()
+	{
+		Level("Scene38");
+		new GameObject("hint bar").AddComponent<SpriteBase>().gameObject.AddComponent<HintBar>().timeToFill = 2;
+		StandIn.Frames(1);
+
+		HintStarter.Instance.StartHintProcess();
+		StandIn.RunFor(2.1f);
+
+		Assert.Equal(1, Globals.HintCount);
+	}
+
+	[Fact]
+	public void HintStarterInASceneWithNoHintBarLetsACollectedHintCount()
+	{
+		Level("Scene38");
+		var hint = TestScene.Box<Hint>("hint", 50, 50);
+		StandIn.Frames(1);
+		HintStarter.Instance.StartHintProcess();
+
+		TestScene.ClickOn(hint);
+
+		Assert.Equal(1, Globals.HintCount);
+		Assert.False(hint.gameObject.active);
+	}
+
+	[Fact]
 	public void H2HintCounterWithNoHintsSpendsNothingAndItsBarFillsOnlyDuringTheSearch()
 	{
 		Level("Scene8_Leftwing_Bathroom");
@@ -448,6 +569,24 @@ public class SearchAndHintTests
 
 		Assert.Equal(1, Globals.HintCount);
 		Assert.Equal("1", counter.GetComponent<SpriteText>().Text);
+	}
+
+	[Fact]
+	public void H2HintCounterWithNoHintBarSpendsAHintAndThrowsNothing()
+	{
+		Level("Scene8_Leftwing_Bathroom", hints: 1);
+		H2Object("soap", -100);
+		var counter = TestScene.Box("hint counter", 400, 300);
+		counter.AddComponent<SpriteText>();
+		counter.AddComponent<H2HintCountText>().hintParticles = Sparkles();
+		Globals.setgm(GameMode.Search);
+		StandIn.Frames(3);
+
+		TestScene.ClickOn(counter);
+
+		Assert.Equal(0, Globals.HintCount);
+		Assert.Equal(new Vector3(-100, 0, -30), SparklesAt());
+		Assert.Empty(StandIn.Exceptions);
 	}
 
 	// Silhouettes and listed words are taken only in their scene's search mode (not while the game

@@ -89,9 +89,8 @@ public class HintCountText : MonoBehaviour, IObserver<Vector2>
             if (hintBar != null)
             {
                 hintBar.HintBarCompleted += hintBar_HintBarCompleted;
+                Globals.HintCountChanged += Globals_HintCountChanged;
             }
-
-            Globals.HintCountChanged += Globals_HintCountChanged;
 
             if (Globals.GetHintCount() == 0 && hintBar != null)
             {
@@ -112,6 +111,11 @@ public class HintCountText : MonoBehaviour, IObserver<Vector2>
         {
             Initialize();
         }
+    }
+
+    void OnDestroy()
+    {
+        Globals.HintCountChanged -= Globals_HintCountChanged;
     }
 
     /// <summary>
@@ -161,7 +165,6 @@ public class HintCountText : MonoBehaviour, IObserver<Vector2>
         {
             if (Globals.GetHintCount() > 0)
             {
-                Globals.DecrementHintCount(1);
                 // Здесь мы различаем виды игры. В зависимости от этого мы 
                 // вырабатываем подсказку. И добиваемся того кеймера показывали
                 // именно то, что нужно
@@ -173,6 +176,7 @@ public class HintCountText : MonoBehaviour, IObserver<Vector2>
 
                             if (temp.Length > 0)
                             {
+                                Globals.DecrementHintCount(1);
                                 worldCamera.gameObject.GetComponent<CameraPositioner>().SetToStart();
                                 temp[0].PlayHintParticles();
 
@@ -189,6 +193,7 @@ public class HintCountText : MonoBehaviour, IObserver<Vector2>
 
                             if (temp.Length > 0)
                             {
+                                Globals.DecrementHintCount(1);
                                 worldCamera.gameObject.GetComponent<CameraPositioner>().SetToStart();
                                 temp[0].PlayHintParticles();
                             }
@@ -204,6 +209,7 @@ public class HintCountText : MonoBehaviour, IObserver<Vector2>
 
                             if (temp.Length > 0)
                             {
+                                Globals.DecrementHintCount(1);
                                 worldCamera.gameObject.GetComponent<CameraPositioner>().SetToStart();
                                 temp[0].PlayHintParticles();
                             }
@@ -217,6 +223,7 @@ public class HintCountText : MonoBehaviour, IObserver<Vector2>
 
                             if (temp.Length > 0)
                             {
+                                Globals.DecrementHintCount(1);
                                 worldCamera.gameObject.GetComponent<CameraPositioner>().SetToStart();
 
                                 PlayHintParticles(temp[0].gameObject);
@@ -254,7 +261,7 @@ public class HintCountText : MonoBehaviour, IObserver<Vector2>
     {
         if (Globals.GetGameMode() == SearchHelper.SearchMode.Search)
         {
-            if (Globals.GetObjectNameFromScreenPoint(worldCamera, info) == this.gameObject.name)
+            if (Globals.GetObjectNameFromScreenPoint(cam, info) == this.gameObject.name)
             {
                 this.ActionOnTap(info);
             }
