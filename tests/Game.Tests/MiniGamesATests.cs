@@ -388,8 +388,8 @@ public class MiniGamesATests
 		Assert.Empty(StandIn.Exceptions);
 	}
 
-	[Fact]
-	public void FrogsLeapPastEachOtherAfterTheResetButton()
+	// The frogs on their scene: three places 100 px apart and the reset button.
+	TranslateMiniGameManager Frogs()
 	{
 		TestScene.Reset();
 		var mg = H2SceneBuilder.Panel<TranslateMiniGameManager>("frogs");
@@ -408,10 +408,19 @@ public class MiniGamesATests
 		left.moveType = TranslateObject.MoveType.ToLeft;
 		left.defaultIndex = 2;
 		mg.translateObjects = new[] { right, left };
-		var reset = TestScene.Box<UIButton>("reset", 0, 250, 60, mg.transform);
+		TestScene.Box<UIButton>("reset", 0, 250, 60, mg.transform);
 		H2SceneBuilder.Host<S8LLIB>(h => h.mg_manager = mg);
 		mg.actionWhenWin = () => wins++;
 		StandIn.RunFor(2);
+		return mg;
+	}
+
+	[Fact]
+	public void FrogsLeapPastEachOtherAfterTheResetButton()
+	{
+		var mg = Frogs();
+		TranslateObject right = mg.translateObjects[0], left = mg.translateObjects[1];
+		var reset = GameObject.Find("reset");
 		Assert.Equal(-100, right.transform.position.x, 3);
 
 		TestScene.ClickOn(right);
@@ -431,6 +440,23 @@ public class MiniGamesATests
 
 		Assert.Equal(new[] { 100f, -100f }, new[] { right.transform.position.x, left.transform.position.x });
 		Assert.Equal(1, wins);
+		Assert.Empty(StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void FrogSetInItsDefaultIndexAfterABlockedClickGoesBack()
+	{
+		var right = Frogs().translateObjects[0];
+		TestScene.ClickOn(right);
+		StandIn.RunFor(1);
+		TestScene.ClickOn(right);
+		StandIn.RunFor(1);
+		Assert.Equal(0, right.transform.position.x, 3);
+
+		right.SetInDefaultIndex(0);
+		StandIn.RunFor(1);
+
+		Assert.Equal(-100, right.transform.position.x, 3);
 		Assert.Empty(StandIn.Exceptions);
 	}
 

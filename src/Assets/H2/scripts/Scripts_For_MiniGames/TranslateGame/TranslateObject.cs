@@ -121,6 +121,7 @@ public class TranslateObject : MonoBehaviour
 		switch(animationType)
 		{
 		case AnimationType.toNear:
+		case AnimationType.InSelf:
 			StartCoroutine(SetupAnimationTranslate1(pos,nextVec)); 
 			break;
 			
