@@ -151,6 +151,24 @@ public class MiniGamesATests
 	}
 
 	[Fact]
+	public void PipesLoseTheirWaterWhenAPipeWithoutAnUpEndIsLeftOnTheStartCell()
+	{
+		var mg = Pipes();
+		Drag(mg.pipes[5].gameObject, (Vector3)mg.Indices2Position(2, 1) + new Vector3(35, -35));
+		StandIn.RunFor(2);
+		Assert.True(mg.pipes[3].water1.gameObject.activeSelf);
+
+		Drag(mg.pipes[5].gameObject, (Vector3)mg.Indices2Position(1, 5) + new Vector3(35, -35));
+		StandIn.RunFor(2);
+		Drag(mg.pipes[0].gameObject, (Vector3)mg.Indices2Position(0, 0) + new Vector3(35, -35));
+		StandIn.RunFor(2);
+
+		Assert.True(mg.pipes[0].InPos(0, 0));
+		Assert.False(mg.pipes[3].water1.gameObject.activeSelf);
+		Assert.Empty(StandIn.Exceptions);
+	}
+
+	[Fact]
 	public void PipeDroppedOnATapCellOrOffTheGridGoesBack()
 	{
 		var mg = Pipes();

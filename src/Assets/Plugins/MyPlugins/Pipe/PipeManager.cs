@@ -143,6 +143,13 @@ public class PipeManager : MonoBehaviour {
 					ob.EnableWater1(false);
 				}
 			}
+			else
+			{
+				foreach (PipeObject ob in pipes)
+				{
+					ob.EnableWater1(false);
+				}
+			}
 		}
 		else
 		{
