@@ -345,10 +345,7 @@ public class MiniGamesBTests
 	// ---- 17. Fifteen puzzle ----
 
 	// A 2x2 fifteen puzzle: three 100 px tiles, each with the mouse and the touch dragger, the gap top-left.
-	[Theory]
-	[InlineData(false)]
-	[InlineData(true)]
-	public void FifteenPuzzleTilesSlidIntoTheGapUntilInOrder(bool touch)
+	static CellElement[] Fifteen()
 	{
 		TestScene.Reset();
 		H2SceneBuilder.BareInventory();
@@ -375,6 +372,15 @@ public class MiniGamesBTests
 			tile.finalColumn = final[i][1];
 		}
 		StandIn.Frame();
+		return tiles;
+	}
+
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void FifteenPuzzleTilesSlidIntoTheGapUntilInOrder(bool touch)
+	{
+		var tiles = Fifteen();
 		Action<CellElement, Vector2> slide = (tile, by) =>
 		{
 			Vector2 from = StandIn.ScreenPointOf(tile.gameObject);
@@ -394,6 +400,18 @@ public class MiniGamesBTests
 		StandIn.RunFor(1);
 
 		Assert.Equal(new[] { "Scene87" }, StandIn.LoadedLevels);
+		Assert.Empty(StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void FifteenPuzzleTileSnapsIntoTheGapWhenTheFingerSlidesOffIt()
+	{
+		var tiles = Fifteen();
+		Vector2 from = StandIn.ScreenPointOf(tiles[0].gameObject);
+		StandIn.TouchDrag(from, from + new Vector2(-150, 0));
+
+		Assert.Equal(0, tiles[0].column);
+		Assert.Equal(new Vector3(-50, 50, 0), tiles[0].transform.position);
 		Assert.Empty(StandIn.Exceptions);
 	}
 

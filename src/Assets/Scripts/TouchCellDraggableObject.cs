@@ -71,7 +71,7 @@ public class TouchCellDraggableObject : DraggableObject {
 
     void Update() {
         if (!initialized) Initialize();
-        if (Input.touchCount == 1 && Globals.GetObjectNameFromScreenPoint(Camera.main, Input.touches[0].position) == gameObject.name) {
+        if (Input.touchCount == 1 && (dragEnabled || Globals.GetObjectNameFromScreenPoint(Camera.main, Input.touches[0].position) == gameObject.name)) {
 
             foreach (Touch touch in Input.touches) {
                 if (touch.phase == TouchPhase.Began && touch.fingerId == fingerId) {
