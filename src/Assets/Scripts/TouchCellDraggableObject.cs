@@ -74,7 +74,8 @@ public class TouchCellDraggableObject : DraggableObject {
         if (Input.touchCount == 1 && (dragEnabled || Globals.GetObjectNameFromScreenPoint(Camera.main, Input.touches[0].position) == gameObject.name)) {
 
             foreach (Touch touch in Input.touches) {
-                if (touch.phase == TouchPhase.Began && touch.fingerId == fingerId) {
+                if (touch.phase == TouchPhase.Began) {
+                    fingerId = touch.fingerId;
                     dragEnabled = true;
 
                     previousPosition = ConvertPosition(worldCamera, touch.position);
