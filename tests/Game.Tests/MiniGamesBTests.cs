@@ -545,6 +545,30 @@ public class MiniGamesBTests
 		Assert.Empty(StandIn.Exceptions);
 	}
 
+	[Fact]
+	public void LeftwingBathroomWaterStopsLeakingWhenTheUpperPipeIsMovedAway()
+	{
+		TestScene.Reset();
+		var mg = new GameObject("bathroom").AddComponent<LeftwingBathroomManager>();
+		mg.luPoint = new Vector2(-300, 200);
+		mg.cellWidth = 100;
+		var U = LeftwingTrumplet.LinkType.Up; var D = LeftwingTrumplet.LinkType.Down; var L = LeftwingTrumplet.LinkType.Left;
+		var first = Trumplet(mg, 1, 5, U, D);
+		var second = Trumplet(mg, 2, 5, U, L);
+		mg.tumplets = new[] { first, second };
+		StandIn.Frame();
+		DragBy(first.gameObject, 10, -10);
+		StandIn.RunFor(0.5f);
+		Assert.True(second.waterParticles1.gameObject.activeSelf);
+
+		DragBy(first.gameObject, -400, 0);
+		StandIn.RunFor(0.5f);
+
+		Assert.True(first.InPos(1, 1));
+		Assert.False(second.waterParticles1.gameObject.activeSelf);
+		Assert.Empty(StandIn.Exceptions);
+	}
+
 	// ---- 20. Timer skip buttons ----
 
 	[Fact]

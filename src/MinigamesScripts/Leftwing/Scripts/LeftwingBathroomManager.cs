@@ -118,6 +118,10 @@ public class LeftwingBathroomManager : MonoBehaviour
     /// </summary>
     public void ControlWater()
     {
+        for (int i = 0; i < tumplets.Length; i++)
+        {
+            tumplets[i].EnableWater(false);
+        }
         LeftwingTrumplet t = GetObjInPos(1, 5);
         if (t)
         {
