@@ -85,6 +85,7 @@ public class TouchDraggableObject: DraggableObject
                     }
                     if (touch.phase == TouchPhase.Canceled && dragStarted)
                     {
+                        dragStarted = false;
                         gameObject.transform.position = startPosition;
                     }
                     if (touch.phase == TouchPhase.Ended && dragStarted)
