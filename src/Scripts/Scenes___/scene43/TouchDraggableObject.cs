@@ -83,12 +83,12 @@ public class TouchDraggableObject: DraggableObject
                             gameObject.transform.position = sp + offsetVector;
                         }
                     }
-                    if (touch.phase == TouchPhase.Canceled && dragStarted)
+                    if (touch.phase == TouchPhase.Canceled && dragStarted && fingerId == touch.fingerId)
                     {
                         dragStarted = false;
                         gameObject.transform.position = startPosition;
                     }
-                    if (touch.phase == TouchPhase.Ended && dragStarted)
+                    if (touch.phase == TouchPhase.Ended && dragStarted && fingerId == touch.fingerId)
                     {
                         dragStarted = false;
 
