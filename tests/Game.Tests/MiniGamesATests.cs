@@ -186,14 +186,13 @@ public class MiniGamesATests
 		Assert.Empty(StandIn.Exceptions);
 	}
 
-	[Fact]
-	public void MagicSquareSwapsUntilEachRowSumsToFifteen()
+	// The magic square on its scene: 100 px cells, rows 1 5 9 / 2 6 7 / 3 4 8 sum to 15; 5 and 4, 9 and 8 start swapped.
+	MagicSquareManager MagicSquare()
 	{
 		TestScene.ResetIn("Scene7_Garage");
 		var mg = H2SceneBuilder.Panel<MagicSquareManager>("magicSquare");
 		mg.LUPoint = new Vector2(-150, 150);
 		mg.cellWidth = 100;
-		// rows 1 5 9 / 2 6 7 / 3 4 8 sum to 15; 5 and 4, 9 and 8 start swapped
 		var start = new[] { 1, 4, 8, 2, 6, 7, 3, 5, 9 };
 		mg.numbers = new MagicSquareNumber[9];
 		for (int i = 0; i < 9; i++)
@@ -207,6 +206,13 @@ public class MiniGamesATests
 		H2SceneBuilder.Host<UniversalController>(h => h.scene7_Garage_MiniGame_Manager = mg);
 		mg.actionWhenWhinOccured = () => wins++;
 		StandIn.RunFor(0.5f);
+		return mg;
+	}
+
+	[Fact]
+	public void MagicSquareSwapsUntilEachRowSumsToFifteen()
+	{
+		var mg = MagicSquare();
 		Func<int, GameObject> number = k => Array.Find(mg.numbers, n => n.number == k).gameObject;
 
 		Drag(number(4), number(5));
@@ -217,6 +223,22 @@ public class MiniGamesATests
 
 		Assert.True(mg.ValidateRows());
 		Assert.Equal(1, wins);
+		Assert.Empty(StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void MagicSquareNumberDroppedOnAMovingNumberGoesBack()
+	{
+		var mg = MagicSquare();
+		Func<int, MagicSquareNumber> number = k => Array.Find(mg.numbers, n => n.number == k);
+
+		Drag(number(5).gameObject, number(4).gameObject);
+		// 9 dropped on 4 at once, while 4 still slides to the cell 5 left
+		StandIn.Drag(StandIn.ScreenPointOf(number(9).gameObject), StandIn.ScreenPointOf(number(4).gameObject), 1);
+		StandIn.RunFor(0.5f);
+
+		Assert.Equal(new[] { 2, 2 }, new[] { number(9).row, number(9).column });
+		Assert.Equal(new[] { 2, 1 }, new[] { number(4).row, number(4).column });
 		Assert.Empty(StandIn.Exceptions);
 	}
 

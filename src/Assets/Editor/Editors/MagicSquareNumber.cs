@@ -102,7 +102,7 @@ public class MagicSquareNumber : MonoBehaviour
   /// <summary>
   /// on mouse up function. after drag stopped, 
   /// checked for other number.
-  /// if exist number on the behind, those numbers switch their positions
+  /// if exist number on the behind (not moving), those numbers switch their positions
   /// else current number will set in previous indices
   /// </summary>
   public void OnMouseUp()
@@ -113,7 +113,7 @@ public class MagicSquareNumber : MonoBehaviour
       {
         _dragStarted = false;
         MagicSquareNumber otherNumber = GetOtherNumber();
-        if (otherNumber)
+        if (otherNumber && !otherNumber._animated)
         {
           int r = otherNumber.row;
           int c = otherNumber.column;
