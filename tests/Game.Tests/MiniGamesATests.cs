@@ -151,6 +151,24 @@ public class MiniGamesATests
 	}
 
 	[Fact]
+	public void PipesLoseTheirWaterWhenAPipeWithoutAnUpEndIsLeftOnTheStartCell()
+	{
+		var mg = Pipes();
+		Drag(mg.pipes[5].gameObject, (Vector3)mg.Indices2Position(2, 1) + new Vector3(35, -35));
+		StandIn.RunFor(2);
+		Assert.True(mg.pipes[3].water1.gameObject.activeSelf);
+
+		Drag(mg.pipes[5].gameObject, (Vector3)mg.Indices2Position(1, 5) + new Vector3(35, -35));
+		StandIn.RunFor(2);
+		Drag(mg.pipes[0].gameObject, (Vector3)mg.Indices2Position(0, 0) + new Vector3(35, -35));
+		StandIn.RunFor(2);
+
+		Assert.True(mg.pipes[0].InPos(0, 0));
+		Assert.False(mg.pipes[3].water1.gameObject.activeSelf);
+		Assert.Empty(StandIn.Exceptions);
+	}
+
+	[Fact]
 	public void PipeDroppedOnATapCellOrOffTheGridGoesBack()
 	{
 		var mg = Pipes();
@@ -168,14 +186,13 @@ public class MiniGamesATests
 		Assert.Empty(StandIn.Exceptions);
 	}
 
-	[Fact]
-	public void MagicSquareSwapsUntilEachRowSumsToFifteen()
+	// The magic square on its scene: 100 px cells, rows 1 5 9 / 2 6 7 / 3 4 8 sum to 15; 5 and 4, 9 and 8 start swapped.
+	MagicSquareManager MagicSquare()
 	{
 		TestScene.ResetIn("Scene7_Garage");
 		var mg = H2SceneBuilder.Panel<MagicSquareManager>("magicSquare");
 		mg.LUPoint = new Vector2(-150, 150);
 		mg.cellWidth = 100;
-		// rows 1 5 9 / 2 6 7 / 3 4 8 sum to 15; 5 and 4, 9 and 8 start swapped
 		var start = new[] { 1, 4, 8, 2, 6, 7, 3, 5, 9 };
 		mg.numbers = new MagicSquareNumber[9];
 		for (int i = 0; i < 9; i++)
@@ -189,6 +206,13 @@ public class MiniGamesATests
 		H2SceneBuilder.Host<UniversalController>(h => h.scene7_Garage_MiniGame_Manager = mg);
 		mg.actionWhenWhinOccured = () => wins++;
 		StandIn.RunFor(0.5f);
+		return mg;
+	}
+
+	[Fact]
+	public void MagicSquareSwapsUntilEachRowSumsToFifteen()
+	{
+		var mg = MagicSquare();
 		Func<int, GameObject> number = k => Array.Find(mg.numbers, n => n.number == k).gameObject;
 
 		Drag(number(4), number(5));
@@ -199,6 +223,22 @@ public class MiniGamesATests
 
 		Assert.True(mg.ValidateRows());
 		Assert.Equal(1, wins);
+		Assert.Empty(StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void MagicSquareNumberDroppedOnAMovingNumberGoesBack()
+	{
+		var mg = MagicSquare();
+		Func<int, MagicSquareNumber> number = k => Array.Find(mg.numbers, n => n.number == k);
+
+		Drag(number(5).gameObject, number(4).gameObject);
+		// 9 dropped on 4 at once, while 4 still slides to the cell 5 left
+		StandIn.Drag(StandIn.ScreenPointOf(number(9).gameObject), StandIn.ScreenPointOf(number(4).gameObject), 1);
+		StandIn.RunFor(0.5f);
+
+		Assert.Equal(new[] { 2, 2 }, new[] { number(9).row, number(9).column });
+		Assert.Equal(new[] { 2, 1 }, new[] { number(4).row, number(4).column });
 		Assert.Empty(StandIn.Exceptions);
 	}
 
@@ -388,8 +428,8 @@ public class MiniGamesATests
 		Assert.Empty(StandIn.Exceptions);
 	}
 
-	[Fact]
-	public void FrogsLeapPastEachOtherAfterTheResetButton()
+	// The frogs on their scene: three places 100 px apart and the reset button.
+	TranslateMiniGameManager Frogs()
 	{
 		TestScene.Reset();
 		var mg = H2SceneBuilder.Panel<TranslateMiniGameManager>("frogs");
@@ -408,10 +448,19 @@ public class MiniGamesATests
 		left.moveType = TranslateObject.MoveType.ToLeft;
 		left.defaultIndex = 2;
 		mg.translateObjects = new[] { right, left };
-		var reset = TestScene.Box<UIButton>("reset", 0, 250, 60, mg.transform);
+		TestScene.Box<UIButton>("reset", 0, 250, 60, mg.transform);
 		H2SceneBuilder.Host<S8LLIB>(h => h.mg_manager = mg);
 		mg.actionWhenWin = () => wins++;
 		StandIn.RunFor(2);
+		return mg;
+	}
+
+	[Fact]
+	public void FrogsLeapPastEachOtherAfterTheResetButton()
+	{
+		var mg = Frogs();
+		TranslateObject right = mg.translateObjects[0], left = mg.translateObjects[1];
+		var reset = GameObject.Find("reset");
 		Assert.Equal(-100, right.transform.position.x, 3);
 
 		TestScene.ClickOn(right);
@@ -431,6 +480,23 @@ public class MiniGamesATests
 
 		Assert.Equal(new[] { 100f, -100f }, new[] { right.transform.position.x, left.transform.position.x });
 		Assert.Equal(1, wins);
+		Assert.Empty(StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void FrogSetInItsDefaultIndexAfterABlockedClickGoesBack()
+	{
+		var right = Frogs().translateObjects[0];
+		TestScene.ClickOn(right);
+		StandIn.RunFor(1);
+		TestScene.ClickOn(right);
+		StandIn.RunFor(1);
+		Assert.Equal(0, right.transform.position.x, 3);
+
+		right.SetInDefaultIndex(0);
+		StandIn.RunFor(1);
+
+		Assert.Equal(-100, right.transform.position.x, 3);
 		Assert.Empty(StandIn.Exceptions);
 	}
 

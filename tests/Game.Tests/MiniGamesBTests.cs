@@ -345,10 +345,7 @@ public class MiniGamesBTests
 	// ---- 17. Fifteen puzzle ----
 
 	// A 2x2 fifteen puzzle: three 100 px tiles, each with the mouse and the touch dragger, the gap top-left.
-	[Theory]
-	[InlineData(false)]
-	[InlineData(true)]
-	public void FifteenPuzzleTilesSlidIntoTheGapUntilInOrder(bool touch)
+	static CellElement[] Fifteen()
 	{
 		TestScene.Reset();
 		H2SceneBuilder.BareInventory();
@@ -375,6 +372,15 @@ public class MiniGamesBTests
 			tile.finalColumn = final[i][1];
 		}
 		StandIn.Frame();
+		return tiles;
+	}
+
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void FifteenPuzzleTilesSlidIntoTheGapUntilInOrder(bool touch)
+	{
+		var tiles = Fifteen();
 		Action<CellElement, Vector2> slide = (tile, by) =>
 		{
 			Vector2 from = StandIn.ScreenPointOf(tile.gameObject);
@@ -394,6 +400,18 @@ public class MiniGamesBTests
 		StandIn.RunFor(1);
 
 		Assert.Equal(new[] { "Scene87" }, StandIn.LoadedLevels);
+		Assert.Empty(StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void FifteenPuzzleTileSnapsIntoTheGapWhenTheFingerSlidesOffIt()
+	{
+		var tiles = Fifteen();
+		Vector2 from = StandIn.ScreenPointOf(tiles[0].gameObject);
+		StandIn.TouchDrag(from, from + new Vector2(-150, 0));
+
+		Assert.Equal(0, tiles[0].column);
+		Assert.Equal(new Vector3(-50, 50, 0), tiles[0].transform.position);
 		Assert.Empty(StandIn.Exceptions);
 	}
 
@@ -524,6 +542,30 @@ public class MiniGamesBTests
 		Assert.Equal((Vector3)mg.IndicesInPosition(2, 5), second.transform.localPosition);
 		Assert.False(first.waterParticles1.gameObject.activeSelf);
 		Assert.True(second.waterParticles1.gameObject.activeSelf);
+		Assert.Empty(StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void LeftwingBathroomWaterStopsLeakingWhenTheUpperPipeIsMovedAway()
+	{
+		TestScene.Reset();
+		var mg = new GameObject("bathroom").AddComponent<LeftwingBathroomManager>();
+		mg.luPoint = new Vector2(-300, 200);
+		mg.cellWidth = 100;
+		var U = LeftwingTrumplet.LinkType.Up; var D = LeftwingTrumplet.LinkType.Down; var L = LeftwingTrumplet.LinkType.Left;
+		var first = Trumplet(mg, 1, 5, U, D);
+		var second = Trumplet(mg, 2, 5, U, L);
+		mg.tumplets = new[] { first, second };
+		StandIn.Frame();
+		DragBy(first.gameObject, 10, -10);
+		StandIn.RunFor(0.5f);
+		Assert.True(second.waterParticles1.gameObject.activeSelf);
+
+		DragBy(first.gameObject, -400, 0);
+		StandIn.RunFor(0.5f);
+
+		Assert.True(first.InPos(1, 1));
+		Assert.False(second.waterParticles1.gameObject.activeSelf);
 		Assert.Empty(StandIn.Exceptions);
 	}
 
