@@ -26,6 +26,10 @@ public class scn61_controller : scn_controller, IObserver<Vector2>
         Globals.SetGameMode(SearchMode.None);
         Globals.RegisterInput(this);
         string lastLevelName = Globals.GetLastLevelNameAndReset();
+        if (wc == null)
+        {
+            wc = Camera.main;
+        }
 
         if (lastLevelName == "Scene56a" || lastLevelName=="Scene58a")
         {
@@ -34,11 +38,6 @@ public class scn61_controller : scn_controller, IObserver<Vector2>
         else
         {
             Quest.GetQuest().StageChanged += scn61_controller_StageChanged;
-            if (wc == null)
-            {
-                wc = Camera.main;
-            }
-
             Quest.Set(10);
         }
         initialized = true;

@@ -514,6 +514,14 @@ public class SceneControllers2Tests
 		PlayTo("leftArcLevel", typeof(scn61_controller), "Scene61", null, "leftArc");
 	}
 
+	[Fact]
+	public void Scene61ReturnPathWithNoCameraSetUsesTheMainCamera()
+	{
+		Globals.SetLastLevelName("Scene58a");
+
+		PlayTo("rightArcLevel", typeof(scn61_controller), "Scene61", c => SceneControllersTests.Set(c, "wc", null), "rightArc");
+	}
+
 	// ---- hint and blum components act in the mode their scenes set ----
 
 	[Theory]

@@ -193,6 +193,19 @@ public class SceneControllersTests
 	}
 
 	[Fact]
+	public void Scene5WithNoEndPanelStillLoadsItsNextLevel()
+	{
+		PlayTo("nextLevelName", typeof(scn_5_controller), "Scene5", c => Set(c, "endSceneAnimationPanel", null), "_background");
+	}
+
+	[Fact]
+	public void Scene9ForwardPointerWithNoAnimationStillShowsTheWayBack()
+	{
+		PlayTo("previousSceneName", typeof(scn_9_controller), "Scene9",
+			c => UnityEngine.Object.DestroyImmediate(Part(c, "pointerForward").GetComponent<Animation>()), "doorCollider _background pointerBack");
+	}
+
+	[Fact]
 	public void DialogTapsWaitWhileTheGameMenuIsOpen()
 	{
 		Play(typeof(scn78_controller), "Scene78");

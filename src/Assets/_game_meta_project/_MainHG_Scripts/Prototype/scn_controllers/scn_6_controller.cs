@@ -35,6 +35,8 @@ public class scn_6_controller : scn_controller, IObserver<Vector2>
 						});
 				panel.StartTransition("Bring In Forward");
 			}
+			else
+				Application.LoadLevel(nextLevelName);
 		}
 	}
 #region Implementation of IObserver<Vector2>

@@ -37,6 +37,8 @@ public class scn_7_controller : scn_controller, IObserver<Vector2>
 						});
 				panel.StartTransition("Bring In Forward");
 			}
+			else
+				Application.LoadLevel(nextLevelName);
 		}
 		
 	}

@@ -110,7 +110,8 @@ public class scn_9_controller : scn_controller
 			pointerBack.gameObject.animation.Play();
 		}
 		
-		yield return new WaitForSeconds(pointerForward.animation.clip.length);
+		if (pointerForward.gameObject.animation != null)
+			yield return new WaitForSeconds(pointerForward.animation.clip.length);
 		H2Quest.Set("Quest1", 50);
 	}
 
