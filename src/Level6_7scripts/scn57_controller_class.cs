@@ -61,7 +61,7 @@ public class scn57_controller : scn_controller, IObserver<Vector2>
             {
                 StartCoroutine(ShowHideLockPanel());
             }
-            else if ((Globals.GetGameMode() == SearchHelper.SearchMode.None) && (Globals.GetObjectNameFromScreenPoint(wc, info) == leftArc.gameObject.name) && (Quest.Get() == 0))
+            else if ((Globals.GetGameMode() == SearchHelper.SearchMode.None) && !lockPanelIsVisible && (Globals.GetObjectNameFromScreenPoint(wc, info) == leftArc.gameObject.name) && (Quest.Get() == 0))
             {
                 StartCoroutine(ShowHideLockPanel());
             }

@@ -24,7 +24,8 @@ public class scn14_controller : scn_controller
 		if ( pointer.animation != null ) {
 			pointer.animation.Play ();
 		}
-		yield return new WaitForSeconds ( pointer.animation.clip.length );
+		if ( pointer.animation != null && pointer.animation.clip != null )
+			yield return new WaitForSeconds ( pointer.animation.clip.length );
 	}
 	
 	#region IObserver implementation

@@ -60,7 +60,6 @@ public class TouchInputController : MonoBehaviour, IObservable<Vector2>
 
 	#region pinch related
 	private bool pinchEnabled;
-	private bool pinched;
     private void Awake()
     {
 		observers = new List<IObserver<Vector2>>();
@@ -186,7 +185,7 @@ public class TouchInputController : MonoBehaviour, IObservable<Vector2>
 
 	protected void MoveCamera()
 	{
-	  if(pinched && Input.touchCount == 1)
+	  if(pinchEnabled && Input.touchCount == 1)
 	  {
  		if(!moving)
  		{

@@ -31,7 +31,7 @@ public class scn69_controller : scn_controller,IObserver<Vector2>
         buttonTimer.gameObject.SetActiveRecursively (false);
 
         if (rozeNote != null)
-            rozeNote.gameObject.SetActiveRecursively (true);
+            rozeNote.gameObject.SetActiveRecursively (false);
 
         Quest.GetQuest().StageChanged+= new QuestStageChanged(scn69_controller_StageChanged);
 

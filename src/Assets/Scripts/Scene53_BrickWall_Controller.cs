@@ -43,7 +43,7 @@ public class Scene53_BrickWall_Manager : scn_controller {
         }
         AnimationCurve xc= AnimationCurve.Linear(
             0,brickStuff.transform.localPosition.x,
-            1,transform.localPosition.x + 700);
+            1,brickStuff.transform.localPosition.x + 700);
 
         AnimationCurve yc = AnimationCurve.Linear(
             0, brickStuff.transform.localPosition.y,

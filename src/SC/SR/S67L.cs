@@ -48,7 +48,7 @@ public class S67L : scn_controller {
 	
 	
 	void Click(Vector2 pos) {
-		if (!inmoving && H2Quest.Get("Quest1")==0 && Globals.gm()==GameMode.Common) {
+		if (!inmoving && !to_start_process && H2Quest.Get("Quest1")==0 && Globals.gm()==GameMode.Common) {
 			
 			if (currentObj.next) {
 				if (Globals.GetObjectNameFromScreenPoint(Camera.main, pos)=="valid_collider") {

@@ -101,7 +101,8 @@ public class H2Blumer : MonoBehaviour {
 	{
 		transform.position = new Vector3(transform.position.x, transform.position.y,
 			Camera.main.transform.position.z + 1f);
-		gameObject.AddComponent<H2MouseReceiver>().actionWhenClick = OnNext;
+		if (!GetComponent<H2MouseReceiver>())
+			gameObject.AddComponent<H2MouseReceiver>().actionWhenClick = OnNext;
 	}
 }
 [AddComponentMenu("H2/Blumer Exclude Object")]

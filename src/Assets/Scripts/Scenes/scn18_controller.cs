@@ -91,7 +91,7 @@ public class scn18_controller : scn_controller, IObserver<Vector2>
 				StartCoroutine(ShowHideAby());
 			}
 
-			if(Globals.GetObjectNameFromScreenPoint(cam, info) == door3Collider.gameObject.name)
+			if((Globals.GetObjectNameFromScreenPoint(cam, info) == door3Collider.gameObject.name) && (Quest.Get() == 0))
 			{
 				Quest.GetQuest().SetStage(10);
 			}

@@ -24,6 +24,11 @@ public class scn38_controller : scn_controller
         if (!initialized) Initialize();
     }
 
+    private void OnDestroy()
+    {
+        Globals.TagVariableChanged -= HandleGlobalsTagVariableChanged;
+    }
+
     private void HandleGlobalsTagVariableChanged(object sender, System.EventArgs e)
     {
         // если мы собрали все элементы силуэта
