@@ -516,15 +516,21 @@ public class MiniGamesBTests
 		return pipe;
 	}
 
-	// It has no start and no win: a pipe dragged onto the grid snaps to its cell, and the water from the source
-	// over (1,5) runs through the joined pipes and leaks from the first open end.
-	[Fact]
-	public void LeftwingBathroomPipesSnapToTheGridAndTheWaterLeaksFromTheOpenEnd()
+	static LeftwingBathroomManager Bathroom()
 	{
 		TestScene.Reset();
 		var mg = new GameObject("bathroom").AddComponent<LeftwingBathroomManager>();
 		mg.luPoint = new Vector2(-300, 200);
 		mg.cellWidth = 100;
+		return mg;
+	}
+
+	// It has no start and no win: a pipe dragged onto the grid snaps to its cell, and the water from the source
+	// over (1,5) runs through the joined pipes and leaks from the first open end.
+	[Fact]
+	public void LeftwingBathroomPipesSnapToTheGridAndTheWaterLeaksFromTheOpenEnd()
+	{
+		var mg = Bathroom();
 		var U = LeftwingTrumplet.LinkType.Up; var D = LeftwingTrumplet.LinkType.Down; var L = LeftwingTrumplet.LinkType.Left;
 		var first = Trumplet(mg, 1, 5, U, D);
 		var second = Trumplet(mg, 3, 0, U, L);
@@ -548,10 +554,7 @@ public class MiniGamesBTests
 	[Fact]
 	public void LeftwingBathroomWaterStopsLeakingWhenTheUpperPipeIsMovedAway()
 	{
-		TestScene.Reset();
-		var mg = new GameObject("bathroom").AddComponent<LeftwingBathroomManager>();
-		mg.luPoint = new Vector2(-300, 200);
-		mg.cellWidth = 100;
+		var mg = Bathroom();
 		var U = LeftwingTrumplet.LinkType.Up; var D = LeftwingTrumplet.LinkType.Down; var L = LeftwingTrumplet.LinkType.Left;
 		var first = Trumplet(mg, 1, 5, U, D);
 		var second = Trumplet(mg, 2, 5, U, L);
