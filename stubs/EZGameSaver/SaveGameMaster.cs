@@ -1,5 +1,5 @@
 // Replacement for EZ Game Saver's SaveGameMaster: the named save profiles and the active one,
-// kept in PlayerPrefs. Written from the callers in src/ (MainMenuSystem, namePanel, GameMenuNew, game_menu).
+// kept in PlayerPrefs. Written from the callers in src/ (MainMenuSystem, namePanel, GameMenuNew, GameMenu).
 using System.Collections.Generic;
 using UnityEngine;
 
