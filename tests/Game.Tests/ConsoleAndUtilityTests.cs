@@ -152,7 +152,7 @@ public class ConsoleAndUtilityTests
 	[InlineData("mg", "Scene7_Arbor", typeof(FlipMiniGameManager), "actionWhenWin")]
 	[InlineData("mg", "Scene8_Kitchen_Sideboard", typeof(CircleManagerNew), "actionWhenWin")]
 	[InlineData("mg", "Scene61_Crypt_Fence_Zoom1", typeof(S61MGManager), "actionWhenWin")]
-	[InlineData("mg", "Scene17_Table", typeof(GarbebexGameManager), "actionWhenWin")]
+	[InlineData("mg", "Scene17_Table", typeof(HanoiGameManager), "actionWhenWin")]
 	[InlineData("mg", "Scene28_Closet", typeof(Scene28_Closet_Manager), "actionWhenWin")]
 	[InlineData("mg", "Scene61_Park_InHut", typeof(PictureMiniGameManager), "actionWhenWin")]
 	[InlineData("smg", "Scene9", typeof(H2CommonTextSearchManager), "actionWhenItemsCollected")]

@@ -552,7 +552,7 @@ public class H2ScenesBTests
 	{
 		var inventory = H2SceneBuilder.Reset(new string[0], tag: 1);
 		H2SceneBuilder.Level("Scene17_Table", () => H2SceneBuilder.Controller<Scene15_Table_Controller>(c =>
-			c.sc17_table_mg_manager = H2SceneBuilder.MiniGame<GarbebexGameManager>(m => m.disks = new GarbebexDisk[0]), search: true));
+			c.sc17_table_mg_manager = H2SceneBuilder.MiniGame<HanoiGameManager>(m => m.disks = new HanoiDisk[0]), search: true));
 		H2SceneBuilder.Load("Scene17_Table");
 
 		H2SceneBuilder.SearchAndSkip(0.5f);

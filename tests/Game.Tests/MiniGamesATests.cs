@@ -281,10 +281,10 @@ public class MiniGamesATests
 	}
 
 	// Tower of Hanoi on Scene17_Table: a small and a big disk stacked on column 0 of three.
-	GarbebexGameManager Hanoi()
+	HanoiGameManager Hanoi()
 	{
 		TestScene.ResetIn("Scene17_Table");
-		var mg = H2SceneBuilder.Panel<GarbebexGameManager>("hanoi");
+		var mg = H2SceneBuilder.Panel<HanoiGameManager>("hanoi");
 		mg.columnBaseLocalPoints = new Vector3[3];
 		mg.columnColliders = new Collider[3];
 		for (int i = 0; i < 3; i++)
@@ -295,13 +295,13 @@ public class MiniGamesATests
 			column.transform.position = new Vector3(column.transform.position.x, 0, 5);
 			mg.columnColliders[i] = column.GetComponent<Collider>();
 		}
-		mg.disks = new GarbebexDisk[2];
+		mg.disks = new HanoiDisk[2];
 		for (int i = 0; i < 2; i++)
 		{
 			var disk = H2SceneBuilder.Piece(i == 0 ? "small" : "big", mg, -200, 0, 60 + 40 * i);
 			disk.GetComponent<BoxCollider>().size = new Vector3(60 + 40 * i, 20, 1);
 			disk.GetComponent<SpriteBase>().height = 20;
-			mg.disks[i] = disk.AddComponent<GarbebexDisk>();
+			mg.disks[i] = disk.AddComponent<HanoiDisk>();
 			mg.disks[i].size = i + 1;
 		}
 		H2SceneBuilder.Host<Scene15_Table_Controller>(h => h.sc17_table_mg_manager = mg);
@@ -310,7 +310,7 @@ public class MiniGamesATests
 		return mg;
 	}
 
-	void MoveDisk(GarbebexGameManager mg, int disk, Vector3 toWorld)
+	void MoveDisk(HanoiGameManager mg, int disk, Vector3 toWorld)
 	{
 		Drag(mg.disks[disk].gameObject, toWorld);
 		StandIn.RunFor(0.5f);

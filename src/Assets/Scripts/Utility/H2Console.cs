@@ -174,9 +174,9 @@ public class H2Console : MonoBehaviour
 			}
 			else if (Application.loadedLevelName == "Scene17_Table")
 			{
-				GarbebexGameManager garbebexGamemanager = GarbebexGameManager.Instance;
-				if (garbebexGamemanager && garbebexGamemanager.actionWhenWin != null)
-					garbebexGamemanager.actionWhenWin.Invoke();
+				HanoiGameManager hanoiGameManager = HanoiGameManager.Instance;
+				if (hanoiGameManager && hanoiGameManager.actionWhenWin != null)
+					hanoiGameManager.actionWhenWin.Invoke();
 			}
 			else if (Application.loadedLevelName == "Scene28_Closet")
 			{

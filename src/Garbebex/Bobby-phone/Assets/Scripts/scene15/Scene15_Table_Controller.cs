@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class Scene15_Table_Controller : scn_controller
 {
-	public GarbebexGameManager sc17_table_mg_manager;	
+	public HanoiGameManager sc17_table_mg_manager;	
 
 	public void Start()
 	{

@@ -2,23 +2,23 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public class GarbebexGameManager : MonoBehaviour
+public class HanoiGameManager : MonoBehaviour
 {
 
-  public GarbebexDisk[] disks;
+  public HanoiDisk[] disks;
   public Vector3[] columnBaseLocalPoints;
   public Collider[] columnColliders;
   public int startColumn;
   public bool animated;
   public H2Action actionWhenWin;
 
-  static GarbebexGameManager _instance;
-  public static GarbebexGameManager Instance
+  static HanoiGameManager _instance;
+  public static HanoiGameManager Instance
   {
     get
     {
       if (!_instance)
-        _instance = FindObjectOfType(typeof(GarbebexGameManager)) as GarbebexGameManager;
+        _instance = FindObjectOfType(typeof(HanoiGameManager)) as HanoiGameManager;
       return _instance;
     }
   }
@@ -30,7 +30,7 @@ public class GarbebexGameManager : MonoBehaviour
 
   public void Init()
   {
-    _instance = FindObjectOfType(typeof(GarbebexGameManager)) as GarbebexGameManager;
+    _instance = FindObjectOfType(typeof(HanoiGameManager)) as HanoiGameManager;
 
     for (int i = 0; i < disks.Length; i++)
     {
@@ -51,9 +51,9 @@ public class GarbebexGameManager : MonoBehaviour
     }
   }
 
-  public List<GarbebexDisk> GetDisksOnColumn(int columnNumber)
+  public List<HanoiDisk> GetDisksOnColumn(int columnNumber)
   {
-    List<GarbebexDisk> disksOnColumn = new List<GarbebexDisk>();
+    List<HanoiDisk> disksOnColumn = new List<HanoiDisk>();
     for (int i = 0; i < disks.Length; i++)
     {
       if (disks[i].currentColumn == columnNumber)
@@ -67,7 +67,7 @@ public class GarbebexGameManager : MonoBehaviour
 
   public float GetColumnHeight(int columnNumber)
   {
-    List<GarbebexDisk> disksOnColumn = GetDisksOnColumn(columnNumber);
+    List<HanoiDisk> disksOnColumn = GetDisksOnColumn(columnNumber);
     float height = 0;
     for (int i = 0; i < disksOnColumn.Count; i++)
     {
@@ -77,7 +77,7 @@ public class GarbebexGameManager : MonoBehaviour
     return height;
   }
 
-  public void SetDiskInColumn(GarbebexDisk disk, int columnNumber)
+  public void SetDiskInColumn(HanoiDisk disk, int columnNumber)
   {
     float startColumnPointX = columnBaseLocalPoints[columnNumber].x;
     float startZ = disk.startDragPosition.z;
@@ -88,7 +88,7 @@ public class GarbebexGameManager : MonoBehaviour
     print("column for " + disk.name + " is " + disk.currentColumn);
   }
 
-  public void SetDiskInColumnW(GarbebexDisk disk, int columnNumber)
+  public void SetDiskInColumnW(HanoiDisk disk, int columnNumber)
   {
     float startColumnPointX = columnBaseLocalPoints[columnNumber].x;
     float startZ = disk.startDragPosition.z;
@@ -99,7 +99,7 @@ public class GarbebexGameManager : MonoBehaviour
     print("column for " + disk.name + " is " + disk.currentColumn);
   }
 
-  public void SetDiskInColumnWUpdate(GarbebexDisk disk, int columnNumber)
+  public void SetDiskInColumnWUpdate(HanoiDisk disk, int columnNumber)
   {
     for (int i = 0; i < disks.Length; i++)
     {
@@ -120,7 +120,7 @@ public class GarbebexGameManager : MonoBehaviour
     return res;
   }
 
-  public void AnimateInPositionW(GarbebexDisk ld, Vector3 start, Vector3 end)
+  public void AnimateInPositionW(HanoiDisk ld, Vector3 start, Vector3 end)
   {
 
 
@@ -143,7 +143,7 @@ public class GarbebexGameManager : MonoBehaviour
     ld.animation.Play(ld.name + "_clip");
   }
 
-  public IEnumerator AnimateInPosition(GarbebexDisk ld, Vector3 start, Vector3 end)
+  public IEnumerator AnimateInPosition(HanoiDisk ld, Vector3 start, Vector3 end)
   {
 
     animated = true;
@@ -178,7 +178,7 @@ public class GarbebexGameManager : MonoBehaviour
 
   public int GetMinDiskOnColumn(int columnNumber)
   {
-    List<GarbebexDisk> disksOnColumn = GetDisksOnColumn(columnNumber);
+    List<HanoiDisk> disksOnColumn = GetDisksOnColumn(columnNumber);
     int min = int.MaxValue;
     for (int i = 0; i < disksOnColumn.Count; i++)
     {
@@ -189,7 +189,7 @@ public class GarbebexGameManager : MonoBehaviour
     return min;
   }
 
-  public int ValidateDrop(GarbebexDisk ld, Vector2 mousePos)
+  public int ValidateDrop(HanoiDisk ld, Vector2 mousePos)
   {
     if (Globals.NameExistInColliders(Camera.main, mousePos, columnColliders[0].name))
     {
@@ -221,7 +221,7 @@ public class GarbebexGameManager : MonoBehaviour
     return -1;
   }
 
-  public bool IsMinDisk(GarbebexDisk ld)
+  public bool IsMinDisk(HanoiDisk ld)
   {
     bool res = true;
     for (int i = 0; i < disks.Length; i++)
@@ -239,9 +239,9 @@ public class GarbebexGameManager : MonoBehaviour
     return res;
   }
 
-  public bool IsHigherDisk(GarbebexDisk ld)
+  public bool IsHigherDisk(HanoiDisk ld)
   {
-    List<GarbebexDisk> columnDisks = new List<GarbebexDisk>();
+    List<HanoiDisk> columnDisks = new List<HanoiDisk>();
 
     for (int i = 0; i < disks.Length; i++)
     {

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class GarbebexDisk : MonoBehaviour
+public class HanoiDisk : MonoBehaviour
 {
     public int size;
     public int currentColumn;
@@ -87,11 +87,11 @@ public class GarbebexDisk : MonoBehaviour
     /// <summary>
     /// Менеджер управляет этой миниигрой.
     /// </summary>
-    public GarbebexGameManager manager
+    public HanoiGameManager manager
     {
         get
         {
-            return GarbebexGameManager.Instance;
+            return HanoiGameManager.Instance;
         }
     }
 }
