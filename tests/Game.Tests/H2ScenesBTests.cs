@@ -467,7 +467,7 @@ public class H2ScenesBTests
 		Assert.Empty(StandIn.Exceptions);
 	}
 
-	// ---- Garbebex Scene7 and Scene15_Table ----
+	// ---- Scene7 and Scene15_Table ----
 
 	// Scene7_Benches: the search, the flip game (skipped), Credits.
 	[Fact]
