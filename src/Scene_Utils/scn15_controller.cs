@@ -13,7 +13,7 @@ public class scn15_controller : scn_controller
 		gameObject.AddComponent<H2MouseReceiver>().actionWhenClick = OnNext;
 		H2Inventory.Instance.HideInventIf();
 		
-		((H2Dialog)abyPanel.GetComponent<H2Dialog>()).Show("Quest1", 10);
+		abyPanel.GetComponent<H2Dialog>().Show("Quest1", 10);
 	}
 	#region IObserver implementation
 
