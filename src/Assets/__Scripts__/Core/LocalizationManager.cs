@@ -55,7 +55,7 @@ public class LocalizationManager : MonoBehaviour
                 resourcesFile = "locit";
                 break;
         }
-        localizationInfoList = GetInfoListFromResources((string)resourcesFile);
+        localizationInfoList = GetInfoListFromResources(resourcesFile);
         if (localizationInfoList == null)
             return;
 
@@ -98,12 +98,12 @@ public class LocalizationManager : MonoBehaviour
                 if (li.maxLinesInPage == -1) // if there is no special restrictions for text size
                 {
                     print("set full text encounter");
-                    li.SetFullText(((LocalizationInfo)listOfRequestedData[0]).GetTextWithoutNewLineAndTabs().Trim());
+                    li.SetFullText(listOfRequestedData[0].GetTextWithoutNewLineAndTabs().Trim());
                 }
                 else
                 {
                     Debug.Log("set first page");
-                    li.SetText(((LocalizationInfo)listOfRequestedData[0]).GetTextWithoutNewLineAndTabs().Trim());
+                    li.SetText(listOfRequestedData[0].GetTextWithoutNewLineAndTabs().Trim());
                 }
             }
         }
@@ -123,7 +123,7 @@ public class LocalizationManager : MonoBehaviour
 
             if (listOfRequestedData.Count >= 1)
             {
-                c.Localize(((LocalizationInfo)listOfRequestedData[0]).GetTextWithoutNewLineAndTabs().Trim());
+                c.Localize(listOfRequestedData[0].GetTextWithoutNewLineAndTabs().Trim());
             }
             else
             {

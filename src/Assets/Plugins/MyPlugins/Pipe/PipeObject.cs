@@ -189,7 +189,7 @@ public class PipeObject : MonoBehaviour {
 	
 	private Vector3 GetStartAnimPosition()
 	{
-		SpriteBase root = GetComponent<SpriteBase>() as SpriteBase;
+		SpriteBase root = GetComponent<SpriteBase>();
 		
 		float xpos = this.transform.localPosition.x + root.width * 0.5f;
 		float ypos = this.transform.localPosition.y - root.height * 0.5f;
