@@ -183,9 +183,7 @@ public class MouseCursor : MonoBehaviour {
 	{
 		get
 		{
-			MouseCursor cur = (MouseCursor)FindObjectOfType(typeof(MouseCursor));
-			
-			return cur;
+			return (MouseCursor)FindObjectOfType(typeof(MouseCursor));
 		}
 	}
 	

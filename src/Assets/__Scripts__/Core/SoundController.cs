@@ -22,10 +22,7 @@ public class SoundController : MonoBehaviour {
     {
         get
         {
-            SoundController cur =
-                (SoundController)FindObjectOfType(typeof(SoundController));
-
-            return cur;
+            return (SoundController)FindObjectOfType(typeof(SoundController));
         }
     }
 

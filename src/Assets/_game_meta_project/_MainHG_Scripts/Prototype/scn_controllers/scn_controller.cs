@@ -20,9 +20,7 @@ public class scn_controller : MonoBehaviour
 
     public static object GetController()
     {
-        object controller = FindObjectOfType(typeof(scn_controller));
-
-        return controller;
+        return FindObjectOfType(typeof(scn_controller));
     }
 
     public SearchHelper SearchHelper
