@@ -14,7 +14,7 @@ public class H2Blumer : MonoBehaviour {
 	public int numberClicks = 5;
 	public float blumTime = 2f;
 	
-	private int clickTimer = 0;
+	private int clickCount = 0;
 	
 	private static H2Blumer _instance;
 	
@@ -33,13 +33,13 @@ public class H2Blumer : MonoBehaviour {
 	public void EnableBlum()
 	{
 		this.enabled = true;
-		this.clickTimer = 0;
+		this.clickCount = 0;
 	}
 	
 	public void DisableBlum()
 	{
 		this.enabled = false;
-		this.clickTimer = 0;
+		this.clickCount = 0;
 	}
 	
 	public void OnNext(Vector2 info)
@@ -51,16 +51,16 @@ public class H2Blumer : MonoBehaviour {
 			{
 				if (!ExistsExcludesInClick(info))
 				{
-					clickTimer++;
-					if (clickTimer == numberClicks)
+					clickCount++;
+					if (clickCount == numberClicks)
 					{
-						clickTimer = 0;
+						clickCount = 0;
 						StartCoroutine(BlumProcess());
 					}
 				}
 				else
 				{
-					clickTimer = 0;
+					clickCount = 0;
 				}
 			}
 		}
