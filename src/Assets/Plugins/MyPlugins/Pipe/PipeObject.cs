@@ -87,7 +87,7 @@ public class PipeObject : MonoBehaviour {
 		manager.UpdateWater();
 		manager.ControlKrans();
 		CorrectT();
-		correct_2();
+		CorrectStartPipe();
 		
 		yield return new WaitForSeconds(1f);
 		if (manager.INPOSS)
@@ -345,7 +345,7 @@ public class PipeObject : MonoBehaviour {
 		}
 	}
 	
-	private void correct_2()
+	private void CorrectStartPipe()
 	{
 		for (int i = 0; i < manager.pipes.Length; i++)
 		{
