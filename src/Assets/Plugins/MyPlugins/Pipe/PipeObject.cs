@@ -87,7 +87,7 @@ public class PipeObject : MonoBehaviour {
 		manager.UpdateWater();
 		manager.ControlKrans();
 		CorrectT();
-		correct_2();
+		CorrectStartPipe();
 		
 		yield return new WaitForSeconds(1f);
 		if (manager.INPOSS)
@@ -189,7 +189,7 @@ public class PipeObject : MonoBehaviour {
 	
 	private Vector3 GetStartAnimPosition()
 	{
-		SpriteBase root = GetComponent<SpriteBase>() as SpriteBase;
+		SpriteBase root = GetComponent<SpriteBase>();
 		
 		float xpos = this.transform.localPosition.x + root.width * 0.5f;
 		float ypos = this.transform.localPosition.y - root.height * 0.5f;
@@ -345,7 +345,7 @@ public class PipeObject : MonoBehaviour {
 		}
 	}
 	
-	private void correct_2()
+	private void CorrectStartPipe()
 	{
 		for (int i = 0; i < manager.pipes.Length; i++)
 		{
