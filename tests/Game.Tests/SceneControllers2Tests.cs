@@ -18,7 +18,7 @@ public class SceneControllers2Tests
 		SceneControllersTests.PlayTo(exit, controller, level, inspector, clicks);
 	}
 
-	// A pointer that loads `nextLevel` when clicked at `questStage` (171047 GoToNextSceneObject), inactive
+	// A pointer that loads `nextLevel` when clicked at `questStage` (GoToNextSceneObject), inactive
 	// until the scene shows it when `hidden`.
 	static GameObject Pointer(GameObject pointer, int questStage, string nextLevel, bool hidden)
 	{
