@@ -121,7 +121,7 @@ public class HintCountTextNew : MonoBehaviour
 					if(items.Length > 0)
 					{			
 						worldCamera.GetComponent<CameraPositioner>().SetToStart();
-						PlayHintParticles(items[0].gameObject as GameObject);
+						PlayHintParticles(items[0].gameObject);
 					}
 					break; 
 
@@ -132,7 +132,7 @@ public class HintCountTextNew : MonoBehaviour
 					if(counterItems.Length > 0)
 					{			
 					    worldCamera.GetComponent<CameraPositioner>().SetToStart();
-						PlayHintParticles(counterItems[0].gameObject as GameObject);
+						PlayHintParticles(counterItems[0].gameObject);
 					}
 					break;
 					
@@ -143,7 +143,7 @@ public class HintCountTextNew : MonoBehaviour
 					if(silhouettes.Length > 0)
 					{			
 						worldCamera.GetComponent<CameraPositioner>().SetToStart();
-						PlayHintParticles(silhouettes[0].gameObject as GameObject);
+						PlayHintParticles(silhouettes[0].gameObject);
 					}
 					break;
 
@@ -154,7 +154,7 @@ public class HintCountTextNew : MonoBehaviour
 					if(touchCounterItems.Length > 0)
 					{			
 					    worldCamera.GetComponent<CameraPositioner>().SetToStart();
-						PlayHintParticles(touchCounterItems[0].gameObject as GameObject);
+						PlayHintParticles(touchCounterItems[0].gameObject);
 					}
 					break;
 				}
