@@ -48,8 +48,7 @@ public class TouchDraggableObject: DraggableObject
     {
         float z = gameObject.transform.position.z;
         Vector3 worldPoint = cam.ScreenToWorldPoint(mousePosition);
-        Vector3 result = new Vector3(worldPoint.x, worldPoint.y, z);
-        return result;
+        return new Vector3(worldPoint.x, worldPoint.y, z);
     }
 
     private void Update()

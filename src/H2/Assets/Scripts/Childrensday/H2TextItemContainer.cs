@@ -73,8 +73,7 @@ public class H2TextItemContainer : MonoBehaviour
     {
         get
         {
-            H2TextItemContainer instance = FindObjectOfType(typeof(H2TextItemContainer)) as H2TextItemContainer;
-            return instance;
+            return FindObjectOfType(typeof(H2TextItemContainer)) as H2TextItemContainer;
         }
     }
 
