@@ -32,7 +32,7 @@ public class BlumerHitObject : MonoBehaviour, IObserver<Vector2> {
         Ray ray = worldCamera.ScreenPointToRay(pos);
         RaycastHit[] hits  = Physics.RaycastAll(ray);
         
-        bool resetCounter = true;
+        bool hitCollidersMissed = true;
         
         if (hits.Length > 0)
         {
@@ -42,14 +42,14 @@ public class BlumerHitObject : MonoBehaviour, IObserver<Vector2> {
                 {
                     if (collider != null && collider.gameObject.name == hit.collider.gameObject.name)
                     {
-                        resetCounter = false;
+                        hitCollidersMissed = false;
                         counter = 0;
                     }
                 }               
             }
         }
         
-        if (resetCounter) 
+        if (hitCollidersMissed) 
         {
             bool isHit = false;
 

@@ -44,11 +44,11 @@ public class CounterItem : MonoBehaviour {
             yield return new WaitForSeconds(animation.clip.length);
         }
 
-        var scnConstoller = GetCounterObject(counterGroup);
+        var counter = GetCounterObject(counterGroup);
 
-        if (scnConstoller != null)
+        if (counter != null)
         {
-            scnConstoller.SetCounter(scnConstoller.GetCounter() - 1);
+            counter.SetCounter(counter.GetCounter() - 1);
         }
 
         gameObject.SetActiveRecursively(false);

@@ -823,7 +823,7 @@ public class GeometricFigure : MonoBehaviour
 		case FigureType.SmallTriangle:
 			return GetSmallTriangleFirstPointCenter();			
 		case FigureType.Diamond:
-			return GetDiamondFirstPointCenterCenter();			
+			return GetDiamondFirstPointCenter();			
 		case FigureType.Parallelogram:
 			return GetParallelogramFirstPointCenter();			
 		default:
@@ -856,7 +856,7 @@ public class GeometricFigure : MonoBehaviour
 		return Vector3.zero;
 	}
 
-	private Vector3 GetDiamondFirstPointCenterCenter()
+	private Vector3 GetDiamondFirstPointCenter()
 	{
 		float squareSize = manager.squareSize;
 		float x = transform.position.x;

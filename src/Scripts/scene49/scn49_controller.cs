@@ -14,7 +14,7 @@ public class scn49_controller : scn_controller, IObserver<Vector2>
     public Collider back;
 	private bool initialized;
 	
-	private int gets
+	private int stage
 	{
 		get{return Quest.GetQuest().GetCurrentStage();}
 		set{Quest.GetQuest().SetStage(value);}
@@ -46,7 +46,7 @@ public class scn49_controller : scn_controller, IObserver<Vector2>
             richDlg.GetComponentInChildren<MultiDialog>().SetNextItemText("1");
 			richDlg.SetTempTransitionDelegate((UIPanelBase pb3, EZTransition ezTr3) =>
 			                                  {
-				gets = 30;
+				stage = 30;
 			});
 			richDlg.StartTransition("Bring In Forward");
 			abyDlg.StartTransition("Bring In Back");
@@ -58,7 +58,7 @@ public class scn49_controller : scn_controller, IObserver<Vector2>
                 abyDlg.GetComponentInChildren<MultiDialog>().SetNextItemText("2");
 				abyDlg.SetTempTransitionDelegate((UIPanelBase pb5, EZTransition ez5) =>
 				                                 {
-					gets = 50;
+					stage = 50;
 				});
 				abyDlg.StartTransition("Bring In Forward");
 			});
@@ -71,7 +71,7 @@ public class scn49_controller : scn_controller, IObserver<Vector2>
                 richDlg.GetComponentInChildren<MultiDialog>().SetNextItemText("3");
 				richDlg.SetTempTransitionDelegate((UIPanelBase pb7, EZTransition ezTr7) =>
 				                                  {
-					gets = 70;
+					stage = 70;
 				});
 				richDlg.StartTransition("Bring In Forward");
 			});
@@ -81,7 +81,7 @@ public class scn49_controller : scn_controller, IObserver<Vector2>
 		{
 			richDlg.SetTempTransitionDelegate((UIPanelBase pb8, EZTransition ezTr8) => 
 			                                  {
-				gets = 100;
+				stage = 100;
 			});
 			richDlg.StartTransition("Bring In Back");
 		}
@@ -114,34 +114,34 @@ public class scn49_controller : scn_controller, IObserver<Vector2>
 		if (Globals.GetGameMode() != SearchHelper.SearchMode.NoteVisible)
 		if(Globals.GetGameMode() != SearchHelper.SearchMode.Menu)
 		{
-			if(gets>=30&&gets<40)
+			if(stage>=30&&stage<40)
 			if(Globals.GetObjectNameFromScreenPoint(worldCamera, info)==back.gameObject.name)
 			{
                 richDlg.GetComponentInChildren<MultiDialog>().SetNextItemText("1");
 				return;
 			}
-			if(gets>=50&&gets<60)
+			if(stage>=50&&stage<60)
 			if(Globals.GetObjectNameFromScreenPoint(worldCamera, info)==back.gameObject.name)
 			{
                 abyDlg.GetComponentInChildren<MultiDialog>().SetNextItemText("2");
 				return;
 			}
-			if(gets>=70&&gets<80)
+			if(stage>=70&&stage<80)
 			if(Globals.GetObjectNameFromScreenPoint(worldCamera, info)==back.gameObject.name)
 			{
                 richDlg.GetComponentInChildren<MultiDialog>().SetNextItemText("3");
 				return;
 			}
-			if(gets==80)
+			if(stage==80)
 			if(Globals.GetObjectNameFromScreenPoint(worldCamera, info)==back.gameObject.name)
 			{
-				gets = 90;
+				stage = 90;
 				return;
 			}
-			if(gets==110)
+			if(stage==110)
 			if(Globals.GetObjectNameFromScreenPoint(worldCamera, info)==pointer.gameObject.name)
 			{
-				gets = 120;
+				stage = 120;
 			}
 		}
 	}
