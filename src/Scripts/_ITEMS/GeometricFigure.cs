@@ -791,9 +791,7 @@ public class GeometricFigure : MonoBehaviour
 		{
 			t += 4 * Time.deltaTime;
 			
-			Vector3 vec = Vector3.Lerp(start, end, t);
-			
-			transform.position = vec;
+			transform.position = Vector3.Lerp(start, end, t);
 			
 			yield return new WaitForEndOfFrame();
 		}

@@ -176,8 +176,7 @@ public class HintBar : MonoBehaviour
         if (hintBar_h != null)
         {
             Vector3 source = hintBar_h.gameObject.transform.localScale;
-            Vector3 temp = new Vector3(hintBar_hSourceXScale, source.y, source.z);
-            hintBar_h.gameObject.transform.localScale = temp;
+            hintBar_h.gameObject.transform.localScale = new Vector3(hintBar_hSourceXScale, source.y, source.z);
         }
     }
 
@@ -196,8 +195,7 @@ public class HintBar : MonoBehaviour
         if (hintBar_h != null)
         {
             Vector3 dest = hintBar_h.gameObject.transform.localScale;
-            Vector3 temp2 = new Vector3(hintBar_hDestXScale, dest.y, dest.z);
-            hintBar_h.gameObject.transform.localScale = temp2;
+            hintBar_h.gameObject.transform.localScale = new Vector3(hintBar_hDestXScale, dest.y, dest.z);
         }
     }
 
