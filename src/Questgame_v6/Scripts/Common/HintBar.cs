@@ -223,8 +223,8 @@ public class HintBar : MonoBehaviour
     private Vector3 IncrementScale(SpriteBase s)
     {
         Vector3 temp = s.gameObject.transform.localScale;
-        float s2 = hintBar_hSourceXScale + (hintBar_hDestXScale - hintBar_hSourceXScale) / timeToFill * hintTimer;
+        float xScale = hintBar_hSourceXScale + (hintBar_hDestXScale - hintBar_hSourceXScale) / timeToFill * hintTimer;
         
-        return new Vector3(s2, temp.y, temp.z);
+        return new Vector3(xScale, temp.y, temp.z);
     }
 }
