@@ -791,9 +791,7 @@ public class GeometricFigure : MonoBehaviour
 		{
 			t += 4 * Time.deltaTime;
 			
-			Vector3 vec = Vector3.Lerp(start, end, t);
-			
-			transform.position = vec;
+			transform.position = Vector3.Lerp(start, end, t);
 			
 			yield return new WaitForEndOfFrame();
 		}
@@ -823,7 +821,7 @@ public class GeometricFigure : MonoBehaviour
 		case FigureType.SmallTriangle:
 			return GetSmallTriangleFirstPointCenter();			
 		case FigureType.Diamond:
-			return GetDiamondFirstPointCenterCenter();			
+			return GetDiamondFirstPointCenter();			
 		case FigureType.Parallelogram:
 			return GetParallelogramFirstPointCenter();			
 		default:
@@ -856,7 +854,7 @@ public class GeometricFigure : MonoBehaviour
 		return Vector3.zero;
 	}
 
-	private Vector3 GetDiamondFirstPointCenterCenter()
+	private Vector3 GetDiamondFirstPointCenter()
 	{
 		float squareSize = manager.squareSize;
 		float x = transform.position.x;
