@@ -9,23 +9,23 @@ public class H2ConsoleCreator : MonoBehaviour
     }
     public void OnLevelWasLoaded(int lvl)
     {
-        var coon = Globals.FindObjectOfType<H2Console>();
-        if (!coon)
+        var console = Globals.FindObjectOfType<H2Console>();
+        if (!console)
         {
             GameObject go = new GameObject("H2Console");
             go.AddComponent<H2Console>();
         }
 
-        var coonwnd = Globals.FindObjectOfType<ConsoleWindow>();
-        if (coonwnd)
+        var consoleWindow = Globals.FindObjectOfType<ConsoleWindow>();
+        if (consoleWindow)
         {
-            Destroy(coonwnd.gameObject);
+            Destroy(consoleWindow.gameObject);
         }
 
-        var coonwnd2 = Globals.FindObjectOfType<ConsoleWindow2>();
-        if (coonwnd2)
+        var consoleWindow2 = Globals.FindObjectOfType<ConsoleWindow2>();
+        if (consoleWindow2)
         {
-            Destroy(coonwnd2.gameObject);
+            Destroy(consoleWindow2.gameObject);
         }
 
         var inputer = Globals.FindObjectOfType<MouseInputController>();
