@@ -306,77 +306,77 @@ public class HildegardGameMenu : MonoBehaviour {
 		switch(element)
 		{
 		case HildegardGameMenuElement.OptionsButton:
-			DiactivateIndex(0);
+			DiactivateIndex((int)element);
 			OptionsButton.gameObject.SetActiveRecursively(true);
 			OptionsButton.SetValueChangedDelegate(OnOptionsButton);
 			break;
 		case HildegardGameMenuElement.StartGameButton:
-			DiactivateIndex(1);
+			DiactivateIndex((int)element);
 			StartGameButton.gameObject.SetActiveRecursively(true);
 			StartGameButton.SetValueChangedDelegate(OnStartGameButton);
 			break;
 		case HildegardGameMenuElement.ChangeNameButton:
-			DiactivateIndex(2);
+			DiactivateIndex((int)element);
 			ChangeNameButton.gameObject.SetActiveRecursively(true);
 			ChangeNameButton.SetValueChangedDelegate(OnChangeNameButton);
 			break;
 		case HildegardGameMenuElement.GameNameSprite:
-			DiactivateIndex(3);
+			DiactivateIndex((int)element);
 			GameNameSprite.gameObject.SetActiveRecursively(true);
 			break;
 		case HildegardGameMenuElement.SoundSprite:
-			DiactivateIndex(4);
+			DiactivateIndex((int)element);
 			SoundSprite.gameObject.SetActiveRecursively(true);
 			break;
 		case HildegardGameMenuElement.MusicSprite:
-			DiactivateIndex(5);
+			DiactivateIndex((int)element);
 			MusicSprite.gameObject.SetActiveRecursively(true);
 			break;
 		case HildegardGameMenuElement.LanguageSprite:
-			DiactivateIndex(6);
+			DiactivateIndex((int)element);
 			LanguageSprite.gameObject.SetActiveRecursively(true);
 			break;
 		case HildegardGameMenuElement.CreditsButton:
-			DiactivateIndex(7);
+			DiactivateIndex((int)element);
 			CreditsButton.gameObject.SetActiveRecursively(true);
 			CreditsButton.SetValueChangedDelegate(OnCreditsButton);
 			break;
 		case HildegardGameMenuElement.HelpButton:
-			DiactivateIndex(8);
+			DiactivateIndex((int)element);
 			HelpButton.gameObject.SetActiveRecursively(true);
 			HelpButton.SetValueChangedDelegate(OnHelpButton);
 			break;
 		case HildegardGameMenuElement.OkButton:
-			DiactivateIndex(9);
+			DiactivateIndex((int)element);
 			OkButton.gameObject.SetActiveRecursively(true);
 			OkButton.SetValueChangedDelegate(OnOkButton);
 			break;
 		case HildegardGameMenuElement.NewButton:
-			DiactivateIndex(10);
+			DiactivateIndex((int)element);
 			NewButton.gameObject.SetActiveRecursively(true);
 			NewButton.SetValueChangedDelegate(OnNewButton);
 			break;
 		case HildegardGameMenuElement.DeleteButton:
-			DiactivateIndex(11);
+			DiactivateIndex((int)element);
 			DeleteButton.gameObject.SetActiveRecursively(true);
 			DeleteButton.SetValueChangedDelegate(OnDeleteButton);
 			break;
 		case HildegardGameMenuElement.BackButton:
-			DiactivateIndex(12);
+			DiactivateIndex((int)element);
 			BackButton.gameObject.SetActiveRecursively(true);
 			BackButton.SetValueChangedDelegate(OnBackButton);
 			break;
 		case HildegardGameMenuElement.FullscreenSprite:
-			DiactivateIndex(13);
+			DiactivateIndex((int)element);
 			FullscreenSprite.gameObject.SetActiveRecursively(true);
 			break;
 		case HildegardGameMenuElement.QuitButton:
-			DiactivateIndex(14);
+			DiactivateIndex((int)element);
 			QuitButton.gameObject.SetActiveRecursively(true);
 			QuitButton.SetValueChangedDelegate(OnQuitButton);
 			break;
 		case HildegardGameMenuElement.HardwareMouse:
-			DiactivateIndex(15);
+			DiactivateIndex((int)element);
 			HardwareMouseSprite.gameObject.SetActiveRecursively(true);
 			break;
 		}
