@@ -5,8 +5,7 @@ public class H2SearchPanel : MonoBehaviour {
     public float hintTime = 60f; //seconds
     public static H2SearchPanel Instance {
 		get {
-			H2SearchPanel instance = FindObjectOfType(typeof(H2SearchPanel)) as H2SearchPanel;
-			return instance;
+			return FindObjectOfType(typeof(H2SearchPanel)) as H2SearchPanel;
 		}
 	}
 

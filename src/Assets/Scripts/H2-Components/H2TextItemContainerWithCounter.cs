@@ -68,8 +68,7 @@ public class H2TextItemContainerWithCounter : MonoBehaviour {
 
     public static H2TextItemContainerWithCounter Instance {
 		get {
-			H2TextItemContainerWithCounter instance = FindObjectOfType(typeof(H2TextItemContainerWithCounter)) as H2TextItemContainerWithCounter;
-			return instance;
+			return FindObjectOfType(typeof(H2TextItemContainerWithCounter)) as H2TextItemContainerWithCounter;
 		}
 	}
 

@@ -45,8 +45,7 @@ public class Localizator : MonoBehaviour {
 
 	public static Localizator Instance {
 		get {
-			Localizator instance = FindObjectOfType(typeof(Localizator)) as Localizator;
-			return instance;
+			return FindObjectOfType(typeof(Localizator)) as Localizator;
 		}
 	}
 

@@ -5,8 +5,7 @@ public class H2TextSearchManager : MonoBehaviour {
 	
 	public static H2TextSearchManager Instance {
 		get {
-			H2TextSearchManager instance = FindObjectOfType(typeof(H2TextSearchManager)) as H2TextSearchManager;
-			return instance;
+			return FindObjectOfType(typeof(H2TextSearchManager)) as H2TextSearchManager;
 		}
 	}
 
